@@ -1,0 +1,25 @@
+using UnityEngine;
+
+/// <summary>
+/// A boss that touches a coin becomes open to one hit.
+/// </summary>
+public class Coins : MonoBehaviour
+{
+   void OnTriggerEnter2D(Collider2D collision)
+   {
+        BossStats frog = collision.GetComponent<BossStats>();
+
+        if(frog != null)
+        {
+            frog.isInvulnerable = false;
+        }
+    }
+
+    /// <summary>
+    /// Called from the animation so the coin is removed when its clip ends.
+    /// </summary>
+    void AnimationEvent()
+    {
+        Destroy(gameObject);
+    }
+}

@@ -1,0 +1,28 @@
+/*
+ * Picks an x offset of minus armDistance when the player movement copied once in Start has a y of
+ * exactly 1, otherwise plus armDistance.
+ */
+using UnityEngine;
+
+public class TorchMovement : MonoBehaviour
+{
+    public float armDistance = 1f;
+    Vector2 playerPos;
+    Vector2 torchPos;
+    void Start()
+    {
+        playerPos = PlayerMovement.instance.movement;
+    }
+
+    void Update()
+    {
+        if (playerPos.y == 1)
+        {
+            torchPos.x = -armDistance;
+        }
+        else
+        {
+            torchPos.x = armDistance;
+        }
+    }
+}
