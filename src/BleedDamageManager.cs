@@ -41,7 +41,7 @@ public class BleedDamageManager : MonoBehaviour
         }
     }
 
-    void SimulateDeath()
+    public void SimulateDeath()
     {
         playerAnimator.SetTrigger("Hurt");
         playerAnimator.SetBool("isDead", true);

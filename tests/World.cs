@@ -1,0 +1,197 @@
+// Test helper: plays the host's part, building the objects a scene of the game holds with their
+// inspector values, as the Unity editor would. The game's own classes do the rest.
+using System;
+using Pathfinding;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class World
+{
+    /// <summary>A fresh engine with a repeatable random sequence.</summary>
+    public static void New()
+    {
+        Engine.Reset();
+        UnityEngine.Random.InitState(1);
+    }
+
+    public static GameObject Make(string name, Transform parent = null, Vector3 position = default)
+    {
+        var go = new GameObject(name);
+        if (parent != null) go.transform.SetParent(parent, false);
+        go.transform.position = position;
+        return go;
+    }
+
+    public static T Add<T>(this GameObject go, Action<T> set = null) where T : Component, new()
+    {
+        T c = go.AddComponent<T>();
+        set?.Invoke(c);
+        return c;
+    }
+
+    /// <summary>A prefab template: built like a scene object, then kept out of the frame loop.</summary>
+    public static GameObject Prefab(string name, Action<GameObject> build = null)
+    {
+        GameObject go = Make(name);
+        build?.Invoke(go);
+        return Engine.Prefab(go);
+    }
+
+    public static GameObject Trigger(this GameObject go, float radius = 0.5f)
+    {
+        go.Add<CircleCollider2D>(c => { c.isTrigger = true; c.radius = radius; });
+        return go;
+    }
+
+    /// <summary>Runs frames until the given seconds of game time have passed at time scale 1.</summary>
+    public static void Seconds(float seconds) => Engine.Step(Mathf.CeilToInt(seconds / Time.frameTime - 1e-3f));
+
+    public static void Tap(KeyCode key, int frames = 1)
+    {
+        Input.Tap(key);
+        Engine.Step(frames);
+    }
+
+    public const int PlayerLayer = 8, EnemyLayer = 9;
+
+    /// <summary>The player's animator controller: walking, hurt, dialogue and dead states.</summary>
+    public static RuntimeAnimatorController PlayerController()
+    {
+        var c = new RuntimeAnimatorController { name = "Player" };
+        AnimatorState walk = c.AddState("Walking", 1f, new WalkingSM());
+        AnimatorState hurt = c.AddState("Hurt", 0.3f, new HurtSM());
+        AnimatorState talk = c.AddState("Dialogue", 1f, new DialogueDisplayed());
+        AnimatorState dead = c.AddState("Dead", 1f);
+        c.AddTransition(null, dead).WhenBool("isDead", true);
+        c.AddTransition(walk, talk).WhenBool("DialogueDisplayed", true);
+        c.AddTransition(talk, walk).WhenBool("DialogueDisplayed", false);
+        c.AddTransition(walk, hurt).When("Hurt");
+        c.AddTransition(hurt, walk).AfterExit(1f);
+        return c;
+    }
+
+    public static Slider Bar(string name, Transform parent) => Make(name, parent).Add<Slider>();
+
+    /// <summary>
+    /// The first level's persistent core as its scene holds it: GameManager (first play done
+    /// unless tutorial), DialogueManager with the child layout its code reads, EventSystem,
+    /// AudioManager, HealthBar, death menu, StickWallArray and the Player root whose child 0 is the
+    /// body with the player's components. Returns the body.
+    /// </summary>
+    public static GameObject Level(bool tutorial = false, Vector3 at = default)
+    {
+        Make("EventSystem").Add<EventSystem>();
+        GameObject canvas = Make("Canvas");
+        GameObject death = Make("DeathMenu", canvas.transform);
+        death.SetActive(false);
+
+        GameObject dm = Make("DialogueManager");
+        GameObject panel = Make("Panel", Make("Canvas", dm.transform).transform);
+        GameObject box = Make("Box", panel.transform);
+        Make("Portrait", box.transform).Add<Image>();
+        TextMeshProUGUI text = Make("Text", box.transform).Add<TextMeshProUGUI>();
+        Make("Name", box.transform);
+        GameObject cont = Make("Continue", box.transform);
+        panel.SetActive(false);
+        dm.Add<DialogueManager>(d => { d.dialogueText = text; d.typingSpeed = 0.005f; });
+
+        GameObject journal = Make("JournalButton", canvas.transform);
+        journal.SetActive(false);
+        Make("GameManager").Add<GameManager>(g =>
+        {
+            g.audioClip = g.gameObject.Add<AudioSource>();
+            g.playAmount = tutorial ? 0 : 1;
+            g.craftingMenuQuibbJournalButton = journal;
+            g.dialogueScript = new DialogueScript { sentences = new[] { "Move", "Throw", "Hit", "Block", "Roll", "Items", "Craft", "Music", "Pause" } };
+            g.keySpawn = Make("KeySpawn", null, new Vector3(3, 0)).transform;
+            g.fruitSpawn = Make("FruitSpawn", null, new Vector3(-3, 0)).transform;
+            g.keyItemPickup = Prefab("Key");
+            g.fruitPickup = Prefab("Fruit");
+        });
+        Make("AudioManager").Add<AudioManager>(a => a.sounds = new[] { new Sound { name = "PlayerDeath", clip = new AudioClip { name = "death", length = 1 }, volume = 1, pitch = 1 } });
+        Make("StickWalls").Add<StickWallArray>();
+
+        GameObject hb = Make("HealthBar", canvas.transform);
+        HealthBar healthBar = hb.Add<HealthBar>(h =>
+        {
+            h.slider = hb.Add<Slider>();
+            h.healthBarFiller = Make("Fill", hb.transform).Add<Image>();
+            h.gradient = new Gradient();
+            h.gradient.SetKeys(new[] { new GradientColorKey(Color.red, 0), new GradientColorKey(Color.green, 1) }, new GradientAlphaKey[0]);
+        });
+
+        GameObject root = Make("Player", null, at);
+        root.Add<Player>();
+        GameObject body = Make("Randy", root.transform, at);
+        body.tag = "Player";
+        body.layer = PlayerLayer;
+        Animator animator = body.Add<Animator>(a => a.runtimeAnimatorController = PlayerController());
+        body.Add<Rigidbody2D>(r => r.drag = 5);
+        body.Add<CapsuleCollider2D>();
+        body.Add<SpriteRenderer>();
+        body.Add<Inventory>(i => { i.slots = new GameObject[0]; i.isFull = new bool[0]; });
+        body.Add<BleedDamageManager>(b => b.playerAnimator = animator);
+        body.Add<PlayerMovement>(m =>
+        {
+            m.atkPoint = Make("AtkPoint", body.transform, at + Vector3.right * 0.5f).transform;
+            m.rollSliderUI = Bar("RollBar", canvas.transform);
+        });
+        body.Add<PlayerStats>(s =>
+        {
+            s.healthbar = healthBar;
+            s.healthBarUI = hb;
+            s.deathMenuUI = death;
+            s.playerExtraLife = body.Add<ParticleSystem>();
+            s.foodBar = Bar("FoodBar", canvas.transform);
+        });
+        body.Add<PlayerCombat>(c =>
+        {
+            c.meleeSliderUI = Bar("MeleeBar", canvas.transform);
+            c.throwSliderUI = Bar("ThrowBar", canvas.transform);
+            c.enemyLayers = 1 << EnemyLayer;
+            c.thrownWeapon = Prefab("Knife", k =>
+            {
+                k.Add<Rigidbody2D>(r => r.bodyType = RigidbodyType2D.Kinematic);
+                k.Trigger(0.25f);
+                k.Add<Throwable>();
+            });
+        });
+        body.Add<ProneManager>();
+        return body;
+    }
+
+    /// <summary>
+    /// An enemy as its prefab is laid out: an empty container (what death removes) holding the
+    /// body with the AI, Seeker, Rigidbody2D, collider, animator and stats on the enemy layer; the
+    /// body is its own enemyGFX. Returns the container.
+    /// </summary>
+    public static GameObject Enemy<TAI, TStats>(Vector3 at, Action<TAI> ai = null, Action<TStats> stats = null)
+        where TAI : EnemyAI, new() where TStats : EnemyStats, new()
+    {
+        GameObject root = Make("Enemy", null, at);
+        GameObject body = Make("Body", root.transform, at);
+        body.layer = EnemyLayer;
+        Animator animator = body.Add<Animator>();
+        body.Add<CircleCollider2D>(c => c.radius = 0.5f);
+        body.Add<Seeker>();
+        body.Add<Rigidbody2D>(r => r.drag = 1.5f);
+        body.Add<TStats>(s => { s.enemy = body.transform; s.animator = animator; stats?.Invoke(s); });
+        body.Add<TAI>(e =>
+        {
+            e.enemyGFX = body.transform;
+            e.enemyAnimator = animator;
+            e.playerLayer = 1 << PlayerLayer;
+            e.startTime = 0.5f;
+            e.walkAwayTrans = Make("WalkAway", null, at + new Vector3(10, 0)).transform;
+            e.walkAudio = body.Add<AudioSource>();
+            e.audioClip = new AudioClip[0];
+            ai?.Invoke(e);
+        });
+        return root;
+    }
+}
