@@ -30,38 +30,18 @@ public class PlayerMovement : MonoBehaviour
     void Awake()
     {
         instance = this;
-        GetParts();
+        randy = transform;
+        randySprite = GetComponent<SpriteRenderer>();
+        rb = GetComponent<Rigidbody2D>();
+        animator = GetComponent<Animator>();
     }
 
     void Start()
     {
-        // Parts added to the body after this component woke are picked up here.
-        GetParts();
-
         if (rollSliderUI != null)
         {
             rollSliderUI.maxValue = startRollWaitTime;
             rollSliderUI.value = startRollWaitTime;
-        }
-    }
-
-    void GetParts()
-    {
-        if (randy == null)
-        {
-            randy = transform;
-        }
-        if (randySprite == null)
-        {
-            randySprite = GetComponent<SpriteRenderer>();
-        }
-        if (rb == null)
-        {
-            rb = GetComponent<Rigidbody2D>();
-        }
-        if (animator == null)
-        {
-            animator = GetComponent<Animator>();
         }
     }
 
