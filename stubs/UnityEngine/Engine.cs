@@ -281,8 +281,7 @@ namespace UnityEngine
             for (int i = 0; i < frames && !Application.quitCalled; i++) Frame();
         }
 
-        static IEnumerable<MonoBehaviour> Behaviours() =>
-            Live<MonoBehaviour>().OrderBy(mb => mb.GetType().GetCustomAttribute<DefaultExecutionOrder>(true)?.order ?? 0).ToArray();
+        static MonoBehaviour[] Behaviours() => Live<MonoBehaviour>().ToArray();
 
         static void Starts()
         {
