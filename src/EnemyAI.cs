@@ -176,6 +176,10 @@ public class EnemyAI : MonoBehaviour
                 target = StickWallArray.instance.stickWalls[i].gameObject.transform.GetChild(0).transform.GetChild(0).gameObject.transform; 
                 break;
             }
+            else
+            {
+                target = PlayerMovement.instance.randy;
+            }
         }
         if (player != null) 
         {
