@@ -65,8 +65,14 @@ namespace UnityEngine
             {
                 GameObject[] batch = pendingAwake.ToArray();
                 pendingAwake.Clear();
+                int before = destroys.Count;
                 foreach (GameObject go in batch)
                     if (!go.destroyed && !go.prefab && !go.awoken && go.activeInHierarchy) WakeObject(go);
+                // An object that destroys itself in Awake (a duplicate singleton) is gone before
+                // its Start, as in Unity.
+                var inAwake = destroys.Skip(before).Where(d => d.at <= Time.timeAsDouble).ToList();
+                destroys.RemoveAll(inAwake.Contains);
+                foreach (var d in inAwake) DestroyNow(d.obj);
             }
         }
 
