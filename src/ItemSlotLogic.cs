@@ -2,6 +2,13 @@ using UnityEngine;
 
 public class ItemSlotLogic : MonoBehaviour
 {
+    // Frees this slot's flag in the inventory once its item is gone.
+    void Update()
+    {
+        int i = Inventory.instance != null ? System.Array.IndexOf(Inventory.instance.slots, gameObject) : -1;
+        if (i >= 0 && transform.childCount == 0) Inventory.instance.isFull[i] = false;
+    }
+
     /// <summary>
     /// Uses the item in the slot's first child; an empty slot with no SpawnItem does nothing,
     /// though a slot with no child at all fails.
