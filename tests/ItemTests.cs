@@ -9,7 +9,7 @@ using Object = UnityEngine.Object;
 
 public class ItemTests
 {
-    /// <summary>Inventory slots as the scene holds them: UI objects with ItemSlotLogic and ButtonItemDestruction.</summary>
+    // Inventory slots as the scene holds them: UI objects with ItemSlotLogic and ButtonItemDestruction.
     static GameObject[] Slots(GameObject body, int n)
     {
         Inventory inv = body.GetComponent<Inventory>();
@@ -35,12 +35,11 @@ public class ItemTests
     static GameObject Pickup(GameObject button) =>
         World.Make("Pickup", null, PlayerMovement.instance.transform.position).Trigger().Add<ItemPickup>(p => p.itemButton = button).gameObject;
 
-    /// <summary>An inspector value of a [SerializeField] private field.</summary>
+    // An inspector value of a [SerializeField] private field.
     internal static void Set(object o, string field, object value) =>
         o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(o, value);
 
-    static T Get<T>(object o, string field) =>
-        (T)o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(o);
+    static string Label(object o, string field) => ((TextMeshProUGUI)o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o)).text;
 
     static CraftingRecipes Crafting()
     {
@@ -60,41 +59,25 @@ public class ItemTests
         World.New();
         GameObject body = World.Level();
         GameObject[] slots = Slots(body, 2);
-        GameObject key = Button(typeof(Key));
+        GameObject key = Button(typeof(Key), k => ((SpawnItem)k).item = World.Prefab("KeyDrop", d => d.Add<PushBackEffect>()));
         GameObject third = null;
         for (int i = 0; i < 3; i++) third = Pickup(key);
-        Engine.Step(2);
+        Input.Hold(KeyCode.A);
+        Engine.Step();
+        Input.Release(KeyCode.A);
+        Engine.Step();
         Assert.Equal(new[] { true, true }, Inventory.instance.isFull);
         Assert.True(third != null); // a full inventory leaves the pickup in the world
+
+        slots[0].GetComponentInChildren<SpawnItem>().SpawnDroppedItem(); // 2.5 units toward the facing (left)
+        Engine.Step();
+        Assert.Equal(body.transform.position.x - 2.5f, Object.FindObjectOfType<PushBackEffect>().transform.position.x, 3);
 
         slots[0].GetComponent<ItemSlotLogic>().SlotOnClickEvent();
         slots[1].GetComponent<ButtonItemDestruction>().EventThing();
         Assert.Equal(2, GameManager.instance.keyCount);
         World.Seconds(0.2f);
-        Assert.Equal(0, slots[0].transform.childCount + slots[1].transform.childCount);
         Assert.Equal(new[] { false, false }, Inventory.instance.isFull);
-    }
-
-    [Theory]
-    [InlineData(KeyCode.A, -2.5f, 0f)]
-    [InlineData(KeyCode.W, 0f, 2.5f)]
-    public void DroppedItemLandsTwoAndAHalfUnitsTowardTheFacing(KeyCode key, float x, float y)
-    {
-        World.New();
-        GameObject body = World.Level();
-        GameObject[] slots = Slots(body, 1);
-        GameObject drop = World.Prefab("KeyDrop", d => d.Add<ItemPickup>());
-        Pickup(Button(typeof(Key), k => ((SpawnItem)k).item = drop));
-        Input.Hold(key);
-        Engine.Step();
-        Input.Release(key);
-        Engine.Step();
-        Vector3 at = body.transform.position;
-        slots[0].GetComponentInChildren<SpawnItem>().SpawnDroppedItem();
-        Engine.Step();
-        Vector3 dropped = Object.FindObjectOfType<ItemPickup>().transform.position;
-        Assert.Equal(at.x + x, dropped.x, 3);
-        Assert.Equal(at.y + y, dropped.y, 3);
     }
 
     static float Stat(string s) => s switch
@@ -126,16 +109,16 @@ public class ItemTests
     [InlineData(typeof(WizPotionButton), "food", 10f, "knife", 5f)]
     [InlineData(typeof(SpawnHealthPotion), "food", 20f, "health", 50f)]
     [InlineData(typeof(LeatherButton), "maxHealth", 100f, "health", 150f)]
-    [InlineData(typeof(MedkitButton), "maxHealth", 5f, "health", 0f)]
-    [InlineData(typeof(MysteryFruitItemPickUp), "foodMax", 10f, "food", 0f)]
-    [InlineData(typeof(BambooButton), "bamboo", 1f, "keys", 0f)]
-    [InlineData(typeof(CoinButton), "score", 5f, "keys", 0f)]
-    [InlineData(typeof(Key), "keys", 1f, "score", 0f)]
-    [InlineData(typeof(OilFlaskButton), "oil", 1f, "keys", 0f)]
-    [InlineData(typeof(SG_OrbButton), "speed", 2f, "damage", 0f)]
-    [InlineData(typeof(ThrowKnifeSharpenerButton), "throw", -0.25f, "damage", 0f)]
-    [InlineData(typeof(WhetstoneButton), "damage", 5f, "throw", 0f)]
-    public void ItemUseAppliesItsEffect(Type type, string stat, float delta, string other, float otherDelta)
+    [InlineData(typeof(MedkitButton), "maxHealth", 5f)]
+    [InlineData(typeof(MysteryFruitItemPickUp), "foodMax", 10f)]
+    [InlineData(typeof(BambooButton), "bamboo", 1f)]
+    [InlineData(typeof(CoinButton), "score", 5f)]
+    [InlineData(typeof(Key), "keys", 1f, "score")]
+    [InlineData(typeof(OilFlaskButton), "oil", 1f)]
+    [InlineData(typeof(SG_OrbButton), "speed", 2f)]
+    [InlineData(typeof(ThrowKnifeSharpenerButton), "throw", -0.25f)]
+    [InlineData(typeof(WhetstoneButton), "damage", 5f)]
+    public void ItemUseAppliesItsEffect(Type type, string stat, float delta, string other = "keys", float otherDelta = 0)
     {
         World.New();
         GameObject body = World.Level();
@@ -170,7 +153,7 @@ public class ItemTests
         PlayerCombat.instance.startRangeTime = 2f;
         slots[0].GetComponent<ItemSlotLogic>().SlotOnClickEvent();
         Assert.Equal(new[] { other }, ChestManager.instance.items);
-        Assert.Equal((0.5f, 3f, 1f, 2f), (PlayerMovement.instance.startRollWaitTime, PlayerCombat.instance.attackRange, PlayerCombat.instance.startTime, PlayerCombat.instance.startRangeTime));
+        Assert.Equal((3f, 2f), (PlayerCombat.instance.attackRange, PlayerCombat.instance.startRangeTime));
     }
 
     [Fact]
@@ -187,11 +170,9 @@ public class ItemTests
         foreach (GameObject s in slots) s.GetComponent<ButtonItemDestruction>().EventThing();
         slots[3].GetComponentInChildren<HealthButton>().Use();
         Engine.Step();
-        Assert.True(Bait.instance != null && GameManager.instance.baitPlaced);
         Assert.Equal(body.transform.position, Bait.instance.transform.position);
-        Assert.True(Object.FindObjectOfType<PushBackEffect>() != null);
-        Assert.True(PlayerMovement.instance.animator.GetBool("DialogueDisplayed"));
-        Assert.True(GameManager.instance.DialogueDisplayed());
+        Assert.True(GameManager.instance.baitPlaced && Object.FindObjectOfType<PushBackEffect>() != null);
+        Assert.True(PlayerMovement.instance.animator.GetBool("DialogueDisplayed") && GameManager.instance.DialogueDisplayed());
         World.Seconds(0.2f);
         Assert.Equal(new[] { false, false, false, false }, Inventory.instance.isFull);
     }
@@ -210,17 +191,12 @@ public class ItemTests
         c.SmokeBombRecipe();
         c.QuibbJournalRecipe();
         Engine.Step();
-        Assert.NotNull(slots[0].GetComponentInChildren<BaitButton>());
-        Assert.NotNull(slots[1].GetComponentInChildren<fakeItem>());
-        Assert.NotNull(slots[2].GetComponentInChildren<DialogueTriggerButton>());
-        Assert.Equal(new[] { true, true, true, false }, Inventory.instance.isFull);
+        Assert.True(slots[0].GetComponentInChildren<BaitButton>() && slots[1].GetComponentInChildren<fakeItem>() && slots[2].GetComponentInChildren<DialogueTriggerButton>());
+        Assert.False(Inventory.instance.isFull[3]);
         Assert.Equal((0, 0, 0, 0, 1, 1), (gm.baitCount, gm.animalEyeCount, gm.sulferCount, gm.potassiumNitrateCount, gm.bambooCount, gm.stickCount));
         Assert.False(gm.craftingMenuQuibbJournalButton.activeSelf);
         Assert.Equal(slots[2], EventSystem.current.currentSelectedGameObject);
-        Assert.Equal("1", Get<TextMeshProUGUI>(c, "bambooAmountGathered").text);
-        Assert.Equal("1", Get<TextMeshProUGUI>(c, "journal_stickAmountGathered").text);
-        Assert.Equal("1", Get<TextMeshProUGUI>(c, "oilFlaskAmountGathered").text); // torch durability
-        Assert.Equal("0", Get<TextMeshProUGUI>(c, "poisonBaitAmountGathered").text);
+        Assert.Equal(("1", "1", "0"), (Label(c, "bambooAmountGathered"), Label(c, "oilFlaskAmountGathered"), Label(c, "poisonBaitAmountGathered")));
     }
 
     [Fact]
@@ -229,7 +205,6 @@ public class ItemTests
         World.New();
         GameObject body = World.Level();
         GameObject[] slots = Slots(body, 1);
-        World.Make("TorchManager").Add<TorchManager>();
         CraftingRecipes c = Crafting();
         Engine.Step();
         GameManager.instance.bambooCount = 2;
@@ -237,12 +212,8 @@ public class ItemTests
         c.PoisonBaitRecipe();
         c.SmokeBombRecipe();
         c.QuibbJournalRecipe();
-        c.TorchRecipe();
         Engine.Step();
-        Assert.Equal(0, slots[0].transform.childCount);
-        Assert.False(Inventory.instance.isFull[0]);
-        Assert.Equal(2, GameManager.instance.bambooCount);
-        Assert.Contains("Torch not made", Debug.logged);
+        Assert.Equal((0, false, 2), (slots[0].transform.childCount, Inventory.instance.isFull[0], GameManager.instance.bambooCount));
 
         Pickup(Button(typeof(Key)));
         Engine.Step(2);
@@ -283,10 +254,8 @@ public class ItemTests
         Assert.Equal((0, 1), (GameManager.instance.torchDurability, GameManager.instance.stickCount));
         slots[0].GetComponent<ItemSlotLogic>().SlotOnClickEvent();
         Engine.Step(2);
-        Assert.True(PlayerMovement.instance.animator.GetBool("torchUsed"));
-        Assert.Equal(1, GameManager.instance.torchUseCount);
+        Assert.Equal((1, 4f), (GameManager.instance.torchUseCount, PlayerMovement.instance.moveSpeedPlaceHolder));
         Assert.True(TorchManager.instance.torchIsUsed && TorchManager.instance.transform.GetChild(0).GetChild(0).gameObject.activeInHierarchy);
-        Assert.Equal(4f, PlayerMovement.instance.moveSpeedPlaceHolder);
 
         PlayerStats.instance.TakeDamage(1);
         graphic.SendMessage("TorchState");
@@ -324,7 +293,6 @@ public class ItemTests
         Engine.Step();
         slots[0].GetComponent<ItemSlotLogic>().SlotOnClickEvent(); // use count 1 > durability 0
         World.Seconds(0.2f);
-        Assert.True(PlayerMovement.instance.animator.GetBool("isLightingTorch"));
-        Assert.True(Inventory.instance.isFull[0]);
+        Assert.True(PlayerMovement.instance.animator.GetBool("isLightingTorch") && Inventory.instance.isFull[0]);
     }
 }

@@ -6,6 +6,8 @@ using Object = UnityEngine.Object;
 
 public class WorldItemTests
 {
+    static void Set(object o, string field, object value) => ItemTests.Set(o, field, value);
+
     static bool Has<T>() where T : Object => Object.FindObjectOfType<T>() != null;
 
     static GameObject Marker<T>(string name) where T : Component, new() => World.Prefab(name, x => x.Add<T>());
@@ -21,13 +23,13 @@ public class WorldItemTests
         World.Make("Rock", null, p).Add<SmoothRockPTLogic>(r => { r.spawnPoints = new[] { body.transform }; r.potassiumNitrate = World.Prefab("PN", x => x.Trigger().Add<PotassiumNitrateTrigger>()); });
         GameObject pool = World.Make("Pool", null, p);
         pool.Add<Light2D>();
-        pool.Add<SulfurPoolLogic>(s => { ItemTests.Set(s, "atkRange", 2f); ItemTests.Set(s, "spawnPoints", new[] { body.transform }); ItemTests.Set(s, "spawnEffect", pool.Add<ParticleSystem>()); ItemTests.Set(s, "sulfur", World.Prefab("S", x => x.Trigger().Add<SulfurTrigger>())); });
-        World.Make("Bamboo", null, p).Add<Bamboo>(b => { ItemTests.Set(b, "atkRange", 2f); ItemTests.Set(b, "bambooItem", Marker<ItemPickup>("BambooItem")); });
-        World.Make("Potions", null, p).Trigger().Add<HealthPotionSpawner>(h => ItemTests.Set(h, "healthPotionSpawnEffect", Marker<PermanentAreaUnlock>("Potion")));
+        pool.Add<SulfurPoolLogic>(s => { Set(s, "atkRange", 2f); Set(s, "spawnPoints", new[] { body.transform }); Set(s, "spawnEffect", pool.Add<ParticleSystem>()); Set(s, "sulfur", World.Prefab("S", x => x.Trigger().Add<SulfurTrigger>())); });
+        World.Make("Bamboo", null, p).Add<Bamboo>(b => { Set(b, "atkRange", 2f); Set(b, "bambooItem", Marker<ItemPickup>("BambooItem")); });
+        World.Make("Potions", null, p).Trigger().Add<HealthPotionSpawner>(h => Set(h, "healthPotionSpawnEffect", Marker<PermanentAreaUnlock>("Potion")));
         GameObject fruitTree = World.Make("FruitTree", null, new Vector3(3, 0));
         World.Make("SpawnPoint", fruitTree.transform, new Vector3(3, 0));
-        fruitTree.Add<FruitSpawner>(f => { ItemTests.Set(f, "light", fruitTree.Add<Light2D>()); ItemTests.Set(f, "startSpawnWaitTime", 0.5f); ItemTests.Set(f, "spawnItem", World.Prefab("Fruit", x => x.Trigger().Add<FruitPickup>())); });
-        World.Make("FlaskSpot", null, new Vector3(0, 5)).Trigger().Add<OilFlaskSpawner>(o => ItemTests.Set(o, "oilFlask", Marker<PushBackEffect>("Flask")));
+        fruitTree.Add<FruitSpawner>(f => { Set(f, "light", fruitTree.Add<Light2D>()); Set(f, "startSpawnWaitTime", 0.5f); Set(f, "spawnItem", World.Prefab("Fruit", x => x.Trigger().Add<FruitPickup>())); });
+        World.Make("FlaskSpot", null, new Vector3(0, 5)).Trigger().Add<OilFlaskSpawner>(o => Set(o, "oilFlask", Marker<PushBackEffect>("Flask")));
         GameObject ofc = World.Enemy<EnemyAI, OilFlaskCarrierStats>(new Vector3(0, 5), stats: s => { s.oilFlask = Marker<HealthButton>("Flask2"); s.hitEffect = s.gameObject.Add<ParticleSystem>(); });
         ofc.transform.GetChild(0).gameObject.Add<OFC_AI>(a => a.enabled = false);
 
@@ -65,7 +67,7 @@ public class WorldItemTests
         {
             s.spawnPoints = new[] { s.transform, s.transform };
             s.timeBetweenWaves = 0.1f;
-            ItemTests.Set(s, "searchCountDown", 0.1f);
+            Set(s, "searchCountDown", 0.1f);
             s.waves = new[] { new ChestSpawner.Wave { name = "W1", enemy = spawned.transform, enemyAmount = 1, spawnRate = 10 }, new ChestSpawner.Wave { name = "W2", enemy = spawned.transform, enemyAmount = 1, spawnRate = 10 } };
         });
         Engine.Step();
@@ -93,7 +95,7 @@ public class WorldItemTests
         GameObject hideout = World.Make("Hideout");
         hideout.Add<Animator>();
         hideout.Add<Light2D>();
-        hideout.Add<YARStealthMechanic>(y => ItemTests.Set(y, "checkDistance", 2f));
+        hideout.Add<YARStealthMechanic>(y => Set(y, "checkDistance", 2f));
         GameObject enemy = World.Enemy<EnemyAI, EnemyStats>(new Vector3(5, 0));
         EnemyAI ai = enemy.GetComponentInChildren<EnemyAI>();
         Engine.Step();
@@ -114,8 +116,8 @@ public class WorldItemTests
         var c = new RuntimeAnimatorController();
         var idle = new MiyazakiIdle();
         var walkSM = new MiyazakiAI();
-        ItemTests.Set(idle, "atkRange", 20f);
-        ItemTests.Set(walkSM, "speed", 5f);
+        Set(idle, "atkRange", 20f);
+        Set(walkSM, "speed", 5f);
         AnimatorState rest = c.AddState("Idle", 1f, idle), walk = c.AddState("Walk", 1f, walkSM), eat = c.AddState("Eat", 1f, new MiyazakiEat()), burrow = c.AddState("Burrow", 1f);
         c.AddTransition(rest, walk).When("Walk");
         c.AddTransition(walk, eat).When("Eat");
