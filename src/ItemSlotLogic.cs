@@ -2,11 +2,19 @@ using UnityEngine;
 
 public class ItemSlotLogic : MonoBehaviour
 {
-    // Frees this slot's flag in the inventory once its item is gone.
+    /// <summary>
+    /// Frees this slot's flag in the inventory once its item is gone.
+    /// </summary>
     void Update()
     {
-        int i = Inventory.instance != null ? System.Array.IndexOf(Inventory.instance.slots, gameObject) : -1;
-        if (i >= 0 && transform.childCount == 0) Inventory.instance.isFull[i] = false;
+        if (transform.childCount == 0 && Inventory.instance != null)
+        {
+            int i = System.Array.IndexOf(Inventory.instance.slots, gameObject);
+            if (i >= 0)
+            {
+                Inventory.instance.isFull[i] = false;
+            }
+        }
     }
 
     /// <summary>
