@@ -180,6 +180,12 @@ public class SquirrelAI : EnemyAI
         }
     }
 
+    public override IEnumerator AttackPlayer()
+    {
+        ThrowAcorn();
+        return base.AttackPlayer();
+    }
+
     /// <summary>
     /// Spawns the pending projectile once and clears the flag so one trigger gives one acorn.
     /// </summary>
