@@ -327,9 +327,10 @@ public class EnemyTests
         World.Seconds(0.2f);
         Assert.True(baby == null);
 
-        GameObject other = Baby(new Vector3(1, 3));
-        Melee(Body(other));
+        GameObject other = Baby(new Vector3(1, 0));
+        World.Tap(KeyCode.J);
         Assert.True(other == null);
+        Assert.Equal(84, P.currentHealth);
         Assert.Equal(0, GameManager.instance.scoreCount);
     }
 
