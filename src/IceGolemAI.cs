@@ -120,6 +120,12 @@ public class IceGolemAI : EnemyAI
         }
     }
 
+    public override System.Collections.IEnumerator AttackPlayer()
+    {
+        yield return null;
+        SpawnHead();
+    }
+
     private void OnDrawGizmosSelected()
     {
         if (enemyGFX == null)

@@ -25,7 +25,7 @@ public class LlamaStats : EnemyStats
         }
 
         //Disable the enemy
-        GetComponent<EnemyAI>().enabled = false;
+        GetComponent<LlamaAI>().enabled = false;
         GetComponent<Collider2D>().enabled = false;
 
         //Parent destroyed after delay time
