@@ -15,8 +15,10 @@ public class Spawned : MonoBehaviour
     public static int Count(string id) => count.TryGetValue(id, out int n) ? n : 0;
 }
 
-public class CreatureTests
+public class CreatureTests : IDisposable
 {
+    /// <summary>No creature may crash a frame: the stand-in logs exceptions as Unity does.</summary>
+    public void Dispose() => Assert.DoesNotContain(Debug.logged, l => l.StartsWith("Exception"));
     public const int PreyLayer = 10;
 
     internal static GameObject Drop(string id, Action<GameObject> build = null) => World.Prefab(id, g =>
@@ -67,6 +69,7 @@ public class CreatureTests
     static void Until(Func<bool> done, int frames = 1000)
     {
         for (int i = 0; i < frames && !done(); i++) Engine.Step();
+        Assert.True(done());
     }
 
     [Fact]
@@ -243,5 +246,170 @@ public class CreatureTests
         Assert.False(body.GetComponent<LlamaAI>().enabled);
         World.Seconds(5.1f);
         Assert.True(body == null);
+    }
+
+    [Fact]
+    public void J40_BirdNestAlarmsDropsBirdsAndLeavesBaitAndAnEye()
+    {
+        Start();
+        GameObject nest = World.Make("Nest", null, new Vector3(4, 0));
+        nest.layer = World.EnemyLayer;
+        nest.Add<Animator>();
+        nest.Add<CircleCollider2D>(c => c.radius = 0.5f);
+        AudioSource alarm = nest.Add<AudioSource>();
+        nest.Add<BirdAI>(b =>
+        {
+            b.lookRadius = 5; b.spawnDistance = 2; b.startAttackTime = 0.5f; b.alarmAudio = alarm;
+            b.attackRadiusLight = nest.Add<UnityEngine.Experimental.Rendering.Universal.Light2D>();
+            b.spawnPoints = new[] { World.Make("Branch", null, new Vector3(4, 1)).transform };
+            b.enemies = new[] { Drop("Bird") };
+        });
+        Stats<BirdStats>(nest, 20, s => { s.baitPickUpItem = Drop("Bait"); s.animalEye = Drop("Eye"); });
+        Engine.Step();
+        Assert.True(nest.GetComponent<Animator>().GetBool("Alarm"));
+        Assert.Equal(0, Spawned.Count("Bird"));
+        PlayerMovement.instance.rb.position = new Vector2(3, 0);
+        World.Seconds(1.2f);
+        Assert.Equal(2, Spawned.Count("Bird"));
+        Assert.Equal(2, alarm.playCount);
+        Strike(nest);
+        Assert.Equal(1, Spawned.Count("Bait"));
+        Assert.Equal(1, Spawned.Count("Eye"));
+        World.Seconds(2.1f);
+        Assert.True(nest == null);
+    }
+
+    /// <summary>A wave spawner of the game with one wave of one prefab; spawn point 0 is never used.</summary>
+    internal static T Spawner<T>(GameObject prefab, Vector3 at, float between = 0) where T : MonoBehaviour, new()
+    {
+        return World.Make(typeof(T).Name).Add<T>(sp =>
+        {
+            FieldInfo waves = typeof(T).GetField("waves");
+            Array list = Array.CreateInstance(waves.FieldType.GetElementType(), 1);
+            object wave = Activator.CreateInstance(waves.FieldType.GetElementType());
+            foreach (var (f, v) in new (string, object)[] { ("name", "w"), ("enemy", prefab.transform), ("enemyAmount", 1), ("spawnRate", 1f) })
+                wave.GetType().GetField(f).SetValue(wave, v);
+            list.SetValue(wave, 0);
+            waves.SetValue(sp, list);
+            Set(sp, "spawnPoints", new[] { World.Make("Unused").transform, World.Make("Point", null, at).transform });
+            Set(sp, "timeBetweenWaves", between);
+        });
+    }
+
+    internal static GameObject Prey<T>(string id, string tag, int health, Action<GameObject> build = null) where T : EnemyStats, new() => Drop(id, g =>
+    {
+        g.tag = tag;
+        g.layer = PreyLayer;
+        g.Add<CircleCollider2D>(c => c.radius = 0.5f);
+        g.Add<Animator>();
+        Stats<T>(g, health);
+        build?.Invoke(g);
+    });
+
+    internal static void Hunter(GameObject g)
+    {
+        g.Add<Seeker>();
+        g.Add<Rigidbody2D>(r => r.drag = 1.5f);
+    }
+
+    [Fact]
+    public void J41_JellyfishHuntFireflyWavesAndDieToMelee()
+    {
+        Start();
+        Spawner<FireFlySpawner>(Prey<FireFlyStats>("FireFly", "FireFly", 40), new Vector3(3, 3));
+        Spawner<JellyFishSpawner>(Prey<JellyStats>("Jelly", "JellyFish", 20, g =>
+        {
+            Hunter(g);
+            g.layer = World.EnemyLayer;
+            g.Add<JellyFishAI>(j => { j.enemyGFX = g.transform; j.enemyAnimator = g.GetComponent<Animator>(); j.fireFlyLayer = 1 << PreyLayer; j.atkRange = 1; j.startTime = 0.5f; });
+        }), new Vector3(6, 3));
+        Engine.Step();
+        GameObject firefly = FireFlySpawner.instance.targets[0];
+        Until(() => firefly == null);
+        Until(() => Spawned.Count("FireFly") == 2);
+        Assert.Contains("Wave Completed", Debug.logged);
+        GameObject jelly = JellyFishAI.instance.gameObject;
+        Strike(jelly);
+        Assert.True(jelly.GetComponent<Animator>().GetBool("isDead"));
+        Assert.False(jelly.GetComponent<JellyFishAI>().enabled);
+        World.Seconds(5.1f);
+        Assert.True(jelly == null);
+    }
+
+    [Fact]
+    public void J42_PenguinEatsTheFlowerThePolarBearEatsThePenguin()
+    {
+        Start();
+        Spawner<FlowerSpawner>(Prey<PlantStats>("Flower", "Plant", 40), new Vector3(3, 5));
+        Spawner<PenguinSpawner>(Prey<PenguinStats>("Penguin", "Penguin", 40, g =>
+        {
+            Hunter(g);
+            g.Add<PenguinAI>(p => { p.enemyGFX = g.transform; p.enemyAnimator = g.GetComponent<Animator>(); p.attackLayer = 1 << PreyLayer; p.atkRange = 1; p.startTime = 0.5f; });
+            g.GetComponent<PenguinStats>().animalEye = Drop("Eye");
+        }), new Vector3(6, 5));
+        Spawner<EnvironmentSpawner>(Prey<PolarBearStats>("Bear", "PolarBear", 20, g =>
+        {
+            Hunter(g);
+            g.layer = World.EnemyLayer;
+            g.Add<PolarBearAI>(p => { p.enemyGFX = g.transform; p.enemyAnimator = g.GetComponent<Animator>(); p.attackLayer = 1 << PreyLayer | 1 << World.PlayerLayer; p.atkRange = 1; p.startTime = 0.5f; p.lookRadius = 2; });
+        }), new Vector3(10, 5), 2);
+        Engine.Step();
+        GameObject flower = FlowerSpawner.instance.targets[0];
+        Until(() => !flower.GetComponent<Collider2D>().enabled);
+        Until(() => Spawned.Count("Eye") == 2);
+        GameObject bear = PolarBearAI.instance.gameObject;
+        Strike(bear);
+        Assert.False(bear.GetComponent<PolarBearAI>().enabled);
+        World.Seconds(5.1f);
+        Assert.True(bear == null && flower == null);
+    }
+
+    [Fact]
+    public void J43_OfcWalksToTheRockEatsDropsAFlaskAndGoesHome()
+    {
+        Start();
+        GameObject rock = World.Make("Rock", null, new Vector3(14, 0)).Trigger(1);
+        rock.Add<OilFlaskSpawner>(s => Set(s, "oilFlask", Drop("Flask")));
+        GameObject body = Body(new Vector3(10, 0));
+        ParticleSystem eating = body.Add<ParticleSystem>();
+        body.Add<OFC_AI>(o =>
+        {
+            o.enemyGFX = body.transform; o.enemyAnimator = body.GetComponent<Animator>(); o.offset = 0;
+            o.attackRangeLight = body.Add<UnityEngine.Experimental.Rendering.Universal.Light2D>();
+            o.rockTarget = rock.transform; o.originalPosition = World.Make("Home", null, new Vector3(10, 0)).transform;
+            o.startWaitTime = 1; o.lookRadius = 2;
+            Set(o, "eatingEffect", eating);
+        });
+        Until(() => eating.isPlaying);
+        Assert.True(body.transform.position.x > 12);
+        World.Seconds(0.5f);
+        Assert.Equal(1, Spawned.Count("Flask"));
+        World.Seconds(4);
+        Assert.True(body.transform.position.x < 12);
+    }
+
+    [Theory]
+    [InlineData("Bed", 200, 1, "image0")]
+    [InlineData("Bed", 200, 25, "image1")]
+    [InlineData("Bed", 200, 100, "image4")]
+    [InlineData("Bed", 200, 126, "image5")]
+    [InlineData("Bed", 200, 200, null)]
+    [InlineData("IceBerg", 100, 1, "icebergImage1")]
+    [InlineData("IceBerg", 100, 50, "icebergImage3")]
+    [InlineData("BirdNest", 100, 49, "image0")]
+    [InlineData("BirdNest", 100, 50, "image1")]
+    [InlineData("BirdNest", 100, 100, null)]
+    public void J44_DestructiblesShowTheirDamageBand(string kind, int health, int damage, string sprite)
+    {
+        Start();
+        GameObject body = Body(new Vector3(5, 0), box: kind == "Bed");
+        EnemyStats stats = kind == "Bed" ? Stats<BedStats>(body, health) : kind == "IceBerg"
+            ? Stats<IceBergStats>(body, health, s => { s.explosion = Drop("Blast"); s.iceGolemPrefab = Drop("Golem"); })
+            : Stats<BirdNestStats>(body, health);
+        foreach (FieldInfo f in stats.GetType().GetFields())
+            if (f.FieldType == typeof(Sprite)) f.SetValue(stats, new Sprite { name = f.Name });
+        Engine.Step();
+        stats.TakeDamage(damage);
+        Assert.Equal(sprite, body.GetComponent<SpriteRenderer>().sprite?.name);
     }
 }
