@@ -412,4 +412,36 @@ public class CreatureTests : IDisposable
         stats.TakeDamage(damage);
         Assert.Equal(sprite, body.GetComponent<SpriteRenderer>().sprite?.name);
     }
+
+    [Fact]
+    public void DroneShotDownExplodesAtOnce()
+    {
+        Start();
+        GameObject drone = World.Enemy<DroneAI, DroneStats>(new Vector3(1, 0), e => e.atkRange = 0,
+            s => { s.maxHealth = 20; s.explosionPrefab = Drop("Boom"); s.deathAudio = s.gameObject.Add<AudioSource>(); });
+        World.Tap(KeyCode.J);
+        Assert.Equal(1, Spawned.Count("Boom"));
+        Assert.True(drone == null);
+    }
+
+    [Theory]
+    [InlineData(typeof(FireFlySpawner), "FireFly", 1)]
+    [InlineData(typeof(JellyFishSpawner), "JellyFish", 10)]
+    [InlineData(typeof(PenguinSpawner), "Penguin", 1)]
+    [InlineData(typeof(FlowerSpawner), "Plant", 10)]
+    [InlineData(typeof(EnvironmentSpawner), "PolarBear", 10)]
+    public void SpawnersRepeatTheirWaveAtPointOneOnceItsKindIsGone(Type spawner, string tag, float firstSearch)
+    {
+        Start();
+        typeof(CreatureTests).GetMethod("Spawner", BindingFlags.NonPublic | BindingFlags.Static).MakeGenericMethod(spawner)
+            .Invoke(null, new object[] { Drop("Kin", g => g.tag = tag), new Vector3(2, 2), 0f });
+        World.Seconds(1);
+        Assert.Equal(new Vector3(2, 2), GameObject.FindWithTag(tag).transform.position);
+        UnityEngine.Object.Destroy(GameObject.FindWithTag(tag));
+        World.Seconds(firstSearch - 0.5f);
+        Assert.Equal(1, Spawned.Count("Kin"));
+        World.Seconds(1);
+        Assert.Equal(2, Spawned.Count("Kin"));
+        Assert.Contains("loop", Debug.logged);
+    }
 }
