@@ -6,19 +6,20 @@ using Pathfinding;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Host-side probe on prefabs: counts the clones the game makes of each.</summary>
-public class Spawned : MonoBehaviour
-{
-    public static Dictionary<string, int> count = new Dictionary<string, int>();
-    public string id;
-    void Awake() => count[id] = Count(id) + 1;
-    public static int Count(string id) => count.TryGetValue(id, out int n) ? n : 0;
-}
-
 public class CreatureTests : IDisposable
 {
+    /// <summary>Host-side probe on prefabs: counts the clones the game makes of each.</summary>
+    public class Spawned : MonoBehaviour
+    {
+        public static Dictionary<string, int> count = new Dictionary<string, int>();
+        public string id;
+        void Awake() => count[id] = Count(id) + 1;
+        public static int Count(string id) => count.TryGetValue(id, out int n) ? n : 0;
+    }
+
     /// <summary>No creature may crash a frame: the stand-in logs exceptions as Unity does.</summary>
     public void Dispose() => Assert.DoesNotContain(Debug.logged, l => l.StartsWith("Exception"));
+
     public const int PreyLayer = 10;
 
     internal static GameObject Drop(string id, Action<GameObject> build = null) => World.Prefab(id, g =>
