@@ -175,7 +175,7 @@ public class PenguinAI : MonoBehaviour
             {
                 AttackTarget();
             }
-            else if(JellyFishAI.instance != null && JellyFishAI.instance.enemyGFX != null)
+            else if(JellyFishAI.instance.enemyGFX != null)
             {
                 float distanceFromJelly = Vector2.Distance(enemyGFX.position, JellyFishAI.instance.enemyGFX.position);
 				if(distanceFromJelly <= atkRange)

@@ -341,6 +341,8 @@ public class CreatureTests : IDisposable
     public void J42_PenguinEatsTheFlowerThePolarBearEatsThePenguin()
     {
         Start();
+        // The penguins' scene holds jellyfish, which PenguinAI looks for when its flower is far.
+        World.Make("Jelly", null, new Vector3(-30, 0)).Add<JellyFishAI>(j => { j.enemyGFX = j.transform; j.enabled = false; });
         Spawner<FlowerSpawner>(Prey<PlantStats>("Flower", "Plant", 40), new Vector3(3, 5));
         Spawner<PenguinSpawner>(Prey<PenguinStats>("Penguin", "Penguin", 40, g =>
         {
