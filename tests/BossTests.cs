@@ -1,0 +1,119 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class BossTests
+{
+    const int GroundLayer = 10;
+
+    /// <summary>Registers the build list up to the boss's scene and loads it, so buildIndex matches.</summary>
+    static void InScene(int index, Action build)
+    {
+        for (int i = 0; i < index; i++) SceneManager.Register("Scene" + i, () => { });
+        SceneManager.Register("Boss", build);
+        SceneManager.LoadScene(index);
+        Engine.Step();
+    }
+
+    static bool Panel() => DialogueManager.instance.transform.GetChild(0).GetChild(0).gameObject.activeSelf;
+
+    static void StepUntil(Func<bool> done, int max = 500)
+    {
+        for (int i = 0; i < max && !done(); i++) Engine.Step();
+        Assert.True(done());
+    }
+
+    static bool In(GameObject go, string state) => go.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(state);
+
+    /// <summary>A boss body as its scene holds it: animator, body, box, FlipGraphic_Enemy and stats.</summary>
+    static GameObject Boss<TStats>(Vector3 at, RuntimeAnimatorController c, GameObject exit, GameObject projectile = null)
+        where TStats : BossStats, new()
+    {
+        GameObject boss = World.Make("Boss", null, at);
+        boss.layer = World.EnemyLayer;
+        Animator animator = boss.Add<Animator>(a => a.runtimeAnimatorController = c);
+        boss.Add<Rigidbody2D>();
+        boss.Add<BoxCollider2D>(b => b.size = Vector2.one);
+        boss.Add<FlipGraphic_Enemy>(f =>
+        {
+            f.projectile = projectile;
+            f.attackPoint = World.Make("AttackPoint", boss.transform, at + Vector3.left).transform;
+        });
+        boss.Add<TStats>(s =>
+        {
+            s.maxHealth = 25;
+            s.enemy = boss.transform;
+            s.animator = animator;
+            s.exit = exit;
+            s.dialougueSprite = World.Prefab("BossSprite", g => g.Add<BossSpriteDialogue>(d => d.flashBackDialogue = new DialogueScript { sentences = new[] { "Why?" } }));
+        });
+        return boss;
+    }
+
+    static GameObject Exit()
+    {
+        GameObject exit = World.Make("Exit");
+        exit.SetActive(false);
+        return exit;
+    }
+
+    static GameObject Bullet(float speed) => World.Prefab("Bullet", b =>
+    {
+        b.layer = World.EnemyLayer;
+        b.Trigger(0.2f);
+        b.Add<BulletMovement>(m => m.speed = speed);
+        b.Add<BulletStats>(s =>
+        {
+            s.maxHealth = 20;
+            s.enemy = b.transform;
+            s.sparks = World.Prefab("Sparks", p => p.Add<Sparks>(k => k.bulletPrefab = World.Prefab("Reflected", r =>
+            {
+                r.Trigger(0.2f);
+                r.Add<BulletMovement>(m => m.speed = speed);
+            })));
+        });
+    });
+
+    [Fact]
+    public void FrogShootsAndDiesOnlyToItsReflectedBullet()
+    {
+        World.New();
+        GameObject exit = null, frog = null;
+        InScene(10, () =>
+        {
+            World.Level();
+            exit = Exit();
+            World.Make("Ground", null, new Vector3(0, -1)).Add<BoxCollider2D>(b => b.size = new Vector2(40, 1.2f)).gameObject.layer = GroundLayer;
+            var c = new RuntimeAnimatorController();
+            AnimatorState walk = c.AddState("Walk", 1f, new FrogWalk { speed = 5 });
+            AnimatorState attack = c.AddState("Attack", 0.5f);
+            AnimatorState jump = c.AddState("Jump", 0.5f, new FrogJump { jumpFrequencyTimeHolder = 0.2f, jumpForceY = 5 });
+            c.AddTransition(walk, attack).When("Attack");
+            c.AddTransition(attack, walk).AfterExit(1f);
+            c.AddTransition(walk, jump).When("isJumping");
+            c.AddTransition(jump, walk).WhenBool("isGrounded", true).AfterExit(1f);
+            frog = Boss<FrogBossStats>(new Vector3(6, 0), c, exit, Bullet(-5));
+            frog.Add<GroundTrigger>(g => g.groundLayer = 1 << GroundLayer);
+        });
+        Assert.Equal(10, SceneManager.GetActiveScene().buildIndex);
+
+        StepUntil(() => In(frog, "Attack"));
+        Assert.InRange(frog.transform.position.x, 2.7f, 3.01f);
+        Assert.True(frog.GetComponent<Animator>().GetBool("isGrounded"));
+        frog.SendMessage("Attack");
+        GameObject bullet = GameObject.Find("Bullet(Clone)");
+        StepUntil(() => bullet.transform.position.x < 0.95f);
+        World.Tap(KeyCode.J);
+        Assert.True(bullet == null);
+        UnityEngine.Object.FindObjectOfType<Sparks>().SendMessage("AnimationEvent");
+        StepUntil(() => frog == null, 100);
+        Assert.True(exit.activeSelf);
+        Assert.True(GameManager.instance.hasFrogLegs);
+        Assert.Equal(100, PlayerStats.instance.currentHealth);
+        UnityEngine.Object.FindObjectOfType<BossSpriteDialogue>().SendMessage("AnimationEvent");
+        Assert.True(Panel());
+        Assert.DoesNotContain(Debug.logged, l => l.Contains("Exception"));
+    }
+}
