@@ -116,4 +116,57 @@ public class BossTests
         Assert.True(Panel());
         Assert.DoesNotContain(Debug.logged, l => l.Contains("Exception"));
     }
+
+    [Fact]
+    public void KingTakesDamageOnlyThroughKnockedBagsAndCoins()
+    {
+        World.New();
+        GameObject exit = null, king = null;
+        InScene(8, () =>
+        {
+            World.Level();
+            exit = Exit();
+            var c = new RuntimeAnimatorController();
+            AnimatorState walk = c.AddState("Walk", 1f, new King_Walk { speed = 1, startwaitTime = 0.5f });
+            AnimatorState attack = c.AddState("Attack", 0.5f, new KingProjectile());
+            AnimatorState knock = c.AddState("Knockback", 0.3f, new KingKnockback { speed = 2 });
+            c.AddTransition(walk, attack).When("Attack");
+            c.AddTransition(attack, walk).AfterExit(1f);
+            c.AddTransition(null, knock).When("Hurt");
+            c.AddTransition(knock, walk).AfterExit(1f);
+            GameObject bag = World.Prefab("MoneyBag", b =>
+            {
+                b.Trigger(0.25f);
+                b.Add<MoneyBag>(m => m.coins = World.Prefab("Coins", k => k.Trigger(0.25f).Add<Coins>()));
+            });
+            king = Boss<KingBossStats>(new Vector3(6, 0), c, exit, bag);
+            king.GetComponent<KingBossStats>().maxHealth = 45;
+        });
+        KingBossStats stats = king.GetComponent<KingBossStats>();
+        World.Tap(KeyCode.D); // the player faces the king
+
+        StepUntil(() => In(king, "Attack"));
+        Assert.InRange(king.transform.position.x, 2.3f, 2.6f);
+        king.SendMessage("Attack");
+        World.Tap(KeyCode.K);
+        StepUntil(() => stats.currentHealth < 45, 20);
+        Assert.Equal(20, stats.currentHealth); // the bag's 25; the knife flying on met a closed guard
+        Engine.Step(5);
+        Assert.True(GameObject.Find("Knife(Clone)") == null);
+        Assert.Equal(20, stats.currentHealth);
+        Assert.True(In(king, "Knockback"));
+        GameObject.Find("MoneyBag(Clone)").SendMessage("AnimationEvent");
+
+        GameObject coin = GameObject.Find("Coins(Clone)");
+        coin.transform.position = king.transform.position; // the coins fall onto the king
+        World.Seconds(3);
+        coin.SendMessage("AnimationEvent");
+        World.Tap(KeyCode.K);
+        StepUntil(() => king == null, 50);
+        Assert.True(exit.activeSelf);
+        Assert.True(GameManager.instance.destroyedStatue);
+        Assert.Equal(100, PlayerStats.instance.currentHealth);
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<BossSpriteDialogue>());
+        Assert.DoesNotContain(Debug.logged, l => l.Contains("Exception"));
+    }
 }
