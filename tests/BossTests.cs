@@ -169,4 +169,53 @@ public class BossTests
         Assert.NotNull(UnityEngine.Object.FindObjectOfType<BossSpriteDialogue>());
         Assert.DoesNotContain(Debug.logged, l => l.Contains("Exception"));
     }
+
+    [Fact]
+    public void NinjaRespawnsThroughSmokeUntilItsClonesAreSpent()
+    {
+        World.New();
+        World.Level();
+        GameObject exit = Exit();
+        World.Make("NinjaSpawn", null, new Vector3(6, 0)).Add<NinjaSpawn>(n => { n.totalClones = 1; n.exit = exit; });
+        var c = new RuntimeAnimatorController();
+        AnimatorState walk = c.AddState("Walk", 1f, new Ninja_Walk { startwaitTime = 1 });
+        AnimatorState attack = c.AddState("Attack", 0.4f);
+        AnimatorState dash = c.AddState("BackDash", 0.2f, new Ninja_BackDash());
+        AnimatorState tired = c.AddState("Exhaustion", 1.5f, new Ninja_Exhaustion());
+        c.AddTransition(walk, attack).When("Attack");
+        c.AddTransition(attack, dash).AfterExit(1f);
+        c.AddTransition(dash, tired).AfterExit(1f);
+        c.AddTransition(tired, walk).AfterExit(1f);
+        GameObject ninja = Engine.Prefab(Boss<NinjaStats>(new Vector3(6, 0), c, exit));
+        NinjaStats prefab = ninja.GetComponent<NinjaStats>();
+        prefab.maxHealth = 20;
+        prefab.regularSmokeCloud = World.Prefab("Smoke");
+        prefab.ninjaSpawnSmokeCloud = World.Prefab("SpawnSmoke", s => s.Add<SmokeCloudNinja>(k => k.ninja = ninja));
+        GameObject live = UnityEngine.Object.Instantiate(ninja);
+
+        for (int death = 1; death <= 3; death++)
+        {
+            StepUntil(() => In(live, "Attack"));
+            live.SendMessage("NinjaAttack");
+            Assert.Equal(100 - 25 * death, PlayerStats.instance.currentHealth);
+            StepUntil(() => In(live, "Exhaustion"));
+            Assert.InRange(live.transform.position.x, -0.5f, 1.2f);
+            World.Tap(KeyCode.J);
+            Assert.True(live == null);
+            SmokeCloudNinja smoke = UnityEngine.Object.FindObjectOfType<SmokeCloudNinja>();
+            Engine.Step();
+            Assert.Equal(death < 3, smoke != null);
+            Assert.Equal(death >= 2, exit.activeSelf); // opens once the last clone is spawned
+            if (death == 3) break;
+            smoke.SendMessage("InstantiateNinja");
+            smoke.SendMessage("DestroyCloud");
+            live = GameObject.Find("Boss(Clone)");
+            Engine.Step();
+            Assert.True(smoke == null);
+            Assert.Equal(new Vector3(6, 0), live.transform.position);
+        }
+        Assert.Equal(2, UnityEngine.Object.FindObjectOfType<NinjaSpawn>().ninjaCounter);
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<BossSpriteDialogue>());
+        Assert.DoesNotContain(Debug.logged, l => l.Contains("Exception"));
+    }
 }
