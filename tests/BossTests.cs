@@ -218,4 +218,45 @@ public class BossTests
         Assert.NotNull(UnityEngine.Object.FindObjectOfType<BossSpriteDialogue>());
         Assert.DoesNotContain(Debug.logged, l => l.Contains("Exception"));
     }
+
+    [Fact]
+    public void BossGuardOpensForOneHitPerCoin()
+    {
+        World.New();
+        World.Level();
+        BossStats boss = Boss<BossStats>(new Vector3(6, 0), null, Exit()).GetComponent<BossStats>();
+        boss.maxHealth = 100;
+        Engine.Step();
+        boss.TakeDamage(30);
+        Assert.Equal(100, boss.currentHealth);
+        World.Make("Coin", null, new Vector3(6, 0)).Trigger(0.25f).Add<Coins>();
+        Engine.Step();
+        boss.TakeDamage(30);
+        boss.TakeDamage(30);
+        Assert.Equal(70, boss.currentHealth);
+    }
+
+    [Theory]
+    [InlineData(8)]
+    [InlineData(10)]
+    public void BossFlagsAreSetOnlyInTheirOwnScene(int scene)
+    {
+        World.New();
+        BossStats frog = null, king = null;
+        InScene(scene, () =>
+        {
+            World.Level();
+            frog = Boss<FrogBossStats>(new Vector3(6, 0), null, Exit()).GetComponent<BossStats>();
+            king = Boss<KingBossStats>(new Vector3(-6, 0), null, Exit()).GetComponent<BossStats>();
+        });
+        foreach (BossStats boss in new[] { frog, king })
+        {
+            boss.isInvulnerable = false; // as a coin leaves it
+            boss.TakeDamage(25);
+        }
+        Engine.Step();
+        Assert.True(frog == null && king == null);
+        Assert.Equal(scene == 10, GameManager.instance.hasFrogLegs);
+        Assert.Equal(scene == 8, GameManager.instance.destroyedStatue);
+    }
 }
