@@ -76,6 +76,22 @@ public class BossTests
         });
     });
 
+    static GameObject Frog(Vector3 at, GameObject exit)
+    {
+        World.Make("Ground", null, new Vector3(0, -1)).Add<BoxCollider2D>(b => b.size = new Vector2(40, 1.2f)).gameObject.layer = GroundLayer;
+        var c = new RuntimeAnimatorController();
+        AnimatorState walk = c.AddState("Walk", 1f, new FrogWalk { speed = 5 });
+        AnimatorState attack = c.AddState("Attack", 0.5f);
+        AnimatorState jump = c.AddState("Jump", 0.5f, new FrogJump { jumpFrequencyTimeHolder = 0.2f, jumpForceY = 100 });
+        c.AddTransition(walk, attack).When("Attack");
+        c.AddTransition(attack, walk).AfterExit(1f);
+        c.AddTransition(walk, jump).When("isJumping");
+        c.AddTransition(jump, walk).WhenBool("isGrounded", true).AfterExit(1f);
+        GameObject frog = Boss<FrogBossStats>(at, c, exit, Bullet(-5));
+        frog.Add<GroundTrigger>(g => g.groundLayer = 1 << GroundLayer);
+        return frog;
+    }
+
     [Fact]
     public void FrogShootsAndDiesOnlyToItsReflectedBullet()
     {
@@ -85,17 +101,7 @@ public class BossTests
         {
             World.Level();
             exit = Exit();
-            World.Make("Ground", null, new Vector3(0, -1)).Add<BoxCollider2D>(b => b.size = new Vector2(40, 1.2f)).gameObject.layer = GroundLayer;
-            var c = new RuntimeAnimatorController();
-            AnimatorState walk = c.AddState("Walk", 1f, new FrogWalk { speed = 5 });
-            AnimatorState attack = c.AddState("Attack", 0.5f);
-            AnimatorState jump = c.AddState("Jump", 0.5f, new FrogJump { jumpFrequencyTimeHolder = 0.2f, jumpForceY = 5 });
-            c.AddTransition(walk, attack).When("Attack");
-            c.AddTransition(attack, walk).AfterExit(1f);
-            c.AddTransition(walk, jump).When("isJumping");
-            c.AddTransition(jump, walk).WhenBool("isGrounded", true).AfterExit(1f);
-            frog = Boss<FrogBossStats>(new Vector3(6, 0), c, exit, Bullet(-5));
-            frog.Add<GroundTrigger>(g => g.groundLayer = 1 << GroundLayer);
+            frog = Frog(new Vector3(6, 0), exit);
         });
         Assert.Equal(10, SceneManager.GetActiveScene().buildIndex);
 
@@ -258,5 +264,20 @@ public class BossTests
         Assert.True(frog == null && king == null);
         Assert.Equal(scene == 10, GameManager.instance.hasFrogLegs);
         Assert.Equal(scene == 8, GameManager.instance.destroyedStatue);
+    }
+
+    [Fact]
+    public void FrogTurnsToThePlayerAndJumpsOffWhenClose()
+    {
+        World.New();
+        World.Level(at: new Vector3(5, 0));
+        GameObject frog = Frog(new Vector3(3.5f, 0), Exit());
+        StepUntil(() => In(frog, "Jump"), 50);
+        Engine.Step(5);
+        Assert.True(frog.transform.position.y > 0.1f);
+        Assert.False(frog.GetComponent<Animator>().GetBool("isGrounded"));
+        frog.SendMessage("Attack");
+        World.Seconds(0.5f);
+        Assert.Equal(80, PlayerStats.instance.currentHealth); // the shot flies toward the player's side
     }
 }
