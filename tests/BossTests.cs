@@ -156,10 +156,10 @@ public class BossTests
         king.SendMessage("Attack");
         World.Tap(KeyCode.K);
         StepUntil(() => stats.currentHealth < 45, 20);
-        Assert.Equal(20, stats.currentHealth); // the bag's 25; the knife flying on met a closed guard
+        Assert.Equal(20, stats.currentHealth); // the bag's 25
         Engine.Step(5);
         Assert.True(GameObject.Find("Knife(Clone)") == null);
-        Assert.Equal(20, stats.currentHealth);
+        Assert.Equal(20, stats.currentHealth); // the knife flew on into a closed guard
         Assert.True(In(king, "Knockback"));
         GameObject.Find("MoneyBag(Clone)").SendMessage("AnimationEvent");
 
