@@ -4,9 +4,7 @@ namespace UnityEngine.Rendering.Universal
 {
     public class Light2D : Behaviour
     {
-        public float intensity = 1f;
         public float pointLightOuterRadius = 1f;
-        public Color color = Color.white;
     }
 }
 

@@ -48,7 +48,7 @@ namespace UnityEngine
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
         {
             AnimatorState s = Shown;
-            return s == null ? new AnimatorClipInfo[0] : new[] { new AnimatorClipInfo(s.clip, 1f) };
+            return s == null ? new AnimatorClipInfo[0] : new[] { new AnimatorClipInfo(s.clip) };
         }
 
         /// <summary>Enters the named state now: OnStateExit on the old state, OnStateEnter on the new.</summary>
@@ -69,7 +69,7 @@ namespace UnityEngine
         float NormalizedTime => state == null ? 0f : state.clip.length > 0f ? time / state.clip.length : 1f;
 
         AnimatorStateInfo Info(AnimatorState s) =>
-            s == null ? default : new AnimatorStateInfo(s.name, s == state ? NormalizedTime : 0f, s.clip.length);
+            s == null ? default : new AnimatorStateInfo(s.name, s == state ? NormalizedTime : 0f);
 
         /// <summary>Called by the frame loop after the Update pass with the scaled deltaTime; a
         /// paused game (dt 0) leaves every animator as it is.</summary>
@@ -142,7 +142,6 @@ namespace UnityEngine
     /// c.AddTransition(walk, hurt).When("Hurt");                  // trigger (consumed when it fires)
     /// c.AddTransition(hurt, walk).AfterExit(1f);                 // exit time, in normalized time
     /// c.AddTransition(null, dead).WhenBool("isDead", true);      // null = from any state
-    /// c.AddTransition(walk, run).WhenGreater("Speed", 0.1f);     // also WhenLess(name, value)
     /// animator.runtimeAnimatorController = c;
     /// </code>
     /// Conditions of one transition all have to hold. Each update fires at most one transition:
@@ -174,8 +173,6 @@ namespace UnityEngine
             transitions.Add(t);
             return t;
         }
-
-        public AnimatorState FindState(string name) => states.FirstOrDefault(s => s.name == name);
     }
 
     /// <summary>A state of a RuntimeAnimatorController: its name, its clip (same name, given length)
@@ -192,8 +189,6 @@ namespace UnityEngine
             clip = new AnimationClip { name = name, length = length };
             this.behaviours = new List<StateMachineBehaviour>(behaviours ?? new StateMachineBehaviour[0]);
         }
-
-        public override string ToString() => name;
     }
 
     /// <summary>A transition of a RuntimeAnimatorController; the fluent methods add its conditions.</summary>
@@ -201,22 +196,20 @@ namespace UnityEngine
     {
         internal readonly AnimatorState from, to;
         float? exitTime;
-        readonly List<(int kind, string param, bool flag, float threshold)> conditions = new List<(int, string, bool, float)>();
-        const int Trigger = 0, Bool = 1, Greater = 2, Less = 3;
+        readonly List<(int kind, string param, bool flag)> conditions = new List<(int, string, bool)>();
+        const int Trigger = 0, Bool = 1;
 
         internal AnimatorTransition(AnimatorState from, AnimatorState to) { this.from = from; this.to = to; }
 
         /// <summary>When the trigger is set (firing consumes it).</summary>
-        public AnimatorTransition When(string trigger) => Add(Trigger, trigger, true, 0f);
-        public AnimatorTransition WhenBool(string name, bool value) => Add(Bool, name, value, 0f);
-        public AnimatorTransition WhenGreater(string name, float value) => Add(Greater, name, false, value);
-        public AnimatorTransition WhenLess(string name, float value) => Add(Less, name, false, value);
+        public AnimatorTransition When(string trigger) => Add(Trigger, trigger, true);
+        public AnimatorTransition WhenBool(string name, bool value) => Add(Bool, name, value);
         /// <summary>Only once the state's normalized time has reached exitTime (1 = the clip played once).</summary>
         public AnimatorTransition AfterExit(float exitTime) { this.exitTime = exitTime; return this; }
 
-        AnimatorTransition Add(int kind, string param, bool flag, float threshold)
+        AnimatorTransition Add(int kind, string param, bool flag)
         {
-            conditions.Add((kind, param, flag, threshold));
+            conditions.Add((kind, param, flag));
             return this;
         }
 
@@ -228,10 +221,7 @@ namespace UnityEngine
             if (exitTime != null && a.GetCurrentAnimatorStateInfo(0).normalizedTime < exitTime.Value - 1e-4f) return false; // float sums of dt
             foreach (var c in conditions)
             {
-                bool holds = c.kind == Trigger ? a.IsTriggerSet(c.param)
-                    : c.kind == Bool ? a.GetBool(c.param) == c.flag
-                    : c.kind == Greater ? a.GetFloat(c.param) > c.threshold
-                    : a.GetFloat(c.param) < c.threshold;
+                bool holds = c.kind == Trigger ? a.IsTriggerSet(c.param) : a.GetBool(c.param) == c.flag;
                 if (!holds) return false;
             }
             return true;
@@ -255,13 +245,11 @@ namespace UnityEngine
     {
         readonly string stateName;
         public float normalizedTime { get; }
-        public float length { get; }
 
-        internal AnimatorStateInfo(string stateName, float normalizedTime, float length)
+        internal AnimatorStateInfo(string stateName, float normalizedTime)
         {
             this.stateName = stateName;
             this.normalizedTime = normalizedTime;
-            this.length = length;
         }
 
         /// <summary>The state's name, or its path "Base Layer.Name".</summary>
@@ -271,8 +259,7 @@ namespace UnityEngine
     public struct AnimatorClipInfo
     {
         public AnimationClip clip { get; }
-        public float weight { get; }
-        internal AnimatorClipInfo(AnimationClip clip, float weight) { this.clip = clip; this.weight = weight; }
+        internal AnimatorClipInfo(AnimationClip clip) { this.clip = clip; }
     }
 
     public class AnimationClip : Object

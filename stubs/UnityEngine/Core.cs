@@ -3,7 +3,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -23,7 +22,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object => Engine.Clone(original, null, false, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
             => Engine.Clone(original, null, false, t => { t.position = position; t.rotation = rotation; });
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Engine.Clone(original, parent, false, null);
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
             => Engine.Clone(original, parent, worldPositionStays, null);
 
@@ -51,7 +49,6 @@ namespace UnityEngine
         public int layer;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -112,10 +109,7 @@ namespace UnityEngine
             return default;
         }
 
-        public bool CompareTag(string t) => tag == t;
-
         public void SendMessage(string methodName) => Engine.Send(this, methodName, Engine.NoArg);
-        public void SendMessage(string methodName, object value) => Engine.Send(this, methodName, value);
 
         public static GameObject FindGameObjectWithTag(string tag)
         {
@@ -137,10 +131,8 @@ namespace UnityEngine
         GameObject owner;
         public GameObject gameObject { get => owner; internal set => owner = value; }
         public Transform transform => owner.transform;
-        public string tag { get => owner.tag; set => owner.tag = value; }
         public T GetComponent<T>() => owner.GetComponent<T>();
         public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
-        public bool CompareTag(string t) => owner.tag == t;
         public void SendMessage(string methodName) => owner.SendMessage(methodName);
     }
 
@@ -158,7 +150,6 @@ namespace UnityEngine
                     Engine.Send(mb, value ? "OnEnable" : "OnDisable", Engine.NoArg);
             }
         }
-        public bool isActiveAndEnabled => isEnabled && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -174,17 +165,12 @@ namespace UnityEngine
             co.Advance();
             return co;
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
         public void StopAllCoroutines() { foreach (Coroutine co in routines) co.done = true; }
 
-        public void Invoke(string methodName, float time) => timers.Add(new Engine.Timer(methodName, time, -1));
         public void InvokeRepeating(string methodName, float time, float repeatRate) => timers.Add(new Engine.Timer(methodName, time, repeatRate));
-        public void CancelInvoke() => timers.Clear();
-        public void CancelInvoke(string methodName) => timers.RemoveAll(t => t.method == methodName);
-        public static void print(object message) => Debug.Log(message);
     }
 
-    public sealed class Transform : Component, IEnumerable
+    public sealed class Transform : Component
     {
         internal Transform parentT;
         internal readonly List<Transform> children = new List<Transform>();
@@ -196,7 +182,6 @@ namespace UnityEngine
         public Transform root => parentT == null ? this : parentT.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         public Vector3 lossyScale
         {
@@ -230,16 +215,12 @@ namespace UnityEngine
             }
         }
 
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;
 
         public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-        public void Translate(Vector3 translation) => position += translation;
 
-        public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
         {
             Vector3 pos = position;
@@ -252,12 +233,6 @@ namespace UnityEngine
             if (p != null && p.gameObject.prefab) Engine.MarkPrefab(gameObject);
             if (!was && gameObject.activeInHierarchy) Engine.Activated(gameObject);
             else if (was && !gameObject.activeInHierarchy) Engine.Deactivated(gameObject);
-        }
-
-        public Transform Find(string n)
-        {
-            foreach (Transform c in children) if (c.name == n || c.gameObject.name == n) return c;
-            return null;
         }
 
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
@@ -288,7 +263,6 @@ namespace UnityEngine
                 waitingOn = y;
                 if (y is IEnumerator nested) { stack.Push(nested); continue; }
                 if (y is WaitForSeconds w) resumeAt = Time.timeAsDouble + w.seconds;
-                if (y is WaitForSecondsRealtime r) resumeAt = Time.realtimeSinceStartup + r.seconds;
                 return;
             }
             done = true;
@@ -299,7 +273,6 @@ namespace UnityEngine
             switch (waitingOn)
             {
                 case WaitForSeconds _: return Time.timeAsDouble + 1e-6 >= resumeAt;
-                case WaitForSecondsRealtime _: return Time.realtimeSinceStartup + 1e-6 >= resumeAt;
                 case Coroutine other: return other.done;
                 default: return true;
             }
@@ -312,16 +285,11 @@ namespace UnityEngine
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public sealed class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal readonly float seconds;
-        public WaitForSecondsRealtime(float time) { seconds = time; }
-    }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class SpaceAttribute : Attribute { public SpaceAttribute() { } }
     [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute(int minLines, int maxLines) { } }
 }

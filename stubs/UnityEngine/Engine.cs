@@ -16,7 +16,6 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static double fixedTime;
         internal static bool inFixed;
-        public static int frameCount { get; private set; }
 
         /// <summary>Live scene objects (not destroyed, not prefabs), in creation order.</summary>
         internal static IEnumerable<GameObject> Objects() => objects.Where(o => !o.destroyed && !o.prefab).ToArray();
@@ -122,8 +121,6 @@ namespace UnityEngine
                     .FirstOrDefault(m => m.Name == name && m.GetParameters().Length <= 1);
             return methods[(type, name)] = found;
         }
-
-        internal static bool Has(MonoBehaviour mb, string name) => Method(mb.GetType(), name) != null;
 
         /// <summary>Calls a message on one behaviour; exceptions are logged as Unity does.</summary>
         internal static void Send(MonoBehaviour mb, string name, object arg)
@@ -308,7 +305,6 @@ namespace UnityEngine
         static void Frame()
         {
             Flush();
-            frameCount++;
             Time.Advance();
             Input.BeginFrame();
             Starts();
@@ -341,7 +337,7 @@ namespace UnityEngine
                 foreach (Timer t in mb.timers.ToArray())
                 {
                     if (mb.destroyed || !mb.timers.Contains(t) || Time.timeAsDouble + 1e-6 < t.due) continue;
-                    if (t.repeat < 0) mb.timers.Remove(t); else t.due += Math.Max(t.repeat, 1e-4);
+                    t.due += Math.Max(t.repeat, 1e-4);
                     Send(mb, t.method, NoArg);
                 }
             }
@@ -369,7 +365,6 @@ namespace UnityEngine
             pendingAwake.Clear();
             destroys.Clear();
             fixedTime = 0;
-            frameCount = 0;
             Time.Reset();
             Input.Reset();
             Physics2D.Reset();
@@ -399,22 +394,17 @@ namespace UnityEngine
         public const float frameTime = 0.02f;
         static float frameDelta;
         public static float deltaTime => Engine.inFixed ? fixedDeltaTime * (timeScale > 0 ? 1 : 0) : frameDelta;
-        public static float unscaledDeltaTime => frameTime;
-        public static float time => (float)now;
         internal static double timeAsDouble => now;
-        public static float realtimeSinceStartup { get; private set; }
-        public static float fixedTime => (float)now;
 
         internal static void Advance()
         {
             frameDelta = frameTime * timeScale;
             now += frameDelta;
-            realtimeSinceStartup += frameTime;
         }
 
         internal static void Reset()
         {
-            now = 0; frameDelta = 0; realtimeSinceStartup = 0; timeScale = 1f; fixedDeltaTime = 0.02f;
+            now = 0; frameDelta = 0; timeScale = 1f; fixedDeltaTime = 0.02f;
         }
     }
 
@@ -435,10 +425,7 @@ namespace UnityEngine
         public static void Quit() => quitCalled = true;
     }
 
-    public class MissingReferenceException : Exception
-    {
-        public MissingReferenceException(string message) : base(message) { }
-    }
+    public class MissingReferenceException : Exception { }
 
     public static class Cursor { public static bool visible = true; }
     public static class Screen { public static bool fullScreen = true; }

@@ -6,16 +6,15 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None, Backspace, Tab, Return, Escape, Space, LeftShift,
-        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        None, Tab, Return, Escape, Space,
+        A, D, I, J, K, L, M, N, Q, S, W,
         UpArrow, DownArrow, RightArrow, LeftArrow
     }
 
     public static class Input
     {
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), last = new HashSet<KeyCode>(),
-            down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>(), taps = new HashSet<KeyCode>();
+            down = new HashSet<KeyCode>(), taps = new HashSet<KeyCode>();
 
         static readonly Dictionary<string, KeyCode[]> buttons = new Dictionary<string, KeyCode[]>
         {
@@ -39,9 +38,8 @@ namespace UnityEngine
 
         internal static void BeginFrame()
         {
-            down.Clear(); up.Clear();
+            down.Clear();
             foreach (KeyCode k in held) if (!last.Contains(k)) down.Add(k);
-            foreach (KeyCode k in last) if (!held.Contains(k)) up.Add(k);
             last.Clear(); last.UnionWith(held);
         }
 
@@ -51,11 +49,9 @@ namespace UnityEngine
             taps.Clear();
         }
 
-        internal static void Reset() { held.Clear(); last.Clear(); down.Clear(); up.Clear(); taps.Clear(); }
+        internal static void Reset() { held.Clear(); last.Clear(); down.Clear(); taps.Clear(); }
 
-        public static bool GetKey(KeyCode key) => last.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
 
         static bool Any(string name, HashSet<KeyCode> set)
         {
@@ -65,7 +61,6 @@ namespace UnityEngine
         }
         public static bool GetButton(string buttonName) => Any(buttonName, last);
         public static bool GetButtonDown(string buttonName) => Any(buttonName, down);
-        public static bool GetButtonUp(string buttonName) => Any(buttonName, up);
 
         public static float GetAxisRaw(string axisName)
         {
@@ -75,6 +70,5 @@ namespace UnityEngine
             foreach (KeyCode k in a.pos) if (last.Contains(k)) { v += 1; break; }
             return v;
         }
-        public static float GetAxis(string axisName) => GetAxisRaw(axisName);
     }
 }

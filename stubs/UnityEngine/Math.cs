@@ -1,10 +1,9 @@
 // Stand-in of Unity's maths types (Vector2, Vector3, Quaternion, Mathf, Random, Color, Gradient) for the game's scripts.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
-    public struct Vector2 : IEquatable<Vector2>
+    public struct Vector2
     {
         public const float kEpsilon = 0.00001f;
         public float x;
@@ -14,9 +13,7 @@ namespace UnityEngine
 
         public static Vector2 zero => new Vector2(0f, 0f);
         public static Vector2 one => new Vector2(1f, 1f);
-        public static Vector2 up => new Vector2(0f, 1f);
         public static Vector2 down => new Vector2(0f, -1f);
-        public static Vector2 left => new Vector2(-1f, 0f);
         public static Vector2 right => new Vector2(1f, 0f);
 
         public float sqrMagnitude => x * x + y * y;
@@ -35,13 +32,6 @@ namespace UnityEngine
         }
 
         public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
-        public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
-
-        public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-        }
 
         public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDistanceDelta)
         {
@@ -55,9 +45,7 @@ namespace UnityEngine
 
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-        public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-        public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
         public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
 
         public static bool operator ==(Vector2 a, Vector2 b)
@@ -70,19 +58,11 @@ namespace UnityEngine
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0f);
 
-        public bool Equals(Vector2 other) => x.Equals(other.x) && y.Equals(other.y);
-        public override bool Equals(object other) => other is Vector2 v && Equals(v);
+        public override bool Equals(object other) => other is Vector2 v && x.Equals(v.x) && y.Equals(v.y);
         public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2);
-
-        public override string ToString() => ToString("F2");
-        public string ToString(string format)
-        {
-            CultureInfo c = CultureInfo.InvariantCulture;
-            return "(" + x.ToString(format, c) + ", " + y.ToString(format, c) + ")";
-        }
     }
 
-    public struct Vector3 : IEquatable<Vector3>
+    public struct Vector3
     {
         public const float kEpsilon = 0.00001f;
         public float x;
@@ -95,29 +75,13 @@ namespace UnityEngine
         public static Vector3 zero => new Vector3(0f, 0f, 0f);
         public static Vector3 one => new Vector3(1f, 1f, 1f);
         public static Vector3 up => new Vector3(0f, 1f, 0f);
-        public static Vector3 down => new Vector3(0f, -1f, 0f);
         public static Vector3 left => new Vector3(-1f, 0f, 0f);
         public static Vector3 right => new Vector3(1f, 0f, 0f);
         public static Vector3 forward => new Vector3(0f, 0f, 1f);
-        public static Vector3 back => new Vector3(0f, 0f, -1f);
 
-        public float sqrMagnitude => x * x + y * y + z * z;
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
 
-        public Vector3 normalized
-        {
-            get { Vector3 v = this; v.Normalize(); return v; }
-        }
-
-        public void Normalize()
-        {
-            float mag = magnitude;
-            if (mag > kEpsilon) { x /= mag; y /= mag; z /= mag; }
-            else { x = 0f; y = 0f; z = 0f; }
-        }
-
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
-        public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
         {
@@ -125,24 +89,10 @@ namespace UnityEngine
             return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
         }
 
-        public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
-        {
-            float dx = target.x - current.x, dy = target.y - current.y, dz = target.z - current.z;
-            float sqDist = dx * dx + dy * dy + dz * dz;
-            if (sqDist == 0f || (maxDistanceDelta >= 0f && sqDist <= maxDistanceDelta * maxDistanceDelta))
-                return target;
-            float dist = (float)Math.Sqrt(sqDist);
-            return new Vector3(current.x + dx / dist * maxDistanceDelta,
-                               current.y + dy / dist * maxDistanceDelta,
-                               current.z + dz / dist * maxDistanceDelta);
-        }
-
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-        public static Vector3 operator *(float d, Vector3 a) => new Vector3(a.x * d, a.y * d, a.z * d);
-        public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
 
         public static bool operator ==(Vector3 a, Vector3 b)
         {
@@ -151,21 +101,12 @@ namespace UnityEngine
         }
         public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
 
-        public bool Equals(Vector3 other) => x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z);
-        public override bool Equals(object other) => other is Vector3 v && Equals(v);
+        public override bool Equals(object other) => other is Vector3 v && x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z);
         public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2);
-
-        public override string ToString() => ToString("F2");
-        public string ToString(string format)
-        {
-            CultureInfo c = CultureInfo.InvariantCulture;
-            return "(" + x.ToString(format, c) + ", " + y.ToString(format, c) + ", " + z.ToString(format, c) + ")";
-        }
     }
 
-    public struct Quaternion : IEquatable<Quaternion>
+    public struct Quaternion
     {
-        public const float kEpsilon = 0.000001f;
         public float x;
         public float y;
         public float z;
@@ -192,55 +133,6 @@ namespace UnityEngine
 
         public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
 
-        public static Quaternion Inverse(Quaternion q)
-        {
-            float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
-            if (n == 0f) return q;
-            return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
-        }
-
-        public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                double n = Math.Sqrt((double)x * x + (double)y * y + (double)z * z + (double)w * w);
-                if (n == 0) return Vector3.zero;
-                double qx = x / n, qy = y / n, qz = z / n, qw = w / n;
-                // Rotation matrix entries of R = Ry * Rx * Rz.
-                double m00 = 1 - 2 * (qy * qy + qz * qz);
-                double m02 = 2 * (qx * qz + qy * qw);
-                double m10 = 2 * (qx * qy + qz * qw);
-                double m11 = 1 - 2 * (qx * qx + qz * qz);
-                double m12 = 2 * (qy * qz - qx * qw);
-                double m20 = 2 * (qx * qz - qy * qw);
-                double m22 = 1 - 2 * (qx * qx + qy * qy);
-                double sx = Math.Max(-1.0, Math.Min(1.0, -m12));
-                double ex = Math.Asin(sx), ey, ez;
-                if (Math.Abs(sx) < 0.9999995)
-                {
-                    ey = Math.Atan2(m02, m22);
-                    ez = Math.Atan2(m10, m11);
-                }
-                else
-                {
-                    ey = Math.Atan2(-m20, m00);
-                    ez = 0;
-                }
-                return new Vector3(Wrap(ex), Wrap(ey), Wrap(ez));
-            }
-            set { this = Euler(value); }
-        }
-
-        static float Wrap(double radians)
-        {
-            float d = (float)(radians * (180.0 / Math.PI)) % 360f;
-            if (d < 0f) d += 360f;
-            if (d >= 360f || d == 0f) d = 0f; // also turns -0 into 0
-            return d;
-        }
-
         public static Quaternion operator *(Quaternion a, Quaternion b)
         {
             return new Quaternion(
@@ -261,19 +153,6 @@ namespace UnityEngine
                 v.y + q.w * ty + (q.z * tx - q.x * tz),
                 v.z + q.w * tz + (q.x * ty - q.y * tx));
         }
-
-        public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 1f - kEpsilon;
-        public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
-
-        public bool Equals(Quaternion other) => x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w);
-        public override bool Equals(object other) => other is Quaternion q && Equals(q);
-        public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
-
-        public override string ToString()
-        {
-            CultureInfo c = CultureInfo.InvariantCulture;
-            return "(" + x.ToString("F5", c) + ", " + y.ToString("F5", c) + ", " + z.ToString("F5", c) + ", " + w.ToString("F5", c) + ")";
-        }
     }
 
     public static class Mathf
@@ -281,39 +160,19 @@ namespace UnityEngine
         public const float PI = (float)Math.PI;
         public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
-        public const float Infinity = float.PositiveInfinity;
-        public const float NegativeInfinity = float.NegativeInfinity;
-        public static readonly float Epsilon = float.Epsilon;
 
         public static float Abs(float f) => Math.Abs(f);
-        public static int Abs(int v) => Math.Abs(v);
-        public static float Sign(float f) => f >= 0f ? 1f : -1f;
-        public static float Min(float a, float b) => a < b ? a : b;
         public static int Min(int a, int b) => a < b ? a : b;
         public static float Max(float a, float b) => a > b ? a : b;
         public static int Max(int a, int b) => a > b ? a : b;
 
         public static float Clamp(float value, float min, float max) => value < min ? min : (value > max ? max : value);
-        public static int Clamp(int value, int min, int max) => value < min ? min : (value > max ? max : value);
         public static float Clamp01(float value) => value < 0f ? 0f : (value > 1f ? 1f : value);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 
-        public static float MoveTowards(float current, float target, float maxDelta)
-        {
-            if (Math.Abs(target - current) <= maxDelta) return target;
-            return current + Sign(target - current) * maxDelta;
-        }
-
-        public static bool Approximately(float a, float b)
-            => Math.Abs(b - a) < Math.Max(0.000001f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
-
         public static int RoundToInt(float f) => (int)Math.Round(f);
-        public static int FloorToInt(float f) => (int)Math.Floor(f);
         public static int CeilToInt(float f) => (int)Math.Ceiling(f);
 
-        public static float Sqrt(float f) => (float)Math.Sqrt(f);
-        public static float Sin(float f) => (float)Math.Sin(f);
-        public static float Cos(float f) => (float)Math.Cos(f);
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
     }
 
@@ -324,7 +183,7 @@ namespace UnityEngine
         public static void InitState(int seed) { rng = new System.Random(seed); }
 
         // Uniform in [0, 1], both ends included.
-        public static float value => (float)(rng.Next(0, int.MaxValue) / (double)(int.MaxValue - 1));
+        static float value => (float)(rng.Next(0, int.MaxValue) / (double)(int.MaxValue - 1));
 
         // Float version: min and max both inclusive.
         public static float Range(float minInclusive, float maxInclusive)
@@ -340,7 +199,7 @@ namespace UnityEngine
         }
     }
 
-    public struct Color : IEquatable<Color>
+    public struct Color
     {
         public float r;
         public float g;
@@ -348,38 +207,15 @@ namespace UnityEngine
         public float a;
 
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public Color(float r, float g, float b) { this.r = r; this.g = g; this.b = b; a = 1f; }
 
         public static Color red => new Color(1f, 0f, 0f, 1f);
         public static Color green => new Color(0f, 1f, 0f, 1f);
-        public static Color blue => new Color(0f, 0f, 1f, 1f);
         public static Color white => new Color(1f, 1f, 1f, 1f);
-        public static Color black => new Color(0f, 0f, 0f, 1f);
-        public static Color yellow => new Color(1f, 0.92156863f, 0.015686275f, 1f);
-        public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1f);
-        public static Color clear => new Color(0f, 0f, 0f, 0f);
 
         public static Color Lerp(Color a, Color b, float t)
         {
             t = Mathf.Clamp01(t);
             return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-        }
-
-        public static bool operator ==(Color x, Color y)
-        {
-            float dr = x.r - y.r, dg = x.g - y.g, db = x.b - y.b, da = x.a - y.a;
-            return dr * dr + dg * dg + db * db + da * da < Vector3.kEpsilon * Vector3.kEpsilon;
-        }
-        public static bool operator !=(Color x, Color y) => !(x == y);
-
-        public bool Equals(Color other) => r.Equals(other.r) && g.Equals(other.g) && b.Equals(other.b) && a.Equals(other.a);
-        public override bool Equals(object other) => other is Color c && Equals(c);
-        public override int GetHashCode() => r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1);
-
-        public override string ToString()
-        {
-            CultureInfo c = CultureInfo.InvariantCulture;
-            return "RGBA(" + r.ToString("F3", c) + ", " + g.ToString("F3", c) + ", " + b.ToString("F3", c) + ", " + a.ToString("F3", c) + ")";
         }
     }
 
@@ -409,22 +245,10 @@ namespace UnityEngine
             alphaKeysField = new[] { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
         }
 
-        public GradientColorKey[] colorKeys
-        {
-            get => (GradientColorKey[])colorKeysField.Clone();
-            set => colorKeysField = Sorted(value);
-        }
-
-        public GradientAlphaKey[] alphaKeys
-        {
-            get => (GradientAlphaKey[])alphaKeysField.Clone();
-            set => alphaKeysField = Sorted(value);
-        }
-
         public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
         {
-            this.colorKeys = colorKeys;
-            this.alphaKeys = alphaKeys;
+            colorKeysField = Sorted(colorKeys);
+            alphaKeysField = Sorted(alphaKeys);
         }
 
         public Color Evaluate(float time)

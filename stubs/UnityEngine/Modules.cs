@@ -13,7 +13,6 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public Sprite sprite;
-        public float fillAmount = 1f;
     }
 
     public class Slider : Behaviour
@@ -70,7 +69,6 @@ namespace UnityEngine.SceneManagement
         /// <summary>Host API: adds a scene to the build list; build creates its objects.</summary>
         public static void Register(string name, Action build) => buildList.Add((name, build));
 
-        public static int sceneCountInBuildSettings => buildList.Count;
         public static Scene GetActiveScene() =>
             new Scene { buildIndex = active, name = active >= 0 && active < buildList.Count ? buildList[active].name : "" };
 

@@ -12,8 +12,7 @@ namespace UnityEngine
     [System.Flags]
     public enum RigidbodyConstraints2D
     {
-        None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4,
-        FreezePosition = 3, FreezeAll = 7
+        FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4
     }
 
     public enum ForceMode2D { Force, Impulse }
@@ -21,7 +20,6 @@ namespace UnityEngine
     public struct LayerMask
     {
         private int m_Mask;
-        public int value { get => m_Mask; set => m_Mask = value; }
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
         public static implicit operator LayerMask(int mask) => new LayerMask { m_Mask = mask };
     }
@@ -34,7 +32,6 @@ namespace UnityEngine
 
         public float mass { get; set; } = 1f;
         public float drag { get; set; }
-        public float gravityScale { get; set; } = 1f; // kept for the inspector; top-down, unused
         public Vector2 velocity { get; set; }
         public RigidbodyConstraints2D constraints { get; set; }
 

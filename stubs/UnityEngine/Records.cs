@@ -11,8 +11,6 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
-        public Color color = Color.white;
-        public bool flipX;
     }
 
     public class AudioClip : Object
@@ -26,13 +24,11 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool playOnAwake = true;
         [EngineState] internal double playedAt = double.NegativeInfinity;
         [EngineState] public int playCount;
 
         public bool isPlaying => clip != null && (loop ? playedAt > double.NegativeInfinity : Time.timeAsDouble < playedAt + clip.length);
         public void Play() { playedAt = Time.timeAsDouble; playCount++; }
-        public void Stop() => playedAt = double.NegativeInfinity;
         public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f) => playCount++;
     }
 
