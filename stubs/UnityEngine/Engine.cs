@@ -193,7 +193,7 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsInitOnly) continue;
-                    bool serialized = standIn || ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized);
+                    bool serialized = standIn || ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute)));
                     if (!serialized || f.FieldType.IsSubclassOf(typeof(Delegate)) || (standIn && f.IsDefined(typeof(EngineStateAttribute)))) continue;
                     f.SetValue(to, Remap(f.GetValue(from), map, standIn ? 0 : 1));
                 }
@@ -218,7 +218,7 @@ namespace UnityEngine
                 foreach (object item in (System.Collections.IList)value) list.Add(Remap(item, map, depth + 1));
                 return list;
             }
-            if (type.IsClass && type.IsSerializable && !(value is Delegate))
+            if (type.IsClass && type.IsDefined(typeof(SerializableAttribute)) && !(value is Delegate))
             {
                 object copy = Activator.CreateInstance(type, true);
                 foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
