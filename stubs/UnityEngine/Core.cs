@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -31,14 +32,7 @@ namespace UnityEngine
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
             if (go != null) go.transform.root.gameObject.keep = true;
         }
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (GameObject go in Engine.Objects())
-                if (go.activeInHierarchy)
-                    foreach (Component c in go.components)
-                        if (c is T t) return t;
-            return null;
-        }
+        public static T FindObjectOfType<T>() where T : Object => Engine.Live<Component>().OfType<T>().FirstOrDefault();
     }
 
     public sealed class GameObject : Object
@@ -111,19 +105,10 @@ namespace UnityEngine
 
         public void SendMessage(string methodName) => Engine.Send(this, methodName, Engine.NoArg);
 
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (GameObject go in Engine.Objects())
-                if (go.tag == tag && go.activeInHierarchy) return go;
-            return null;
-        }
+        public static GameObject FindGameObjectWithTag(string tag) => First(go => go.tag == tag);
         public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject Find(string name)
-        {
-            foreach (GameObject go in Engine.Objects())
-                if (go.name == name && go.activeInHierarchy) return go;
-            return null;
-        }
+        public static GameObject Find(string name) => First(go => go.name == name);
+        static GameObject First(Func<GameObject, bool> match) => Engine.Objects().FirstOrDefault(go => go.activeInHierarchy && match(go));
     }
 
     public class Component : Object
@@ -160,7 +145,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            var co = new Coroutine(this, routine);
+            var co = new Coroutine(routine);
             routines.Add(co);
             co.Advance();
             return co;
@@ -241,13 +226,12 @@ namespace UnityEngine
 
     public sealed class Coroutine : YieldInstruction
     {
-        internal readonly MonoBehaviour owner;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waitingOn;
         internal double resumeAt;
         internal bool done;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
+        internal Coroutine(IEnumerator routine) { stack.Push(routine); }
 
         /// <summary>Runs the routine to its next yield and records what it waits for.</summary>
         internal void Advance()

@@ -69,9 +69,7 @@ namespace UnityEngine
                     if (!go.destroyed && !go.prefab && !go.awoken && go.activeInHierarchy) WakeObject(go);
                 // An object that destroys itself in Awake (a duplicate singleton) is gone before
                 // its Start, as in Unity.
-                var inAwake = destroys.Skip(before).Where(d => d.at <= Time.timeAsDouble).ToList();
-                destroys.RemoveAll(inAwake.Contains);
-                foreach (var d in inAwake) DestroyNow(d.obj);
+                RunDestroys(before);
             }
         }
 
@@ -268,11 +266,12 @@ namespace UnityEngine
             c.destroyed = true;
         }
 
-        static void RunDestroys()
+        /// <summary>Destroys what is due among the requests from index <paramref name="from"/> on.</summary>
+        static void RunDestroys(int from = 0)
         {
             double now = Time.timeAsDouble + 1e-6;
-            var due = destroys.Where(d => d.at <= now).ToList();
-            destroys.RemoveAll(d => d.at <= now);
+            var due = destroys.Skip(from).Where(d => d.at <= now).ToList();
+            destroys.RemoveAll(due.Contains);
             foreach (var d in due) DestroyNow(d.obj);
         }
 
@@ -329,7 +328,7 @@ namespace UnityEngine
 
         static void RunRoutines()
         {
-            foreach (MonoBehaviour mb in Live<MonoBehaviour>().ToArray())
+            foreach (MonoBehaviour mb in Behaviours())
             {
                 foreach (Coroutine co in mb.routines.ToArray())
                     if (!co.done && co.Ready()) co.Advance();

@@ -99,12 +99,8 @@ namespace UnityEngine
 
         public bool IsTouchingLayers(int layerMask = -1)
         {
-            if (!Physics2D.Usable(this)) return false;
-            foreach (var other in Engine.Live<Collider2D>().ToList())
-                if (Physics2D.Usable(other) && (layerMask & (1 << other.gameObject.layer)) != 0
-                    && !Physics2D.SameBody(this, other) && Physics2D.Overlaps(this, other))
-                    return true;
-            return false;
+            return Physics2D.Usable(this) &&
+                Physics2D.InMask(layerMask).Any(other => !Physics2D.SameBody(this, other) && Physics2D.Overlaps(this, other));
         }
     }
 
@@ -140,11 +136,7 @@ namespace UnityEngine
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = -1)
         {
-            var hits = new List<Collider2D>();
-            foreach (var c in Engine.Live<Collider2D>().ToList())
-                if (Usable(c) && (layerMask & (1 << c.gameObject.layer)) != 0 && CircleHits(point, radius, c))
-                    hits.Add(c);
-            return hits.ToArray();
+            return InMask(layerMask).Where(c => CircleHits(point, radius, c)).ToArray();
         }
 
         // Called by the engine once per fixed step, after the FixedUpdate pass.
@@ -178,6 +170,10 @@ namespace UnityEngine
         internal static void Reset() => contacts.Clear();
 
         internal static bool Usable(Collider2D c) => c != null && c.enabled && c.gameObject.activeInHierarchy;
+
+        /// <summary>The usable colliders whose layer is in the mask.</summary>
+        internal static List<Collider2D> InMask(int layerMask) =>
+            Engine.Live<Collider2D>().Where(c => Usable(c) && (layerMask & (1 << c.gameObject.layer)) != 0).ToList();
 
         // Colliders attached to the same body (nearest Rigidbody2D up the hierarchy, else the
         // same GameObject) never touch each other, as in Unity.
