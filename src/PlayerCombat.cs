@@ -47,21 +47,7 @@ public class PlayerCombat : MonoBehaviour
     void Update()
     {
         isBlocking = Input.GetButton("Block");
-
-        if (Input.GetButtonDown("Ranged") && nextRangeTime <= 0)
-        {
-            Throw();
-            nextRangeTime = startRangeTime;
-        }
-        else
-        {
-            nextRangeTime = Mathf.Max(nextRangeTime - Time.deltaTime, 0);
-        }
-
-        if (throwSliderUI != null)
-        {
-            throwSliderUI.value = startRangeTime - nextRangeTime;
-        }
+        nextRangeTime = Cooldown(Input.GetButtonDown("Ranged"), nextRangeTime, startRangeTime, throwSliderUI, Throw);
     }
 
     /// <summary>
@@ -71,21 +57,31 @@ public class PlayerCombat : MonoBehaviour
     /// </summary>
     void LateUpdate()
     {
-        if (Input.GetButtonDown("Melee") && nextAtkTime <= 0)
+        nextAtkTime = Cooldown(Input.GetButtonDown("Melee"), nextAtkTime, startTime, meleeSliderUI, Attack);
+    }
+
+    /// <summary>
+    /// A press with the cooldown spent runs the action (which still reads the old, spent value),
+    /// then the cooldown restarts; otherwise it counts down, clamped so it settles at exactly 0.
+    /// The bar fills as the cooldown recharges. Returns the time left.
+    /// </summary>
+    float Cooldown(bool pressed, float timeLeft, float cooldown, Slider bar, System.Action action)
+    {
+        if (pressed && timeLeft <= 0)
         {
-            Attack();
-            nextAtkTime = startTime;
+            action();
+            timeLeft = cooldown;
         }
         else
         {
-            // Clamped so the cooldown settles at exactly 0.
-            nextAtkTime = Mathf.Max(nextAtkTime - Time.deltaTime, 0);
+            timeLeft = Mathf.Max(timeLeft - Time.deltaTime, 0);
         }
 
-        if (meleeSliderUI != null)
+        if (bar != null)
         {
-            meleeSliderUI.value = startTime - nextAtkTime;
+            bar.value = cooldown - timeLeft;
         }
+        return timeLeft;
     }
 
     void Attack()
