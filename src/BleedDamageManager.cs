@@ -64,6 +64,18 @@ public class BleedDamageManager : MonoBehaviour
     }
 
     /// <summary>
+    /// An extra life refills health to max and restores normal time scale after a death slowdown.
+    /// </summary>
+    public void UseExtraLife()
+    {
+        playerStats.healthbar.SetHealth(playerStats.maxHealth);
+        playerStats.currentHealth = playerStats.maxHealth;
+        playerStats.playerExtraLife.Play();
+        GameManager.instance.extraLifeCount--;
+        Time.timeScale = 1f;
+    }
+
+    /// <summary>
     /// Damage is per second, not per stack: three active stacks still cost bleedDamage once per
     /// tick.
     /// </summary>
@@ -90,14 +102,7 @@ public class BleedDamageManager : MonoBehaviour
                 }
                 else if (playerStats.currentHealth <= 0 && playerAnimator.GetBool("isDead") == false && GameManager.instance.extraLifeCount > 0)
                 {
-                    // An extra life refills health to max and restores normal time scale after a
-                    // death slowdown.
-                    playerStats.healthbar.SetHealth(playerStats.maxHealth);
-                    playerStats.currentHealth = playerStats.maxHealth;
-                    playerStats.playerExtraLife.Play();
-                    GameManager.instance.extraLifeCount--;
-                    Time.timeScale = 1f;
-
+                    UseExtraLife();
                 }
 
             }

@@ -44,7 +44,7 @@ public class PlayerStats : MonoBehaviour
 
     /// <summary>
     /// Ignored while invulnerable or while PlayerCombat blocks. At 0 health an extra life refills
-    /// it as a bleed tick does; without one the player dies through BleedDamageManager.SimulateDeath.
+    /// it and without one the player dies, through the same BleedDamageManager code a bleed tick uses.
     /// </summary>
     public void TakeDamage(int damage)
     {
@@ -68,17 +68,7 @@ public class PlayerStats : MonoBehaviour
         {
             if (GameManager.instance.extraLifeCount > 0)
             {
-                currentHealth = maxHealth;
-                if (healthbar != null)
-                {
-                    healthbar.SetHealth(maxHealth);
-                }
-                if (playerExtraLife != null)
-                {
-                    playerExtraLife.Play();
-                }
-                GameManager.instance.extraLifeCount--;
-                Time.timeScale = 1f;
+                GetComponent<BleedDamageManager>().UseExtraLife();
             }
             else
             {
