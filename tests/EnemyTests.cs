@@ -54,6 +54,17 @@ public class EnemyTests
         World.Seconds(1.2f);
     }
 
+    /// <summary>The kill left its drops and one point of score; the death clip event, or the
+    /// removal delay, then takes the enemy away.</summary>
+    static void DroppedScoredAndRemoved(GameObject e, int drops, string clipEvent = null, float delay = 0)
+    {
+        Assert.Equal(drops, Spawned.count);
+        Assert.Equal(1, GameManager.instance.scoreCount);
+        if (clipEvent != null) Body(e).SendMessage(clipEvent);
+        if (delay > 0) World.Seconds(delay); else Engine.Step();
+        Assert.True(e == null);
+    }
+
     static RuntimeAnimatorController Stage(string flag, StateMachineBehaviour sm)
     {
         var c = new RuntimeAnimatorController();
@@ -224,11 +235,7 @@ public class EnemyTests
         Assert.Equal(0, ai.attackDamage);
         Assert.Equal(0f, ai.atkRange);
         Melee(Body(e));
-        Assert.Equal(1, Spawned.count);
-        Assert.Equal(1, GameManager.instance.scoreCount);
-        Body(e).SendMessage("DeathAnimationEvent");
-        Engine.Step();
-        Assert.True(e == null);
+        DroppedScoredAndRemoved(e, 1, "DeathAnimationEvent");
     }
 
     // ---- J27 ----
@@ -258,10 +265,7 @@ public class EnemyTests
         Assert.Equal(25, ai.attackDamage);
         Assert.Equal(300f, ai.speed);
         Melee(Body(e));
-        Assert.Equal(1, Spawned.count);
-        Assert.Equal(1, GameManager.instance.scoreCount);
-        World.Seconds(5);
-        Assert.True(e == null);
+        DroppedScoredAndRemoved(e, 1, delay: 5);
     }
 
     // ---- J28 ----
@@ -275,11 +279,7 @@ public class EnemyTests
         Hide(bait: true);
         Assert.Same(ai.walkAwayTrans, ai.target);
         Melee(Body(e));
-        Assert.Equal(1, Spawned.count);
-        Assert.Equal(1, GameManager.instance.scoreCount);
-        Body(e).SendMessage("DeathAnimationEvent");
-        Engine.Step();
-        Assert.True(e == null);
+        DroppedScoredAndRemoved(e, 1, "DeathAnimationEvent");
     }
 
     // ---- J29 ----
@@ -295,10 +295,7 @@ public class EnemyTests
         Assert.Equal(89, P.currentHealth);
         Assert.Equal(new[] { 1 }, BleedDamageManager.instance.tickTimer);
         Melee(Body(e));
-        Assert.Equal(1, Spawned.count);
-        Assert.Equal(1, GameManager.instance.scoreCount);
-        World.Seconds(3);
-        Assert.True(e == null);
+        DroppedScoredAndRemoved(e, 1, delay: 3);
     }
 
     static GameObject Baby(Vector3 at)
@@ -369,11 +366,7 @@ public class EnemyTests
         Assert.Equal(7, ai.bleedTime);
         Assert.True(ai.GetComponent<Light2D>().enabled);
         Melee(Body(e));
-        Assert.Equal(1, Spawned.count);
-        Assert.Equal(1, GameManager.instance.scoreCount);
-        Body(e).SendMessage("AnimationEvent");
-        Engine.Step();
-        Assert.True(e == null);
+        DroppedScoredAndRemoved(e, 1, "AnimationEvent");
     }
 
     // ---- J31 ----
@@ -434,10 +427,7 @@ public class EnemyTests
         Assert.Equal(new[] { 1 }, BleedDamageManager.instance.tickTimer);
         Assert.Null(GameObject.Find("Fireball(Clone)"));
         Melee(Body(e));
-        Assert.Equal(1, Spawned.count);
-        Assert.Equal(1, GameManager.instance.scoreCount);
-        World.Seconds(3);
-        Assert.True(e == null);
+        DroppedScoredAndRemoved(e, 1, delay: 3);
     }
 
     // ---- J33 ----
@@ -460,11 +450,7 @@ public class EnemyTests
         ShadowAI ai = Of<ShadowAI>(e);
         Assert.Same(ai.walkAwayTrans, ai.target);
         Melee(Body(e));
-        Assert.Equal(3, Spawned.count);
-        Assert.Equal(1, GameManager.instance.scoreCount);
-        Body(e).SendMessage("DeathAnimationEvent");
-        Engine.Step();
-        Assert.True(e == null);
+        DroppedScoredAndRemoved(e, 3, "DeathAnimationEvent");
     }
 
     // ---- rules ----
