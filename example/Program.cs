@@ -113,6 +113,74 @@ public static class Program
         return s;
     }
 
+    /// <summary>The health bar: a slider whose filler colour follows a red-to-green gradient.</summary>
+    public static HealthBar BuildHealthBar(Transform canvas)
+    {
+        GameObject hb = Make("HealthBar", canvas);
+        return hb.Add<HealthBar>(h =>
+        {
+            h.slider = hb.Add<Slider>();
+            h.healthBarFiller = Make("Fill", hb.transform).Add<Image>();
+            h.gradient = new Gradient();
+            h.gradient.SetKeys(new[] { new GradientColorKey(Color.red, 0), new GradientColorKey(Color.green, 1) }, new GradientAlphaKey[0]);
+        });
+    }
+
+    /// <summary>The player as its prefab holds it: the root keeps it across scenes, child 0 is the
+    /// body with the player's components, an animator with the walking, hurt, dialogue and dead
+    /// states, and the thrown knife. Returns the body.</summary>
+    public static GameObject Player(Transform canvas, HealthBar healthBar, GameObject death, GameObject[] slots)
+    {
+        GameObject root = Make("Player");
+        root.Add<Player>();
+        GameObject body = Make("Randy", root.transform);
+        body.tag = "Player";
+        body.layer = PlayerLayer;
+        var moves = new RuntimeAnimatorController { name = "Randy" };
+        AnimatorState walk = moves.AddState("Walking", 1f, new WalkingSM());
+        AnimatorState hurt = moves.AddState("Hurt", 0.3f, new HurtSM());
+        AnimatorState talk = moves.AddState("Dialogue", 1f, new DialogueDisplayed());
+        AnimatorState dead = moves.AddState("Dead", 1f);
+        moves.AddTransition(null, dead).WhenBool("isDead", true);
+        moves.AddTransition(walk, talk).WhenBool("DialogueDisplayed", true);
+        moves.AddTransition(talk, walk).WhenBool("DialogueDisplayed", false);
+        moves.AddTransition(walk, hurt).When("Hurt");
+        moves.AddTransition(hurt, walk).AfterExit(1f);
+        Animator animator = body.Add<Animator>(a => a.runtimeAnimatorController = moves);
+        body.Add<Rigidbody2D>(r => r.drag = 5);
+        body.Add<CapsuleCollider2D>();
+        body.Add<SpriteRenderer>();
+        body.Add<Inventory>(i => { i.slots = slots; i.isFull = new bool[slots.Length]; });
+        body.Add<BleedDamageManager>(b => b.playerAnimator = animator);
+        body.Add<PlayerMovement>(m =>
+        {
+            m.atkPoint = Make("AtkPoint", body.transform, 0.5f).transform;
+            m.rollSliderUI = Bar("RollBar", canvas);
+        });
+        body.Add<PlayerStats>(s =>
+        {
+            s.healthbar = healthBar;
+            s.healthBarUI = healthBar.gameObject;
+            s.deathMenuUI = death;
+            s.playerExtraLife = body.Add<ParticleSystem>();
+            s.foodBar = Bar("FoodBar", canvas);
+        });
+        body.Add<PlayerCombat>(c =>
+        {
+            c.meleeSliderUI = Bar("MeleeBar", canvas);
+            c.throwSliderUI = Bar("ThrowBar", canvas);
+            c.enemyLayers = 1 << EnemyLayer;
+            c.thrownWeapon = Prefab("Knife", k =>
+            {
+                k.Add<Rigidbody2D>(r => r.bodyType = RigidbodyType2D.Kinematic);
+                k.Add<CircleCollider2D>(c => { c.isTrigger = true; c.radius = 0.25f; });
+                k.Add<Throwable>();
+            });
+        });
+        body.Add<ProneManager>();
+        return body;
+    }
+
     // ---- the host's helpers ----
 
     static GameObject Make(string name, Transform parent = null, float x = 0, float y = 0)
@@ -194,7 +262,7 @@ public static class Program
 
     // ---- scene 2: the first level ----
 
-    const int PlayerLayer = 8, EnemyLayer = 9;
+    public const int PlayerLayer = 8, EnemyLayer = 9;
 
     static void Level()
     {
@@ -242,14 +310,7 @@ public static class Program
         Make("AudioManager").Add<AudioManager>(a => a.sounds = new[] { new Sound { name = "PlayerDeath", clip = new AudioClip { name = "PlayerDeath", length = 1 }, volume = 1, pitch = 1 } });
         Make("StickWalls").Add<StickWallArray>();
 
-        GameObject hb = Make("HealthBar", canvas.transform);
-        HealthBar healthBar = hb.Add<HealthBar>(h =>
-        {
-            h.slider = hb.Add<Slider>();
-            h.healthBarFiller = Make("Fill", hb.transform).Add<Image>();
-            h.gradient = new Gradient();
-            h.gradient.SetKeys(new[] { new GradientColorKey(Color.red, 0), new GradientColorKey(Color.green, 1) }, new GradientAlphaKey[0]);
-        });
+        HealthBar healthBar = BuildHealthBar(canvas.transform);
 
         // Pause, crafting and death menus.
         GameObject pause = Make("PauseMenu", canvas.transform);
@@ -272,54 +333,7 @@ public static class Program
         crafting.SetActive(false);
         death.SetActive(false);
 
-        // The player: the root keeps it across scenes, child 0 is the body.
-        GameObject root = Make("Player");
-        root.Add<Player>();
-        GameObject body = Make("Randy", root.transform);
-        body.tag = "Player";
-        body.layer = PlayerLayer;
-        var moves = new RuntimeAnimatorController { name = "Randy" };
-        AnimatorState walk = moves.AddState("Walking", 1f, new WalkingSM());
-        AnimatorState hurt = moves.AddState("Hurt", 0.3f, new HurtSM());
-        AnimatorState talk = moves.AddState("Dialogue", 1f, new DialogueDisplayed());
-        AnimatorState dead = moves.AddState("Dead", 1f);
-        moves.AddTransition(null, dead).WhenBool("isDead", true);
-        moves.AddTransition(walk, talk).WhenBool("DialogueDisplayed", true);
-        moves.AddTransition(talk, walk).WhenBool("DialogueDisplayed", false);
-        moves.AddTransition(walk, hurt).When("Hurt");
-        moves.AddTransition(hurt, walk).AfterExit(1f);
-        Animator animator = body.Add<Animator>(a => a.runtimeAnimatorController = moves);
-        body.Add<Rigidbody2D>(r => r.drag = 5);
-        body.Add<CapsuleCollider2D>();
-        body.Add<SpriteRenderer>();
-        body.Add<Inventory>(i => { i.slots = slots; i.isFull = new bool[slots.Length]; });
-        body.Add<BleedDamageManager>(b => b.playerAnimator = animator);
-        body.Add<PlayerMovement>(m =>
-        {
-            m.atkPoint = Make("AtkPoint", body.transform, 0.5f).transform;
-            m.rollSliderUI = Bar("RollBar", canvas.transform);
-        });
-        body.Add<PlayerStats>(s =>
-        {
-            s.healthbar = healthBar;
-            s.healthBarUI = hb;
-            s.deathMenuUI = death;
-            s.playerExtraLife = body.Add<ParticleSystem>();
-            s.foodBar = Bar("FoodBar", canvas.transform);
-        });
-        body.Add<PlayerCombat>(c =>
-        {
-            c.meleeSliderUI = Bar("MeleeBar", canvas.transform);
-            c.throwSliderUI = Bar("ThrowBar", canvas.transform);
-            c.enemyLayers = 1 << EnemyLayer;
-            c.thrownWeapon = Prefab("Knife", k =>
-            {
-                k.Add<Rigidbody2D>(r => r.bodyType = RigidbodyType2D.Kinematic);
-                k.Add<CircleCollider2D>(c => { c.isTrigger = true; c.radius = 0.25f; });
-                k.Add<Throwable>();
-            });
-        });
-        body.Add<ProneManager>();
+        GameObject body = Player(canvas.transform, healthBar, death, slots);
         GameObject torches = Make("Torch", body.transform);
         Make("Light", Make("TorchSprite", torches.transform).transform).Add<UnityEngine.Rendering.Universal.Light2D>();
         torches.Add<TorchManager>(t => t.torchParent = torches.transform);

@@ -57,25 +57,7 @@ public static class World
         Engine.Step(frames);
     }
 
-    public const int PlayerLayer = 8, EnemyLayer = 9;
-
-    /// <summary>The player's animator controller: walking, hurt, dialogue and dead states.</summary>
-    public static RuntimeAnimatorController PlayerController()
-    {
-        var c = new RuntimeAnimatorController { name = "Player" };
-        AnimatorState walk = c.AddState("Walking", 1f, new WalkingSM());
-        AnimatorState hurt = c.AddState("Hurt", 0.3f, new HurtSM());
-        AnimatorState talk = c.AddState("Dialogue", 1f, new DialogueDisplayed());
-        AnimatorState dead = c.AddState("Dead", 1f);
-        c.AddTransition(null, dead).WhenBool("isDead", true);
-        c.AddTransition(walk, talk).WhenBool("DialogueDisplayed", true);
-        c.AddTransition(talk, walk).WhenBool("DialogueDisplayed", false);
-        c.AddTransition(walk, hurt).When("Hurt");
-        c.AddTransition(hurt, walk).AfterExit(1f);
-        return c;
-    }
-
-    public static Slider Bar(string name, Transform parent) => Make(name, parent).Add<Slider>();
+    public const int PlayerLayer = Program.PlayerLayer, EnemyLayer = Program.EnemyLayer;
 
     /// <summary>
     /// The first level's persistent core as its scene holds it: GameManager (first play done
@@ -116,52 +98,8 @@ public static class World
         Make("AudioManager").Add<AudioManager>(a => a.sounds = new[] { new Sound { name = "PlayerDeath", clip = new AudioClip { name = "death", length = 1 }, volume = 1, pitch = 1 } });
         Make("StickWalls").Add<StickWallArray>();
 
-        GameObject hb = Make("HealthBar", canvas.transform);
-        HealthBar healthBar = hb.Add<HealthBar>(h =>
-        {
-            h.slider = hb.Add<Slider>();
-            h.healthBarFiller = Make("Fill", hb.transform).Add<Image>();
-            h.gradient = new Gradient();
-            h.gradient.SetKeys(new[] { new GradientColorKey(Color.red, 0), new GradientColorKey(Color.green, 1) }, new GradientAlphaKey[0]);
-        });
-
-        GameObject root = Make("Player", null, at);
-        root.Add<Player>();
-        GameObject body = Make("Randy", root.transform, at);
-        body.tag = "Player";
-        body.layer = PlayerLayer;
-        Animator animator = body.Add<Animator>(a => a.runtimeAnimatorController = PlayerController());
-        body.Add<Rigidbody2D>(r => r.drag = 5);
-        body.Add<CapsuleCollider2D>();
-        body.Add<SpriteRenderer>();
-        body.Add<Inventory>(i => { i.slots = new GameObject[0]; i.isFull = new bool[0]; });
-        body.Add<BleedDamageManager>(b => b.playerAnimator = animator);
-        body.Add<PlayerMovement>(m =>
-        {
-            m.atkPoint = Make("AtkPoint", body.transform, at + Vector3.right * 0.5f).transform;
-            m.rollSliderUI = Bar("RollBar", canvas.transform);
-        });
-        body.Add<PlayerStats>(s =>
-        {
-            s.healthbar = healthBar;
-            s.healthBarUI = hb;
-            s.deathMenuUI = death;
-            s.playerExtraLife = body.Add<ParticleSystem>();
-            s.foodBar = Bar("FoodBar", canvas.transform);
-        });
-        body.Add<PlayerCombat>(c =>
-        {
-            c.meleeSliderUI = Bar("MeleeBar", canvas.transform);
-            c.throwSliderUI = Bar("ThrowBar", canvas.transform);
-            c.enemyLayers = 1 << EnemyLayer;
-            c.thrownWeapon = Prefab("Knife", k =>
-            {
-                k.Add<Rigidbody2D>(r => r.bodyType = RigidbodyType2D.Kinematic);
-                k.Trigger(0.25f);
-                k.Add<Throwable>();
-            });
-        });
-        body.Add<ProneManager>();
+        GameObject body = Program.Player(canvas.transform, Program.BuildHealthBar(canvas.transform), death, new GameObject[0]);
+        body.transform.parent.position = at;
         return body;
     }
 
