@@ -1,5 +1,6 @@
 // Stand-in of Unity's maths types (Vector2, Vector3, Quaternion, Mathf, Random, Color, Gradient) for the game's scripts.
 using System;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -247,62 +248,40 @@ namespace UnityEngine
 
         public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
         {
-            colorKeysField = Sorted(colorKeys);
-            alphaKeysField = Sorted(alphaKeys);
+            // Sorted by time on a copy; keys of equal time keep their order.
+            colorKeysField = (colorKeys ?? new GradientColorKey[0]).OrderBy(k => k.time).ToArray();
+            alphaKeysField = (alphaKeys ?? new GradientAlphaKey[0]).OrderBy(k => k.time).ToArray();
         }
 
         public Color Evaluate(float time)
         {
             Color c = Color.white;
-            GradientColorKey[] ck = colorKeysField;
-            if (ck.Length > 0)
+            if (colorKeysField.Length > 0)
             {
-                if (time <= ck[0].time) c = ck[0].color;
-                else if (time >= ck[ck.Length - 1].time) c = ck[ck.Length - 1].color;
-                else
-                {
-                    int i = 1;
-                    while (ck[i].time < time) i++;
-                    float span = ck[i].time - ck[i - 1].time;
-                    float t = span > 0f ? (time - ck[i - 1].time) / span : 1f;
-                    c = Color.Lerp(ck[i - 1].color, ck[i].color, t);
-                }
+                var (a, b, t) = Locate(colorKeysField.Select(k => k.time).ToArray(), time);
+                c = Color.Lerp(colorKeysField[a].color, colorKeysField[b].color, t);
             }
 
             float alpha = 1f;
-            GradientAlphaKey[] ak = alphaKeysField;
-            if (ak.Length > 0)
+            if (alphaKeysField.Length > 0)
             {
-                if (time <= ak[0].time) alpha = ak[0].alpha;
-                else if (time >= ak[ak.Length - 1].time) alpha = ak[ak.Length - 1].alpha;
-                else
-                {
-                    int i = 1;
-                    while (ak[i].time < time) i++;
-                    float span = ak[i].time - ak[i - 1].time;
-                    float t = span > 0f ? (time - ak[i - 1].time) / span : 1f;
-                    alpha = Mathf.Lerp(ak[i - 1].alpha, ak[i].alpha, t);
-                }
+                var (a, b, t) = Locate(alphaKeysField.Select(k => k.time).ToArray(), time);
+                alpha = Mathf.Lerp(alphaKeysField[a].alpha, alphaKeysField[b].alpha, t);
             }
             c.a = alpha;
             return c;
         }
 
-        // Stable insertion sort by time, on a copy.
-        static GradientColorKey[] Sorted(GradientColorKey[] keys)
+        // The keys on either side of time (the end key twice outside them) and the blend between.
+        static (int from, int to, float t) Locate(float[] times, float time)
         {
-            GradientColorKey[] k = keys == null ? new GradientColorKey[0] : (GradientColorKey[])keys.Clone();
-            for (int i = 1; i < k.Length; i++)
-                for (int j = i; j > 0 && k[j - 1].time > k[j].time; j--) { GradientColorKey t = k[j]; k[j] = k[j - 1]; k[j - 1] = t; }
-            return k;
-        }
-
-        static GradientAlphaKey[] Sorted(GradientAlphaKey[] keys)
-        {
-            GradientAlphaKey[] k = keys == null ? new GradientAlphaKey[0] : (GradientAlphaKey[])keys.Clone();
-            for (int i = 1; i < k.Length; i++)
-                for (int j = i; j > 0 && k[j - 1].time > k[j].time; j--) { GradientAlphaKey t = k[j]; k[j] = k[j - 1]; k[j - 1] = t; }
-            return k;
+            int last = times.Length - 1;
+            if (time <= times[0]) return (0, 0, 0f);
+            if (time >= times[last]) return (last, last, 0f);
+            int i = 1;
+            while (times[i] < time) i++;
+            float span = times[i] - times[i - 1];
+            return (i - 1, i, span > 0f ? (time - times[i - 1]) / span : 1f);
         }
     }
 }
