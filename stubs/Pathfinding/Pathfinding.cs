@@ -16,20 +16,16 @@ namespace Pathfinding
 
     public class Seeker : MonoBehaviour
     {
-        [EngineState] bool pending;
-
-        /// <summary>True when no path request is being computed.</summary>
-        public bool IsDone() => !pending;
+        /// <summary>True when no path request is being computed: paths are computed at once, so always.</summary>
+        public bool IsDone() => true;
 
         /// <summary>Computes the path and calls the callback before returning.</summary>
         public Path StartPath(Vector3 start, Vector3 end, OnPathDelegate callback)
         {
-            pending = true;
             var p = new Path();
             int steps = Mathf.Max(1, Mathf.CeilToInt(Vector3.Distance(start, end)));
             for (int i = 0; i < steps; i++) p.vectorPath.Add(Vector3.Lerp(start, end, (float)i / steps));
             p.vectorPath.Add(end);
-            pending = false;
             callback?.Invoke(p);
             return p;
         }
