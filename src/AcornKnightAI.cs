@@ -78,6 +78,7 @@ public class AcornKnightAI : EnemyAI
             shootingDirection = new Vector2(player.position.x, player.position.y);
             timeBtWShots = startTimeBtWShots;
             GameObject acornSpear = Instantiate(projectile, transform.position, Quaternion.identity);
+            acornSpear.GetComponent<ThornAI>().target = shootingDirection;
 
             //rotates spear so when spear goes in direction rotation is correct instead of default orientation
             acornSpear.transform.Rotate(0f, 0f, Mathf.Atan2(shootingDirection.y, shootingDirection.x) * Mathf.Rad2Deg);

@@ -4,12 +4,11 @@ using UnityEngine.SceneManagement;
 public class EndConfirmation : MonoBehaviour
 {
     /// <summary>
-    /// Starts the fade and loads the production scene straight away, so the fade may not finish.
+    /// Fades back to the production scene (build index 0), as EndDialogueManager ends the game.
     /// </summary>
     private void Event()
     {
-        LevelChanger.instance.animator.SetTrigger("FadeOut");
-        SceneManager.LoadScene("ProductionScene");
+        LevelChanger.instance.FadeToLevel(0);
     }
 
 }

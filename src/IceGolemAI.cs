@@ -108,10 +108,10 @@ public class IceGolemAI : EnemyAI
         if (timeBtWShots <= 0)
         {
             enemyAnimator.SetTrigger("Attack");
-            // Stores the player position as the aim point for the projectile to read.
+            // Stores the player position as the aim point the projectile is given.
             shootingDirection = new Vector2(player.position.x, player.position.y);
             timeBtWShots = startTimeBtWShots;
-            Instantiate(projectile, transform.position, transform.rotation);
+            Instantiate(projectile, transform.position, transform.rotation).GetComponent<EnemyProjectile>().target = shootingDirection;
         }
         else
         {

@@ -2,8 +2,8 @@ using Pathfinding;
 using UnityEngine;
 
 /// <summary>
-/// Chases the player along A* paths, spits a projectile when within atkRange, and exposes the last
-/// spit aim through a static instance.
+/// Chases the player along A* paths and spits a projectile at the player's position when within
+/// atkRange.
 /// </summary>
 public class LlamaAI : MonoBehaviour
 {
@@ -134,10 +134,10 @@ public class LlamaAI : MonoBehaviour
         if(timeBtWShots <= 0)
         {
             enemyAnimator.SetTrigger("Attack");
-            // Stores the player position, not a direction, for whatever reads shootingDirection.
+            // Stores the player position, not a direction, as the spit's aim point.
             shootingDirection = new Vector2(rbPlayer.position.x, rbPlayer.position.y);
             timeBtWShots = startTimeBtWShots;
-            Instantiate(projectile, transform.position, transform.rotation);
+            Instantiate(projectile, transform.position, transform.rotation).GetComponent<SpitProjectile>().target = shootingDirection;
         }
         else
         {

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -27,7 +28,10 @@ public class PlayerCombat : MonoBehaviour
 
     void Awake()
     {
-        instance = this;
+        if (instance == null)
+        {
+            instance = this;
+        }
     }
 
     void Start()
@@ -88,12 +92,15 @@ public class PlayerCombat : MonoBehaviour
     {
         PlayerMovement.instance.animator.SetTrigger("Attack");
 
+        // An enemy with several colliders is still hit once per swing.
         Collider2D[] hitEnemies = Physics2D.OverlapCircleAll(PlayerMovement.instance.atkPoint.position, attackRange, enemyLayers);
+        List<EnemyStats> hit = new List<EnemyStats>();
         foreach (Collider2D enemy in hitEnemies)
         {
             EnemyStats enemyStats = enemy.GetComponent<EnemyStats>();
-            if (enemyStats != null)
+            if (enemyStats != null && !hit.Contains(enemyStats))
             {
+                hit.Add(enemyStats);
                 enemyStats.TakeDamage(attackDamage);
             }
         }

@@ -29,7 +29,10 @@ public class PlayerMovement : MonoBehaviour
 
     void Awake()
     {
-        instance = this;
+        if (instance == null)
+        {
+            instance = this;
+        }
         randy = transform;
         randySprite = GetComponent<SpriteRenderer>();
         rb = GetComponent<Rigidbody2D>();

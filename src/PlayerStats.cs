@@ -27,7 +27,10 @@ public class PlayerStats : MonoBehaviour
 
     void Awake()
     {
-        instance = this;
+        if (instance == null)
+        {
+            instance = this;
+        }
     }
 
     void Start()
@@ -39,6 +42,14 @@ public class PlayerStats : MonoBehaviour
         }
 
         currentFood = foodBarMaxValue;
+        ShowFood();
+    }
+
+    /// <summary>
+    /// The food bar is shown every frame, so a raised foodBarMaxValue shows at once.
+    /// </summary>
+    void Update()
+    {
         ShowFood();
     }
 

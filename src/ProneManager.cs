@@ -12,7 +12,10 @@ public class ProneManager : MonoBehaviour
 
     void Awake()
     {
-        instance = this;
+        if (instance == null)
+        {
+            instance = this;
+        }
     }
 
     /// <summary>

@@ -8,13 +8,6 @@ public class SpitProjectile : MonoBehaviour
     public Vector2 target;
     public float speed;
 
-    // Start is called before the first frame update
-    void Start()
-    {
-        // Reads the static LlamaAI instance, so the target comes from the llama that woke last.
-        target = LlamaAI.instance.shootingDirection;
-    }
-
     // Update is called once per frame
     void Update()
     {

@@ -200,6 +200,7 @@ public class SquirrelAI : EnemyAI
 
             GameObject go = Instantiate(projectile, transform.position, Quaternion.identity);
             go.transform.Rotate(0, 0, angle);
+            go.GetComponent<AcornAI_Squirrel>().target = shootingDirection;
 
             isAttacking = false;
         }

@@ -5,15 +5,8 @@ using UnityEngine;
 /// </summary>
 public class ThornAI : MonoBehaviour
 {
-    Vector2 target;
+    public Vector2 target;
     public float speed;
-
-    // Start is called before the first frame update
-    void Start()
-    {
-        // Read from the static instance, so it uses the acorn knight that woke last.
-        target = AcornKnightAI.instance.shootingDirection;
-    }
 
     // Update is called once per frame
     void Update()

@@ -249,6 +249,34 @@ public class CreatureTests : IDisposable
         Assert.True(body == null);
     }
 
+    /// <summary>J31, J35, J37, J39: a second shooter of the kind wakes last and never fires; the
+    /// first one's shot still flies to the player it aimed at.</summary>
+    [Theory]
+    [InlineData("Squirrel")]
+    [InlineData("Knight")]
+    [InlineData("Golem")]
+    [InlineData("Llama")]
+    public void EachShotFliesToTheAimOfItsOwnShooter(string kind)
+    {
+        Start(new Vector3(0, 2));
+        GameObject shot = Drop("Shot", s =>
+        {
+            s.Trigger(0.25f);
+            Set(s.AddComponent(kind == "Squirrel" ? typeof(AcornAI_Squirrel) : kind == "Knight" ? typeof(ThornAI) : kind == "Golem" ? typeof(EnemyProjectile) : typeof(SpitProjectile)), "speed", 5f);
+            s.Add<EnemyThrowable>(t => t.damage = 9);
+        });
+        GameObject Shooter(Vector3 at) => kind switch
+        {
+            "Squirrel" => BodyOf(World.Enemy<SquirrelAI, SquirrelStats>(at, e => { e.atkRange = 3; e.startTime = 100; e.startTimeBtWShots = 5; e.projectile = shot; })),
+            "Knight" => BodyOf(World.Enemy<AcornKnightAI, AcornStats>(at, e => { e.atkRange = 3; e.startTimeBtWShots = 5; e.projectile = shot; })),
+            "Golem" => BodyOf(World.Enemy<IceGolemAI, IceGolemStats>(at, e => { e.atkRange = 3; e.startTimeBtWShots = 5; e.projectile = shot; })),
+            _ => Llama(at, shot),
+        };
+        GameObject first = Shooter(new Vector3(2.5f, 2));
+        Shooter(new Vector3(40, -40));
+        Until(() => { if (kind == "Squirrel") first.SendMessage("AttackAnimation"); return Health == 91; }, 100);
+    }
+
     [Fact]
     public void J40_BirdNestAlarmsDropsBirdsAndLeavesBaitAndAnEye()
     {

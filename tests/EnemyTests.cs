@@ -170,7 +170,7 @@ public class EnemyTests
         cacti.layer = World.EnemyLayer;
         SpriteRenderer sr = cacti.Add<SpriteRenderer>();
         cacti.Add<CircleCollider2D>(c => c.radius = 0.6f);
-        cacti.Add<CapsuleCollider2D>().enabled = false;
+        cacti.Add<CapsuleCollider2D>(); // two colliders, still one hit a swing
         var s = cacti.Add<CactiStats>(c =>
         {
             c.enemy = cacti.transform;

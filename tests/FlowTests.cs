@@ -48,7 +48,7 @@ public class FlowTests
         SceneManager.Register("Title", () => { first = Keepers(); title = World.Make("Title"); title.Add<ProductionTitle>(); });
         SceneManager.Register("MainMenu", () => { later = Keepers(); menu = World.Make("Menu").Add<MainMenu>(); });
         SceneManager.Register("Level1", () => { World.Level(); World.Make("Exit").Trigger().Add<ExitTransition>(); });
-        SceneManager.Register("ProductionScene", () => World.Make("Card").Add<FlashbackTitleTransitionTimer>(t => t.readTime = 0.5f));
+        SceneManager.Register("Flashback", () => World.Make("Card").Add<FlashbackTitleTransitionTimer>(t => t.readTime = 0.5f));
         SceneManager.Register("Credits", () => { end = World.Make("End"); end.Add<EndConfirmation>(); });
         SceneManager.LoadScene(0);
         Engine.Step();
@@ -73,10 +73,9 @@ public class FlowTests
         Assert.Equal(4, Active);
         Assert.True(body != null && GameManager.instance != null && DialogueManager.instance != null && AudioManager.instance != null);
 
-        end.SendMessage("Event");
-        Engine.Step();
-        Assert.Equal(3, Active);
-        Assert.True(changer.animator.GetBool("FadeOut"));
+        end.SendMessage("Event"); // the end confirmation leads back to the production title
+        FadeOut(changer);
+        Assert.Equal(0, Active);
 
         new GameObject("Quit").Add<MainMenu>().QuitGame();
         Assert.True(Application.quitCalled);
@@ -91,7 +90,7 @@ public class FlowTests
         SceneManager.Register("Next", () => copies = new[]
         {
             World.Make("GameManager").Add<GameManager>(g => { g.audioClip = g.gameObject.Add<AudioSource>(); g.playAmount = 1; }).gameObject,
-            World.Make("Player").Add<Player>().gameObject,
+            Program.Player(World.Make("Canvas").transform, Program.BuildHealthBar(null), null, new GameObject[0]).transform.parent.gameObject,
             World.Make("DialogueManager").Add<DialogueManager>().gameObject,
             World.Make("AudioManager").Add<AudioManager>(a => a.sounds = new Sound[0]).gameObject,
             Changer().gameObject, World.Make("MenuUI").Add<MenuUI>().gameObject,
@@ -99,12 +98,14 @@ public class FlowTests
         });
         SceneManager.LoadScene(0);
         Engine.Step();
-        var kept = new Component[] { GameManager.instance, Player.instance, DialogueManager.instance, AudioManager.instance, LevelChanger.instance, MenuUI.poop, EventSystemStandard.instance };
+        Func<Component[]> instances = () => new Component[] { GameManager.instance, Player.instance, DialogueManager.instance, AudioManager.instance,
+            LevelChanger.instance, MenuUI.poop, EventSystemStandard.instance, PlayerMovement.instance, PlayerStats.instance, PlayerCombat.instance, ProneManager.instance };
+        Component[] kept = instances();
         SceneManager.LoadScene(1);
         Engine.Step(2);
         Assert.All(copies, c => Assert.True(c == null));
         Assert.All(kept, k => Assert.True(k != null));
-        Assert.True(GameManager.instance == kept[0] && Player.instance == kept[1] && DialogueManager.instance == kept[2]);
+        Assert.Equal(kept, instances());
     }
 
     [Theory]

@@ -83,7 +83,7 @@ public class ItemTests
     static float Stat(string s) => s switch
     {
         "food" => PlayerStats.instance.currentFood,
-        "foodMax" => PlayerStats.instance.foodBarMaxValue,
+        "foodMax" => PlayerStats.instance.foodBar.maxValue,
         "health" => PlayerStats.instance.currentHealth,
         "maxHealth" => PlayerStats.instance.maxHealth,
         "bleed" => BleedDamageManager.instance.bleedDamage,
@@ -129,6 +129,7 @@ public class ItemTests
         PlayerStats.instance.currentHealth = 50;
         float before = Stat(stat), otherBefore = Stat(other);
         slots[0].GetComponent<ItemSlotLogic>().SlotOnClickEvent();
+        Engine.Step();
         Assert.Equal(delta, Stat(stat) - before, 3);
         Assert.Equal(otherDelta, Stat(other) - otherBefore, 3);
     }
