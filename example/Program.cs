@@ -147,7 +147,7 @@ public static class Program
         moves.AddTransition(walk, hurt).When("Hurt");
         moves.AddTransition(hurt, walk).AfterExit(1f);
         Animator animator = body.Add<Animator>(a => a.runtimeAnimatorController = moves);
-        body.Add<Rigidbody2D>(r => r.drag = 5);
+        body.Add<Rigidbody2D>(r => { r.drag = 5; r.gravityScale = 0; });
         body.Add<CapsuleCollider2D>();
         body.Add<SpriteRenderer>();
         body.Add<Inventory>(i => { i.slots = slots; i.isFull = new bool[slots.Length]; });
@@ -345,7 +345,7 @@ public static class Program
         Animator enemyAnimator = gfx.Add<Animator>();
         gfx.Add<CircleCollider2D>(c => c.radius = 0.5f);
         gfx.Add<Seeker>();
-        gfx.Add<Rigidbody2D>(r => r.drag = 1.5f);
+        gfx.Add<Rigidbody2D>(r => { r.drag = 1.5f; r.gravityScale = 0; });
         gfx.Add<EnemyStats>(s => { s.enemy = gfx.transform; s.animator = enemyAnimator; s.maxHealth = 40; });
         gfx.Add<EnemyAI>(e =>
         {

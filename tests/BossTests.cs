@@ -27,10 +27,12 @@ public class BossTests
 
     static bool In(GameObject go, string state) => go.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(state);
 
-    /// <summary>A boss body as its scene holds it: animator, body, box, FlipGraphic_Enemy and stats.</summary>
+    /// <summary>A boss body as its side-view scene holds it: animator, body, box, FlipGraphic_Enemy
+    /// and stats, standing on the ground.</summary>
     static GameObject Boss<TStats>(Vector3 at, RuntimeAnimatorController c, GameObject exit, GameObject projectile = null)
         where TStats : BossStats, new()
     {
+        World.Make("Ground", null, at - Vector3.up).Add<BoxCollider2D>(b => b.size = new Vector2(40, 1)).gameObject.layer = GroundLayer;
         GameObject boss = World.Make("Boss", null, at);
         boss.layer = World.EnemyLayer;
         Animator animator = boss.Add<Animator>(a => a.runtimeAnimatorController = c);
@@ -78,7 +80,6 @@ public class BossTests
 
     static GameObject Frog(Vector3 at, GameObject exit)
     {
-        World.Make("Ground", null, new Vector3(0, -1)).Add<BoxCollider2D>(b => b.size = new Vector2(40, 1.2f)).gameObject.layer = GroundLayer;
         var c = new RuntimeAnimatorController();
         AnimatorState walk = c.AddState("Walk", 1f, new FrogWalk { speed = 5 });
         AnimatorState attack = c.AddState("Attack", 0.5f);
@@ -205,8 +206,8 @@ public class BossTests
             live.SendMessage("NinjaAttack");
             Assert.Equal(100 - 25 * death, PlayerStats.instance.currentHealth);
             StepUntil(() => In(live, "Exhaustion"));
-            Assert.InRange(live.transform.position.x, -0.5f, 1.2f);
-            World.Tap(KeyCode.J);
+            Assert.InRange(live.transform.position.x - PlayerMovement.instance.transform.position.x, -0.5f, 1.2f);
+            CreatureTests.Strike(live); // the player steps out beside the standing ninja
             Assert.True(live == null);
             SmokeCloudNinja smoke = UnityEngine.Object.FindObjectOfType<SmokeCloudNinja>();
             Engine.Step();
@@ -218,7 +219,7 @@ public class BossTests
             live = GameObject.Find("Boss(Clone)");
             Engine.Step();
             Assert.True(smoke == null);
-            Assert.Equal(new Vector3(6, 0), live.transform.position);
+            Assert.True(live.transform.position == new Vector3(6, 0)); // on its ground
         }
         Assert.Equal(2, UnityEngine.Object.FindObjectOfType<NinjaSpawn>().ninjaCounter);
         Assert.NotNull(UnityEngine.Object.FindObjectOfType<BossSpriteDialogue>());
@@ -279,5 +280,9 @@ public class BossTests
         frog.SendMessage("Attack");
         World.Seconds(0.5f);
         Assert.Equal(80, PlayerStats.instance.currentHealth); // the shot flies toward the player's side
+        StepUntil(() => frog.GetComponent<Animator>().GetBool("isGrounded")); // gravity brings it down onto its ground
+        Assert.InRange(frog.transform.position.y, -0.01f, 0.01f);
+        StepUntil(() => In(frog, "Walk"), 60);
+        StepUntil(() => In(frog, "Attack"));
     }
 }

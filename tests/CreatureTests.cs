@@ -44,7 +44,7 @@ public class CreatureTests : IDisposable
         body.Add<Animator>();
         if (box) body.Add<BoxCollider2D>(); else body.Add<CircleCollider2D>(c => c.radius = 0.5f);
         body.Add<Seeker>();
-        body.Add<Rigidbody2D>(r => r.drag = 1.5f);
+        body.Add<Rigidbody2D>(r => { r.drag = 1.5f; r.gravityScale = 0; });
         body.Add<SpriteRenderer>();
         return body;
     }
@@ -338,7 +338,7 @@ public class CreatureTests : IDisposable
     internal static void Hunter(GameObject g)
     {
         g.Add<Seeker>();
-        g.Add<Rigidbody2D>(r => r.drag = 1.5f);
+        g.Add<Rigidbody2D>(r => { r.drag = 1.5f; r.gravityScale = 0; });
     }
 
     [Fact]

@@ -306,7 +306,7 @@ public class EnemyTests
         Animator animator = body.Add<Animator>();
         body.Trigger(0.3f);
         body.Add<Seeker>();
-        body.Add<Rigidbody2D>(r => r.drag = 1.5f);
+        body.Add<Rigidbody2D>(r => { r.drag = 1.5f; r.gravityScale = 0; });
         body.Add<SnailBabyStats>(s => { s.enemy = body.transform; s.animator = animator; s.maxHealth = 10; });
         body.Add<SnailBabyAI>(a => { a.enemyAnimator = animator; a.attackDamage = 15; a.bleedAmount = 2; });
         return root;
@@ -402,7 +402,7 @@ public class EnemyTests
             Animator animator = g.Add<Animator>();
             g.Trigger(0.3f);
             g.Add<Seeker>();
-            g.Add<Rigidbody2D>(r => r.drag = 1.5f);
+            g.Add<Rigidbody2D>(r => { r.drag = 1.5f; r.gravityScale = 0; });
             g.Add<TAI>(a =>
             {
                 a.enemyGFX = g.transform;

@@ -117,7 +117,7 @@ public static class World
         Animator animator = body.Add<Animator>();
         body.Add<CircleCollider2D>(c => c.radius = 0.5f);
         body.Add<Seeker>();
-        body.Add<Rigidbody2D>(r => r.drag = 1.5f);
+        body.Add<Rigidbody2D>(r => { r.drag = 1.5f; r.gravityScale = 0; });
         body.Add<TStats>(s => { s.enemy = body.transform; s.animator = animator; stats?.Invoke(s); });
         body.Add<TAI>(e =>
         {

@@ -123,7 +123,7 @@ public class WorldItemTests
         c.AddTransition(walk, eat).When("Eat");
         c.AddTransition(eat, burrow).When("Burrow");
         GameObject miya = World.Make("Miyazaki", null, new Vector3(5, 4));
-        miya.Add<Rigidbody2D>();
+        miya.Add<Rigidbody2D>(r => r.gravityScale = 0);
         miya.Add<MiyazakiAE>();
         Animator ma = miya.Add<Animator>(a => a.runtimeAnimatorController = c);
         World.Seconds(1.5f);

@@ -1,6 +1,8 @@
 // Stand-in for Unity's 2D physics (Rigidbody2D, the 2D colliders, LayerMask, Physics2D queries
-// and trigger messages), only as far as the game's scripts use it. Top-down: no gravity, no
-// collision response; shapes are axis-aligned (rotation ignored), capsules are treated as boxes.
+// and trigger messages), only as far as the game's scripts use it. Gravity pulls dynamic bodies
+// (gravityScale 1 by default, as in Unity); a dynamic body's solid colliders stop on the solid
+// colliders that are not on a dynamic body (a floor), on their bounding boxes. Shapes are
+// axis-aligned (rotation ignored), capsules are treated as boxes.
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -32,6 +34,7 @@ namespace UnityEngine
 
         public float mass { get; set; } = 1f;
         public float drag { get; set; }
+        public float gravityScale { get; set; } = 1f;
         public Vector2 velocity { get; set; }
         public RigidbodyConstraints2D constraints { get; set; }
 
@@ -64,7 +67,7 @@ namespace UnityEngine
             Vector2 v = velocity;
             if (type == RigidbodyType2D.Dynamic)
             {
-                v += force / mass * dt;
+                v += (force / mass + Physics2D.gravity * gravityScale) * dt;
                 v *= 1f / (1f + drag * dt);
             }
             force = Vector2.zero;
@@ -132,6 +135,8 @@ namespace UnityEngine
                 RuntimeHelpers.GetHashCode(p.a) ^ RuntimeHelpers.GetHashCode(p.b);
         }
 
+        public static Vector2 gravity = new Vector2(0f, -9.81f);
+
         private static HashSet<(Collider2D a, Collider2D b)> contacts = new HashSet<(Collider2D a, Collider2D b)>(new PairComparer());
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = -1)
@@ -145,6 +150,11 @@ namespace UnityEngine
             foreach (var rb in Engine.Live<Rigidbody2D>().ToList()) rb.Step(dt);
 
             var live = Engine.Live<Collider2D>().Where(Usable).ToList();
+            var solid = live.Where(c => !c.isTrigger).ToLookup(c => Body(c) is Rigidbody2D rb && rb.bodyType == RigidbodyType2D.Dynamic);
+            foreach (Collider2D moving in solid[true])
+                foreach (Collider2D floor in solid[false])
+                    if (Overlaps(moving, floor)) Separate(moving, floor);
+
             var now = new HashSet<(Collider2D a, Collider2D b)>(new PairComparer());
             for (int i = 0; i < live.Count; i++)
                 for (int j = i + 1; j < live.Count; j++)
@@ -198,6 +208,33 @@ namespace UnityEngine
             float dx = point.x - Mathf.Clamp(point.x, centre.x - h.x, centre.x + h.x);
             float dy = point.y - Mathf.Clamp(point.y, centre.y - h.y, centre.y + h.y);
             return dx * dx + dy * dy <= radius * radius;
+        }
+
+        /// <summary>Puts the moving collider's body back on the floor's surface, along the axis of
+        /// least overlap, and drops its velocity into the floor.</summary>
+        private static void Separate(Collider2D moving, Collider2D floor)
+        {
+            var rb = (Rigidbody2D)Body(moving);
+            Vector2 a = moving.Centre(out Vector2 sa), b = floor.Centre(out Vector2 sb);
+            Vector2 depth = Bounds(moving, sa) + Bounds(floor, sb) - new Vector2(Mathf.Abs(a.x - b.x), Mathf.Abs(a.y - b.y));
+            Vector2 away = new Vector2(a.x < b.x ? -1f : 1f, a.y < b.y ? -1f : 1f), v = rb.velocity;
+            if (depth.x < depth.y)
+            {
+                rb.position += new Vector2(away.x * depth.x, 0f);
+                if (v.x * away.x < 0f) v.x = 0f;
+            }
+            else
+            {
+                rb.position += new Vector2(0f, away.y * depth.y);
+                if (v.y * away.y < 0f) v.y = 0f;
+            }
+            rb.velocity = v;
+        }
+
+        private static Vector2 Bounds(Collider2D c, Vector2 absScale)
+        {
+            float r = c.WorldRadius(absScale);
+            return r >= 0f ? new Vector2(r, r) : c.WorldHalf(absScale);
         }
 
         internal static bool Overlaps(Collider2D a, Collider2D b)
