@@ -1,37 +1,17 @@
 // Jobs J34-J44: each creature built as its scene holds it, run on the stand-in.
 using System;
-using System.Collections.Generic;
 using System.Reflection;
 using Pathfinding;
 using UnityEngine;
 using Xunit;
 
-public class CreatureTests : IDisposable
+public class CreatureTests
 {
-    /// <summary>Host-side probe on prefabs: counts the clones the game makes of each.</summary>
-    public class Spawned : MonoBehaviour
-    {
-        public static Dictionary<string, int> count = new Dictionary<string, int>();
-        public string id;
-        void Awake() => count[id] = Count(id) + 1;
-        public static int Count(string id) => count.TryGetValue(id, out int n) ? n : 0;
-    }
-
-    /// <summary>No creature may crash a frame: the stand-in logs exceptions as Unity does.</summary>
-    public void Dispose() => Assert.DoesNotContain(Debug.logged, l => l.StartsWith("Exception"));
-
     public const int PreyLayer = 10;
-
-    internal static GameObject Drop(string id, Action<GameObject> build = null) => World.Prefab(id, g =>
-    {
-        g.Add<Spawned>(s => s.id = id);
-        build?.Invoke(g);
-    });
 
     internal static GameObject Start(Vector3 player = default)
     {
         World.New();
-        Spawned.count.Clear();
         return World.Level(at: player);
     }
 
@@ -51,9 +31,6 @@ public class CreatureTests : IDisposable
 
     internal static T Stats<T>(GameObject body, int health, Action<T> set = null) where T : EnemyStats, new() =>
         body.Add<T>(s => { s.enemy = body.transform; s.animator = body.GetComponent<Animator>(); s.maxHealth = health; set?.Invoke(s); });
-
-    internal static void Set(object o, string field, object value) =>
-        o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).SetValue(o, value);
 
     internal static GameObject BodyOf(GameObject root) => root.transform.GetChild(0).gameObject;
 
@@ -77,7 +54,7 @@ public class CreatureTests : IDisposable
     public void J34_DroneChasesExplodesOnThePlayerAndWalksAwayWhenHidden()
     {
         GameObject player = Start();
-        GameObject boom = Drop("Boom", b => b.Add<Explosion>());
+        GameObject boom = World.Drop("Boom", b => b.Add<Explosion>());
         GameObject drone = World.Enemy<DroneAI, DroneStats>(new Vector3(4, 0), e => { e.atkRange = 1; e.attackDamage = 30; e.explosionPrefab = boom; });
         GameObject body = BodyOf(drone);
         Until(() => Vector2.Distance(body.transform.position, player.transform.position) <= 1);
@@ -101,11 +78,13 @@ public class CreatureTests : IDisposable
     public void J35_AcornKnightThrowsAThornAndDiesToMelee()
     {
         Start();
-        GameObject thorn = Drop("Thorn", t =>
+        GameObject thorn = World.Drop("Thorn", t =>
         {
+            t.layer = World.EnemyLayer;
             t.Trigger(0.25f);
             t.Add<ThornAI>(a => a.speed = 5);
             t.Add<EnemyThrowable>();
+            t.Add<AcornProjectileStats>(s => { s.enemy = t.transform; s.maxHealth = 1; });
         });
         GameObject knight = World.Enemy<AcornKnightAI, AcornStats>(new Vector3(1.2f, 0), e => { e.atkRange = 3; e.startTimeBtWShots = 5; e.projectile = thorn; }, s => s.maxHealth = 20);
         World.Seconds(0.5f);
@@ -113,6 +92,7 @@ public class CreatureTests : IDisposable
         Assert.Equal(80, Health);
         World.Tap(KeyCode.J);
         Assert.Equal(1, GameManager.instance.scoreCount);
+        Assert.True(GameObject.Find("Thorn(Clone)") == null); // the same swing struck the thorn down
         Assert.False(BodyOf(knight).GetComponent<AcornKnightAI>().enabled);
         World.Seconds(5.1f);
         Assert.True(knight == null);
@@ -123,8 +103,8 @@ public class CreatureTests : IDisposable
     {
         GameObject player = Start();
         GameObject knight = World.Enemy<MushroomKnightAI, MushroomKnightStats>(new Vector3(1, 0),
-            e => { e.atkRange = 3; e.startTimeBtWShots = 10; e.projectile = Drop("Drone"); },
-            s => { s.maxHealth = 40; s.enemyPrefab = Drop("Copy"); s.baitPickUp = Drop("Bait"); });
+            e => { e.atkRange = 3; e.startTimeBtWShots = 10; e.projectile = World.Drop("Drone"); },
+            s => { s.maxHealth = 40; s.enemyPrefab = World.Drop("Copy"); s.baitPickUp = World.Drop("Bait"); });
         GameObject body = BodyOf(knight);
         Engine.Step(2);
         Assert.Equal(1, Spawned.Count("Drone"));
@@ -144,7 +124,7 @@ public class CreatureTests : IDisposable
         glow.Add<Animator>();
         glow.Add<CircleCollider2D>();
         glow.Add<GlowingMushroomAI>(g => g.hideRadius = 2);
-        Stats<GlowingMushroomStats>(glow, 20, s => s.mushroomKnightPrefab = Drop("Knight"));
+        Stats<GlowingMushroomStats>(glow, 20, s => s.mushroomKnightPrefab = World.Drop("Knight"));
         Engine.Step();
         Assert.True(glow.GetComponent<Animator>().GetBool("isHiding"));
         World.Seconds(2);
@@ -156,7 +136,7 @@ public class CreatureTests : IDisposable
     public void J36_MushroomKnightWalksAwayFromAHiddenPlayer()
     {
         GameObject player = Start();
-        GameObject knight = World.Enemy<MushroomKnightAI, MushroomKnightStats>(new Vector3(5, 0), e => e.projectile = Drop("Drone"));
+        GameObject knight = World.Enemy<MushroomKnightAI, MushroomKnightStats>(new Vector3(5, 0), e => e.projectile = World.Drop("Drone"));
         player.GetComponent<SpriteRenderer>().enabled = false;
         World.Seconds(1.2f);
         MushroomKnightAI ai = BodyOf(knight).GetComponent<MushroomKnightAI>();
@@ -171,12 +151,20 @@ public class CreatureTests : IDisposable
         GameObject golem = World.Enemy<IceGolemAI, IceGolemStats>(Vector3.zero, e =>
         {
             e.atkRange = 4; e.startTimeBtWShots = 5;
-            e.projectile = Drop("Head", h => { h.Trigger(0.25f); h.Add<EnemyProjectile>(p => p.speed = 5); h.Add<EnemyThrowable>(); });
+            e.projectile = World.Drop("Head", h =>
+            {
+                h.layer = World.EnemyLayer;
+                h.Trigger(0.25f);
+                h.Add<EnemyProjectile>(p => p.speed = 5);
+                h.Add<EnemyThrowable>();
+                h.Add<IceGolemHeadStats>(s => { s.enemy = h.transform; s.maxHealth = 1; });
+            });
         }, s => s.maxHealth = 20);
         Engine.Prefab(golem);
         GameObject berg = Body(new Vector3(1, 0));
-        Stats<IceBergStats>(berg, 40, s => { s.explosion = Drop("Blast"); s.iceGolemPrefab = golem; s.explosionRadius = 2; s.explosionDamage = 10; s.icebergImage4 = new Sprite(); });
+        Stats<IceBergStats>(berg, 40, s => { s.explosion = World.Drop("Blast"); s.iceGolemPrefab = golem; s.explosionRadius = 2; s.explosionDamage = 10; s.icebergImage4 = new Sprite(); });
         Engine.Step();
+        PlayerCombat.instance.startTime = 0.5f;
         World.Tap(KeyCode.J);
         Assert.Same(berg.GetComponent<IceBergStats>().icebergImage4, berg.GetComponent<SpriteRenderer>().sprite);
         World.Seconds(2.1f);
@@ -188,9 +176,9 @@ public class CreatureTests : IDisposable
         Assert.Equal(1, Spawned.Count("Head"));
         Assert.Equal(70, Health);
         GameObject body = UnityEngine.Object.FindObjectOfType<IceGolemStats>().gameObject;
-        World.Seconds(2);
         Strike(body);
         Assert.Equal(1, GameManager.instance.scoreCount);
+        Assert.True(GameObject.Find("Head(Clone)") == null); // the swing struck the head down too
         body.SendMessage("AnimationEvent");
         Engine.Step();
         Assert.Null(UnityEngine.Object.FindObjectOfType<IceGolemStats>());
@@ -204,7 +192,7 @@ public class CreatureTests : IDisposable
         var idle = new RuntimeAnimatorController();
         idle.AddState("ChestCarryingSlugIdle");
         body.GetComponent<Animator>().runtimeAnimatorController = idle;
-        Stats<ChestCarryingSlugStats>(body, 20, s => s.chestPrefab = Drop("Chest"));
+        Stats<ChestCarryingSlugStats>(body, 20, s => s.chestPrefab = World.Drop("Chest"));
         ChestCarryingSlugAI ai = body.Add<ChestCarryingSlugAI>(e =>
         {
             e.enemyGFX = body.transform; e.enemyAnimator = body.GetComponent<Animator>(); e.playerLayer = 1 << World.PlayerLayer;
@@ -212,7 +200,7 @@ public class CreatureTests : IDisposable
             e.treeTarget = World.Make("Tree", null, new Vector3(5, 5)).transform;
             e.originalPosition = World.Make("Home", null, new Vector3(1, 0)).transform;
             e.attackRangeLight = body.Add<UnityEngine.Experimental.Rendering.Universal.Light2D>();
-            e.lookRadius = 3; e.startTimeBtWSpawn = 0.1f; e.buffSnailPrefab = Drop("Snail");
+            e.lookRadius = 3; e.startTimeBtWSpawn = 0.1f; e.buffSnailPrefab = World.Drop("Snail");
         });
         World.Seconds(1);
         Assert.Equal(5, Spawned.Count("Snail"));
@@ -237,7 +225,7 @@ public class CreatureTests : IDisposable
     public void J39_LlamaSpitsAtThePlayerAndDiesToMelee()
     {
         Start();
-        GameObject spit = Drop("Spit", s => { s.Trigger(0.25f); s.Add<SpitProjectile>(p => p.speed = 5); s.Add<SpitThrowable>(); });
+        GameObject spit = World.Drop("Spit", s => { s.Trigger(0.25f); s.Add<SpitProjectile>(p => p.speed = 5); s.Add<SpitThrowable>(); });
         GameObject body = Llama(new Vector3(2.5f, 0), spit);
         World.Seconds(1);
         Assert.Equal(1, Spawned.Count("Spit"));
@@ -259,10 +247,10 @@ public class CreatureTests : IDisposable
     public void EachShotFliesToTheAimOfItsOwnShooter(string kind)
     {
         Start(new Vector3(0, 2));
-        GameObject shot = Drop("Shot", s =>
+        GameObject shot = World.Drop("Shot", s =>
         {
             s.Trigger(0.25f);
-            Set(s.AddComponent(kind == "Squirrel" ? typeof(AcornAI_Squirrel) : kind == "Knight" ? typeof(ThornAI) : kind == "Golem" ? typeof(EnemyProjectile) : typeof(SpitProjectile)), "speed", 5f);
+            World.Set(s.AddComponent(kind == "Squirrel" ? typeof(AcornAI_Squirrel) : kind == "Knight" ? typeof(ThornAI) : kind == "Golem" ? typeof(EnemyProjectile) : typeof(SpitProjectile)), "speed", 5f);
             s.Add<EnemyThrowable>(t => t.damage = 9);
         });
         GameObject Shooter(Vector3 at) => kind switch
@@ -291,9 +279,9 @@ public class CreatureTests : IDisposable
             b.lookRadius = 5; b.spawnDistance = 2; b.startAttackTime = 0.5f; b.alarmAudio = alarm;
             b.attackRadiusLight = nest.Add<UnityEngine.Experimental.Rendering.Universal.Light2D>();
             b.spawnPoints = new[] { World.Make("Branch", null, new Vector3(4, 1)).transform };
-            b.enemies = new[] { Drop("Bird") };
+            b.enemies = new[] { World.Drop("Bird") };
         });
-        Stats<BirdStats>(nest, 20, s => { s.baitPickUpItem = Drop("Bait"); s.animalEye = Drop("Eye"); });
+        Stats<BirdStats>(nest, 20, s => { s.baitPickUpItem = World.Drop("Bait"); s.animalEye = World.Drop("Eye"); });
         Engine.Step();
         Assert.True(nest.GetComponent<Animator>().GetBool("Alarm"));
         Assert.Equal(0, Spawned.Count("Bird"));
@@ -320,12 +308,12 @@ public class CreatureTests : IDisposable
                 wave.GetType().GetField(f).SetValue(wave, v);
             list.SetValue(wave, 0);
             waves.SetValue(sp, list);
-            Set(sp, "spawnPoints", new[] { World.Make("Unused").transform, World.Make("Point", null, at).transform });
-            Set(sp, "timeBetweenWaves", between);
+            World.Set(sp, "spawnPoints", new[] { World.Make("Unused").transform, World.Make("Point", null, at).transform });
+            World.Set(sp, "timeBetweenWaves", between);
         });
     }
 
-    internal static GameObject Prey<T>(string id, string tag, int health, Action<GameObject> build = null) where T : EnemyStats, new() => Drop(id, g =>
+    internal static GameObject Prey<T>(string id, string tag, int health, Action<GameObject> build = null) where T : EnemyStats, new() => World.Drop(id, g =>
     {
         g.tag = tag;
         g.layer = PreyLayer;
@@ -376,7 +364,7 @@ public class CreatureTests : IDisposable
         {
             Hunter(g);
             g.Add<PenguinAI>(p => { p.enemyGFX = g.transform; p.enemyAnimator = g.GetComponent<Animator>(); p.attackLayer = 1 << PreyLayer; p.atkRange = 1; p.startTime = 0.5f; });
-            g.GetComponent<PenguinStats>().animalEye = Drop("Eye");
+            g.GetComponent<PenguinStats>().animalEye = World.Drop("Eye");
         }), new Vector3(6, 5));
         Spawner<EnvironmentSpawner>(Prey<PolarBearStats>("Bear", "PolarBear", 20, g =>
         {
@@ -400,7 +388,7 @@ public class CreatureTests : IDisposable
     {
         Start();
         GameObject rock = World.Make("Rock", null, new Vector3(14, 0)).Trigger(1);
-        rock.Add<OilFlaskSpawner>(s => Set(s, "oilFlask", Drop("Flask")));
+        rock.Add<OilFlaskSpawner>(s => World.Set(s, "oilFlask", World.Drop("Flask")));
         GameObject body = Body(new Vector3(10, 0));
         ParticleSystem eating = body.Add<ParticleSystem>();
         body.Add<OFC_AI>(o =>
@@ -409,7 +397,7 @@ public class CreatureTests : IDisposable
             o.attackRangeLight = body.Add<UnityEngine.Experimental.Rendering.Universal.Light2D>();
             o.rockTarget = rock.transform; o.originalPosition = World.Make("Home", null, new Vector3(10, 0)).transform;
             o.startWaitTime = 1; o.lookRadius = 2;
-            Set(o, "eatingEffect", eating);
+            World.Set(o, "eatingEffect", eating);
         });
         Until(() => eating.isPlaying);
         Assert.True(body.transform.position.x > 12);
@@ -435,7 +423,7 @@ public class CreatureTests : IDisposable
         Start();
         GameObject body = Body(new Vector3(5, 0), box: kind == "Bed");
         EnemyStats stats = kind == "Bed" ? Stats<BedStats>(body, health) : kind == "IceBerg"
-            ? Stats<IceBergStats>(body, health, s => { s.explosion = Drop("Blast"); s.iceGolemPrefab = Drop("Golem"); })
+            ? Stats<IceBergStats>(body, health, s => { s.explosion = World.Drop("Blast"); s.iceGolemPrefab = World.Drop("Golem"); })
             : Stats<BirdNestStats>(body, health);
         foreach (FieldInfo f in stats.GetType().GetFields())
             if (f.FieldType == typeof(Sprite)) f.SetValue(stats, new Sprite { name = f.Name });
@@ -449,7 +437,7 @@ public class CreatureTests : IDisposable
     {
         Start();
         GameObject drone = World.Enemy<DroneAI, DroneStats>(new Vector3(1, 0), e => e.atkRange = 0,
-            s => { s.maxHealth = 20; s.explosionPrefab = Drop("Boom"); s.deathAudio = s.gameObject.Add<AudioSource>(); });
+            s => { s.maxHealth = 20; s.explosionPrefab = World.Drop("Boom"); s.deathAudio = s.gameObject.Add<AudioSource>(); });
         World.Tap(KeyCode.J);
         Assert.Equal(1, Spawned.Count("Boom"));
         Assert.True(drone == null);
@@ -465,7 +453,7 @@ public class CreatureTests : IDisposable
     {
         Start();
         typeof(CreatureTests).GetMethod("Spawner", BindingFlags.NonPublic | BindingFlags.Static).MakeGenericMethod(spawner)
-            .Invoke(null, new object[] { Drop("Kin", g => g.tag = tag), new Vector3(2, 2), 0f });
+            .Invoke(null, new object[] { World.Drop("Kin", g => g.tag = tag), new Vector3(2, 2), 0f });
         World.Seconds(1);
         Assert.Equal(new Vector3(2, 2), GameObject.FindWithTag(tag).transform.position);
         UnityEngine.Object.Destroy(GameObject.FindWithTag(tag));

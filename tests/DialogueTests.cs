@@ -69,10 +69,10 @@ public class DialogueTests
         miyazaki.SetActive(false);
         GameObject ccl = World.Make("CCL", null, new Vector3(1, 0));
         CCLInteractable c = ccl.Add<CCLInteractable>();
-        FlowTests.Set(c, "hasFrogLegDialogue", Say("Legs"));
-        FlowTests.Set(c, "hasNoFrogLegDialogue", Say("None"));
-        FlowTests.Set(c, "foundMiyazaki", Say("Found"));
-        FlowTests.Set(c, "miyazaki", miyazaki);
+        World.Set(c, "hasFrogLegDialogue", Say("Legs"));
+        World.Set(c, "hasNoFrogLegDialogue", Say("None"));
+        World.Set(c, "foundMiyazaki", Say("Found"));
+        World.Set(c, "miyazaki", miyazaki);
         GameManager.instance.hasFrogLegs = legs;
         GameManager.instance.foundMiyazaki = found;
         Engine.Step();

@@ -1,16 +1,8 @@
 using System;
-using System.Reflection;
 using Pathfinding;
 using UnityEngine;
 using UnityEngine.Experimental.Rendering.Universal;
 using Xunit;
-
-/// <summary>Counts the clones of a drop or spawn prefab (the host's view of the scene).</summary>
-public class Spawned : MonoBehaviour
-{
-    public static int count;
-    void Awake() => count++;
-}
 
 public class EnemyTests
 {
@@ -23,13 +15,6 @@ public class EnemyTests
     {
         for (int i = 0; i < frames; i++) { Engine.Step(); if (done()) return; }
     }
-
-    /// <summary>An inspector value on a private [SerializeField].</summary>
-    static void Set(object o, string field, object v) =>
-        o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(o, v);
-
-    /// <summary>A drop or spawn prefab whose clones are counted.</summary>
-    static GameObject Drop(string name) => World.Prefab(name, g => g.Add<Spawned>());
 
     /// <summary>The enemy steps beside the player's attack point and takes one J hit; the cooldown runs out after.</summary>
     static void Melee(GameObject body)
@@ -58,7 +43,7 @@ public class EnemyTests
     /// removal delay, then takes the enemy away.</summary>
     static void DroppedScoredAndRemoved(GameObject e, int drops, string clipEvent = null, float delay = 0)
     {
-        Assert.Equal(drops, Spawned.count);
+        Assert.Equal(drops, Spawned.Count());
         Assert.Equal(1, GameManager.instance.scoreCount);
         if (clipEvent != null) Body(e).SendMessage(clipEvent);
         if (delay > 0) World.Seconds(delay); else Engine.Step();
@@ -79,7 +64,6 @@ public class EnemyTests
         World.New();
         World.Level();
         Engine.Step();
-        Spawned.count = 0;
         return World.Enemy(new Vector3(x, 0), ai, stats);
     }
 
@@ -134,16 +118,15 @@ public class EnemyTests
         GameObject prefab = Engine.Prefab(World.Enemy<AlbinoHedgeHogAI, AlbinoHedgeHogStats>(new Vector3(3, 0), Hedgehog, s =>
         {
             s.maxHealth = 20;
-            s.baitPickup = Drop("BaitPickup");
+            s.baitPickup = World.Drop("BaitPickup");
         }));
-        prefab.Add<Spawned>();
-        Spawned.count = 0;
+        prefab.Add<Spawned>(p => p.id = "Hog");
         Engine.Step();
         PlayerMovement.instance.animator.SetBool("torchUsed", true);
         GameObject trigger = World.Make("HedgeTrigger", null, new Vector3(2, 0)).Trigger(2f);
         trigger.Add<AlbinoHedgeTrigger>(t => { t.spawnLength = 2; t.enemyPrefab = prefab; });
         Engine.Step(2);
-        Assert.Equal(2, Spawned.count);
+        Assert.Equal(2, Spawned.Count("Hog"));
         Assert.False(trigger.GetComponent<CircleCollider2D>().enabled);
 
         GameObject hog = GameObject.Find("Enemy(Clone)");
@@ -165,7 +148,6 @@ public class EnemyTests
     {
         World.New();
         World.Level();
-        Spawned.count = 0;
         GameObject cacti = World.Make("Cacti", null, new Vector3(1, 0));
         cacti.layer = World.EnemyLayer;
         SpriteRenderer sr = cacti.Add<SpriteRenderer>();
@@ -177,8 +159,8 @@ public class EnemyTests
             c.maxHealth = 40;
             c.image0 = new Sprite(); c.image3 = new Sprite();
             c.light = cacti.Add<Light2D>();
-            c.cactiSpawn = Drop("CactiSpawn");
-            c.slimeTeleportItem = Drop("SlimeTeleport");
+            c.cactiSpawn = World.Drop("CactiSpawn");
+            c.slimeTeleportItem = World.Drop("SlimeTeleport");
         });
         Engine.Step();
         Assert.Equal(3f, s.light.pointLightOuterRadius, 3);
@@ -187,7 +169,7 @@ public class EnemyTests
         Assert.Same(s.image3, sr.sprite);
         Melee(cacti);
         Assert.Null(sr.sprite);
-        Assert.Equal(2, Spawned.count);
+        Assert.Equal(2, Spawned.Count());
         World.Seconds(5);
         Assert.True(cacti == null);
     }
@@ -200,15 +182,15 @@ public class EnemyTests
             a.attackRadiusLight = a.gameObject.Add<Light2D>();
             a.attackDamage = 10;
             a.bleedDamageTime = 2;
-        }, s => { s.maxHealth = 40; s.spawnLength = 2; s.enemyPrefab = Drop("Minion"); });
+        }, s => { s.maxHealth = 40; s.spawnLength = 2; s.enemyPrefab = World.Drop("Minion"); });
         FightUntilHurt(Body(e));
         Assert.Equal(89, P.currentHealth);
         Assert.Equal(98, P.currentFood);
         Assert.Equal(new[] { 1 }, BleedDamageManager.instance.tickTimer);
         Melee(Body(e));
-        Assert.Equal(2, Spawned.count);
+        Assert.Equal(2, Spawned.Count());
         Melee(Body(e));
-        Assert.Equal(2, Spawned.count);
+        Assert.Equal(2, Spawned.Count());
         Assert.Equal(1, GameManager.instance.scoreCount);
         Assert.True(e == null);
     }
@@ -220,11 +202,11 @@ public class EnemyTests
         GameObject e = Start<DungBeetleAI, DungBeetleStats>(a => a.attackDamage = 10, s =>
         {
             s.maxHealth = 40;
-            s.chestPrefab = Drop("Chest");
-            Set(s, "stageTransitionAmount", 20);
+            s.chestPrefab = World.Drop("Chest");
+            World.Set(s, "stageTransitionAmount", 20);
         });
         var limp = new DungBeetleSM();
-        Set(limp, "limpSpeed", 50f);
+        World.Set(limp, "limpSpeed", 50f);
         Body(e).GetComponent<Animator>().runtimeAnimatorController = Stage("Limp", limp);
         DungBeetleAI ai = Of<DungBeetleAI>(e);
         FightUntilHurt(Body(e), "ApplyDamageEvent");
@@ -245,11 +227,11 @@ public class EnemyTests
         GameObject e = Start<FrogMonkAI, FrogMonkStats>(a => { a.attackDamage = 10; a.proneTime = 1; }, s =>
         {
             s.maxHealth = 110;
-            s.itemPickUp = Drop("FrogItem");
+            s.itemPickUp = World.Drop("FrogItem");
         });
         var rage = new FrogState();
-        Set(rage, "newDamageValue", 25);
-        Set(rage, "newSpeed", 300f);
+        World.Set(rage, "newDamageValue", 25);
+        World.Set(rage, "newSpeed", 300f);
         Body(e).GetComponent<Animator>().runtimeAnimatorController = Stage("Enraged", rage);
         FightUntilHurt(Body(e), "DamageEvent");
         Assert.Equal(90, P.currentHealth);
@@ -272,7 +254,7 @@ public class EnemyTests
     [Fact]
     public void GolemDealsDamageOnItsClipFrameAvoidsAHiddenPlayerAndDrops()
     {
-        GameObject e = Start<GolemAI, GolemStats>(a => a.attackDamage = 10, s => { s.maxHealth = 20; s.itemPickUp = Drop("Rock"); });
+        GameObject e = Start<GolemAI, GolemStats>(a => a.attackDamage = 10, s => { s.maxHealth = 20; s.itemPickUp = World.Drop("Rock"); });
         GolemAI ai = Of<GolemAI>(e);
         FightUntilHurt(Body(e), "ApplyDamageEvent");
         Assert.Equal(90, P.currentHealth);
@@ -289,7 +271,7 @@ public class EnemyTests
         GameObject e = Start<SnailAI, SnailStats>(a => { a.attackDamage = 10; a.bleedAmount = 2; }, s =>
         {
             s.maxHealth = 20;
-            Set(s, "slimeTeleportItem", Drop("Slime"));
+            World.Set(s, "slimeTeleportItem", World.Drop("Slime"));
         });
         FightUntilHurt(Body(e), "DamageEvent");
         Assert.Equal(89, P.currentHealth);
@@ -344,8 +326,8 @@ public class EnemyTests
         }, s =>
         {
             s.maxHealth = 40;
-            s.itemPickup = Drop("ZombieItem");
-            Set(s, "enragedHealthValue", enragedAt);
+            s.itemPickup = World.Drop("ZombieItem");
+            World.Set(s, "enragedHealthValue", enragedAt);
         });
     }
 
@@ -354,8 +336,8 @@ public class EnemyTests
     {
         GameObject e = Zombie();
         var rage = new ZombieSM();
-        Set(rage, "enragedSpeed", 500);
-        Set(rage, "_bleedTime", 7);
+        World.Set(rage, "enragedSpeed", 500);
+        World.Set(rage, "_bleedTime", 7);
         Body(e).GetComponent<Animator>().runtimeAnimatorController = Stage("Enraged", rage);
         ZombieAI ai = Of<ZombieAI>(e);
         FightUntilHurt(Body(e));
@@ -384,13 +366,13 @@ public class EnemyTests
                 g.Add<AcornAI_Squirrel>(c => c.speed = 10);
                 g.Add<AcornThrowable>(t => t.damage = 7);
             });
-        }, s => { s.maxHealth = 20; s.leatherPickUp = Drop("Leather"); });
+        }, s => { s.maxHealth = 20; s.leatherPickUp = World.Drop("Leather"); });
         FightUntilHurt(Body(e), "AttackAnimation");
         Assert.Equal(93, P.currentHealth);
         Engine.Step();
         Assert.Null(GameObject.Find("Acorn(Clone)"));
         Melee(Body(e));
-        Assert.Equal(1, Spawned.count);
+        Assert.Equal(1, Spawned.Count());
         Assert.Equal(1, GameManager.instance.scoreCount);
     }
 
@@ -421,7 +403,7 @@ public class EnemyTests
             a.atkRange = 4;
             a.startTimeBtWShots = 10;
             a.projectile = Homing<FireballAI>("Fireball", f => { f.attackDamage = 15; f.bleedTime = 2; f.lifeTime = 5; });
-        }, s => { s.maxHealth = 20; s.itemPickUp = Drop("WizItem"); });
+        }, s => { s.maxHealth = 20; s.itemPickUp = World.Drop("WizItem"); });
         Until(() => P.currentHealth < 100);
         Assert.Equal(84, P.currentHealth);
         Assert.Equal(new[] { 1 }, BleedDamageManager.instance.tickTimer);
@@ -439,7 +421,7 @@ public class EnemyTests
             a.atkRange = 4;
             a.startTimeBtWShots = 10;
             a.wraith = Homing<WraithAI>("Wraith", w => { w.time = 1; w.bleedDamageTime = 4; w.gameObject.Add<WraithStats>(); });
-        }, s => { s.maxHealth = 20; s.skelAmount = 2; s.skeletonPrefab = Drop("Skeleton"); s.keyPrefab = Drop("Key"); });
+        }, s => { s.maxHealth = 20; s.skelAmount = 2; s.skeletonPrefab = World.Drop("Skeleton"); s.keyPrefab = World.Drop("Key"); });
         Until(() => BleedDamageManager.instance.tickTimer.Count > 0);
         Assert.Equal(new[] { 3 }, BleedDamageManager.instance.tickTimer);
         Assert.False(PlayerCombat.instance.enabled);

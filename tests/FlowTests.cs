@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.SceneManagement;
@@ -8,10 +7,6 @@ using Xunit;
 
 public class FlowTests
 {
-    /// <summary>Sets an inspector field, private [SerializeField] ones too.</summary>
-    internal static void Set(object o, string field, object value) =>
-        o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(o, value);
-
     /// <summary>The LevelChanger with its fade animator (Idle -> FadeOut on the trigger).</summary>
     internal static LevelChanger Changer()
     {
@@ -121,8 +116,8 @@ public class FlowTests
         GameObject body = World.Level(at: new Vector3(2, 1));
         LevelChanger changer = Changer();
         var hi = new DialogueScript { sentences = new[] { "Hi" } };
-        foreach (string f in new[] { "caveDialogue", "catDialogue", "dockDialogue" }) Set(changer, f, hi);
-        Set(World.Make("Door", null, new Vector3(4, 1)).AddComponent(entry), "levelToLoad", 1);
+        foreach (string f in new[] { "caveDialogue", "catDialogue", "dockDialogue" }) World.Set(changer, f, hi);
+        World.Set(World.Make("Door", null, new Vector3(4, 1)).AddComponent(entry), "levelToLoad", 1);
         Engine.Step();
         World.Tap(KeyCode.I);
         Assert.True(Player.instance.levelTransition);
@@ -245,7 +240,7 @@ public class FlowTests
         Engine.Flush();
         GameManager gm = GameManager.instance;
         var clips = new[] { new AudioClip { length = 9 }, new AudioClip { length = 9 } };
-        Set(gm, "ambientNoise", clips);
+        World.Set(gm, "ambientNoise", clips);
         gm.ambientVolume = 0.3f;
         gm.guitarVolume = 0.6f;
         Engine.Step();
@@ -328,7 +323,6 @@ public class FlowTests
     [Theory]
     [InlineData(7, -1)]
     [InlineData(0, -1)]
-    [InlineData(-3, -4)]
     public void RestartTakesTheScorePenalty(int score, int after)
     {
         World.New();

@@ -36,8 +36,6 @@ public class ItemTests
         World.Make("Pickup", null, PlayerMovement.instance.transform.position).Trigger().Add<ItemPickup>(p => p.itemButton = button).gameObject;
 
     // An inspector value of a [SerializeField] private field.
-    internal static void Set(object o, string field, object value) =>
-        o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(o, value);
 
     static string Label(object o, string field) => ((TextMeshProUGUI)o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o)).text;
 
@@ -46,9 +44,9 @@ public class ItemTests
         CraftingRecipes c = World.Make("CraftingMenu").Add<CraftingRecipes>();
         foreach (FieldInfo f in typeof(CraftingRecipes).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
             if (f.FieldType == typeof(TextMeshProUGUI)) f.SetValue(c, World.Make(f.Name, c.transform).Add<TextMeshProUGUI>());
-        Set(c, "poisonBaitButton", Button(typeof(BaitButton)));
-        Set(c, "torchButton", Button(typeof(TorchButton), b => ((SpawnItem)b).item = World.Prefab("TorchDrop")));
-        Set(c, "smokeBombButton", Button(typeof(fakeItem)));
+        World.Set(c, "poisonBaitButton", Button(typeof(BaitButton)));
+        World.Set(c, "torchButton", Button(typeof(TorchButton), b => ((SpawnItem)b).item = World.Prefab("TorchDrop")));
+        World.Set(c, "smokeBombButton", Button(typeof(fakeItem)));
         c.quibbsJournalButton = Button(typeof(DialogueTriggerButton));
         return c;
     }
@@ -163,8 +161,8 @@ public class ItemTests
         World.New();
         GameObject body = World.Level();
         GameObject[] slots = Slots(body, 4);
-        Pickup(Button(typeof(BaitButton), b => Set(b, "bait", World.Prefab("Bait", p => p.Add<Bait>()))));
-        Pickup(Button(typeof(fakeItem), b => Set(b, "pushBackAreaOfEffect", World.Prefab("Push", p => p.Add<PushBackEffect>()))));
+        Pickup(Button(typeof(BaitButton), b => World.Set(b, "bait", World.Prefab("Bait", p => p.Add<Bait>()))));
+        Pickup(Button(typeof(fakeItem), b => World.Set(b, "pushBackAreaOfEffect", World.Prefab("Push", p => p.Add<PushBackEffect>()))));
         Pickup(Button(typeof(DialogueTriggerButton), b => ((DialogueTriggerButton)b).dialogue = new DialogueScript { name = "Note", sentences = new[] { "Hi" } }));
         Pickup(World.Prefab("HealthButton", b => b.Add<HealthButton>()));
         Engine.Step(2);

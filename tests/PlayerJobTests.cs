@@ -1,5 +1,5 @@
-using System.Reflection;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class PlayerJobTests
@@ -7,18 +7,6 @@ public class PlayerJobTests
     static PlayerMovement Move => PlayerMovement.instance;
     static PlayerStats Stats => PlayerStats.instance;
     const float Walk = 4f / 1.5f;
-
-    /// <summary>The host's inspector value for a private [SerializeField].</summary>
-    static void Set(object o, string field, object value) =>
-        o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, value);
-
-    /// <summary>Counts the live objects of that name, renaming them so the next count sees only new ones.</summary>
-    static int Count(string name)
-    {
-        int n = 0;
-        for (GameObject go; (go = GameObject.Find(name)) != null; n++) go.name = "counted";
-        return n;
-    }
 
     [Fact]
     public void J8_DodgeRollsFasterThenWaitsOutItsCooldownOnTheRollBar()
@@ -50,7 +38,10 @@ public class PlayerJobTests
         World.New();
         Transform body = World.Level(at: new Vector3(3, 2)).transform;
         Vector3 offset = new Vector3(0, 0, -10);
-        Transform cam = World.Make("Camera").Add<FollowPlayerCam>(c => { c.target = body; c.offset = offset; c.speed = 50; }).transform;
+        Transform cam = null;
+        SceneManager.Register("Level", () => { });
+        SceneManager.Register("Cave", () => { });
+        SceneManager.Register("SideView", () => cam = World.Make("Camera").Add<FollowPlayerCam>(c => { c.target = body; c.offset = offset; c.speed = 50; }).transform);
         LevelChanger changer = World.Make("LevelChanger").Add<LevelChanger>(l => { l.animator = l.gameObject.Add<Animator>(); l.statueFlashBack = true; });
         Engine.Step();
         GameManager.instance.hasTorch = true;
@@ -70,26 +61,26 @@ public class PlayerJobTests
     {
         World.New();
         World.Level();
-        GameObject minion = World.Prefab("Minion");
+        GameObject minion = World.Drop("Minion");
         CactiSpawnStats cacti = World.Enemy<EnemyAI, CactiSpawnStats>(new Vector3(1, 0), e => e.enabled = false,
             s => { s.maxHealth = 1000; s.spawnLength = 1; s.enemyPrefab = minion; }).GetComponentInChildren<CactiSpawnStats>();
         Bamboo bamboo = World.Make("Bamboo", null, new Vector3(0, 1)).Add<Bamboo>();
-        Set(bamboo, "atkRange", 2f);
-        Set(bamboo, "bambooItem", World.Prefab("BambooItem"));
+        World.Set(bamboo, "atkRange", 2f);
+        World.Set(bamboo, "bambooItem", World.Drop("BambooItem"));
         Engine.Step();
         PlayerCombat combat = PlayerCombat.instance;
 
         World.Tap(KeyCode.J);
-        Assert.Equal((980, 1, 1), (cacti.currentHealth, Count("Minion(Clone)"), Count("BambooItem(Clone)")));
+        Assert.Equal((980, 1, 1), (cacti.currentHealth, Spawned.Count("Minion"), Spawned.Count("BambooItem")));
         Assert.Equal(0f, combat.meleeSliderUI.value);
         World.Seconds(1);
         World.Tap(KeyCode.J);
-        Assert.Equal((980, 0, 0), (cacti.currentHealth, Count("Minion(Clone)"), Count("BambooItem(Clone)")));
+        Assert.Equal((980, 1, 1), (cacti.currentHealth, Spawned.Count("Minion"), Spawned.Count("BambooItem")));
         World.Seconds(1.1f);
         Assert.Equal(0f, combat.nextAtkTime);
         Assert.Equal(combat.meleeSliderUI.maxValue, combat.meleeSliderUI.value);
         World.Tap(KeyCode.J);
-        Assert.Equal((960, 1, 1), (cacti.currentHealth, Count("Minion(Clone)"), Count("BambooItem(Clone)")));
+        Assert.Equal((960, 2, 2), (cacti.currentHealth, Spawned.Count("Minion"), Spawned.Count("BambooItem")));
     }
 
     [Fact]

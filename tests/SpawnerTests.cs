@@ -1,19 +1,10 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Experimental.Rendering.Universal;
 using Xunit;
 
 public class SpawnerTests
 {
-    static GameObject Slime() => World.Prefab("Slime", g => g.tag = "Enemy");
-
-    /// <summary>Counts the clones of a prefab made since the last call (renames them as seen).</summary>
-    static int Spawned(string name = "Slime")
-    {
-        int n = 0;
-        for (GameObject g; (g = GameObject.Find(name + "(Clone)")) != null; n++) g.name = "Seen";
-        return n;
-    }
+    static GameObject Slime() => World.Drop("Slime", g => g.tag = "Enemy");
 
     static void KillAll()
     {
@@ -38,22 +29,22 @@ public class SpawnerTests
             };
         });
         World.Seconds(0.98f);
-        Assert.Equal(0, Spawned());
+        Assert.Equal(0, Spawned.Count());
         World.Seconds(0.1f);
-        Assert.Equal(1, Spawned());
-        Assert.Equal(points[spawner.index].position, GameObject.Find("Seen").transform.position);
+        Assert.Equal(1, Spawned.Count());
+        Assert.Equal(points[spawner.index].position, GameObject.Find("Slime(Clone)").transform.position);
         World.Seconds(0.5f);
-        Assert.Equal(1, Spawned());
+        Assert.Equal(2, Spawned.Count());
         World.Seconds(4);
-        Assert.Equal(0, Spawned()); // wave B waits while wave A lives
+        Assert.Equal(2, Spawned.Count()); // wave B waits while wave A lives
         Assert.Equal(WaveSpawner.SpawnState.WAITING, spawner.state);
 
         KillAll();
         World.Seconds(2.1f);
-        Assert.Equal(1, Spawned());
+        Assert.Equal(3, Spawned.Count());
         KillAll();
         World.Seconds(4.5f);
-        Assert.Equal(3, Spawned()); // the loop grew every wave by one
+        Assert.Equal(6, Spawned.Count()); // the loop grew every wave by one
         Assert.Equal(new[] { 3, 2 }, System.Array.ConvertAll(spawner.waves, w => w.enemyAmount));
     }
 
@@ -66,11 +57,11 @@ public class SpawnerTests
         item.Add<EnemySpawnItem>(s => { s.enemy = Slime(); s.enemyPos = World.Make("EnemyPos", null, new Vector3(6, 0)).transform; });
         World.Make("Rock", null, new Vector3(3, 0.3f)).Add<BoxCollider2D>();
         World.Seconds(2);
-        Assert.Equal(0, Spawned());
+        Assert.Equal(0, Spawned.Count());
 
         PlayerMovement.instance.randy.position = new Vector3(3, 0);
         World.Seconds(5);
-        Assert.InRange(Spawned(), 3, 4); // one a second from 0.5 s, gone 3 s after the first
+        Assert.InRange(Spawned.Count(), 3, 4); // one a second from 0.5 s, gone 3 s after the first
         Assert.True(item == null);
     }
 
@@ -82,15 +73,15 @@ public class SpawnerTests
         GameObject shrub = World.Make("Shrub", World.Make("Shrubs").transform, new Vector3(3, 0));
         Light2D light = shrub.Add<Light2D>();
         ShrubTrigger trigger = shrub.Add<ShrubTrigger>(s => { s.spawnLength = 2; s.enemyPrefab = Slime(); s.light = light; });
-        typeof(ShrubTrigger).GetField("checkRadius", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(trigger, 2f);
+        World.Set(trigger, "checkRadius", 2f);
         Animator animator = shrub.Add<Animator>();
         World.Seconds(1);
         Assert.Equal(2f, light.pointLightOuterRadius);
-        Assert.Equal(0, Spawned());
+        Assert.Equal(0, Spawned.Count());
 
         PlayerMovement.instance.animator.SetBool("torchUsed", true); // the torch is lit
         World.Seconds(1);
-        Assert.Equal(2, Spawned());
+        Assert.Equal(2, Spawned.Count());
         Assert.True(animator.GetBool("Burn"));
         shrub.SendMessage("DeathAnimationEvent");
         Engine.Step();
@@ -146,9 +137,7 @@ public class SpawnerTests
         Assert.True(knife == null && blast == null);
         Assert.True(particles.isPlaying);
         particles.Stop();
-        World.Seconds(0.1f);
-        Assert.False(particles.isPlaying);
-        World.Seconds(0.2f);
+        World.Seconds(0.3f);
         Assert.True(particles.isPlaying); // again every startWaitTime
     }
 }

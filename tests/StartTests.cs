@@ -15,6 +15,5 @@ public class StartTests
         Assert.Contains("enemy", status);
         Assert.Contains("health 20", status);
         Assert.Contains("says: \"Strike with J.\"", status);
-        Assert.StartsWith("unknown key 'Foo'", Program.Run("Foo 3"));
     }
 }

@@ -1,6 +1,9 @@
 // Test helper: plays the host's part, building the objects a scene of the game holds with their
 // inspector values, as the Unity editor would. The game's own classes do the rest.
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using Pathfinding;
 using TMPro;
 using UnityEngine;
@@ -9,6 +12,28 @@ using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: NoScriptThrew]
+
+/// <summary>Checked after every test: no script threw mid-run. The stand-in logs what a script
+/// throws as Unity does, "Exception: ..." from messages and coroutines and "Error: ..." from
+/// StateMachineBehaviours (and from a scene load that finds no scene).</summary>
+public sealed class NoScriptThrewAttribute : Xunit.Sdk.BeforeAfterTestAttribute
+{
+    public override void After(MethodInfo test) =>
+        Assert.DoesNotContain(Debug.logged, l => l.StartsWith("Exception") || l.StartsWith("Error"));
+}
+
+/// <summary>Host-side probe on prefabs: counts the clones the game makes of each, by id (World.New
+/// clears it).</summary>
+public class Spawned : MonoBehaviour
+{
+    public static readonly Dictionary<string, int> count = new Dictionary<string, int>();
+    public string id;
+    void Awake() => count[id] = Count(id) + 1;
+
+    /// <summary>The clones made of that prefab; without an id, of every probed prefab.</summary>
+    public static int Count(string id = null) => id == null ? count.Values.Sum() : count.TryGetValue(id, out int n) ? n : 0;
+}
 
 public static class World
 {
@@ -17,7 +42,12 @@ public static class World
     {
         Engine.Reset();
         UnityEngine.Random.InitState(1);
+        Spawned.count.Clear();
     }
+
+    /// <summary>Sets an inspector field, private [SerializeField] ones too.</summary>
+    public static void Set(object o, string field, object value) =>
+        o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(o, value);
 
     public static GameObject Make(string name, Transform parent = null, Vector3 position = default)
     {
@@ -41,6 +71,13 @@ public static class World
         build?.Invoke(go);
         return Engine.Prefab(go);
     }
+
+    /// <summary>A drop or spawn prefab whose clones Spawned counts.</summary>
+    public static GameObject Drop(string id, Action<GameObject> build = null) => Prefab(id, g =>
+    {
+        g.Add<Spawned>(s => s.id = id);
+        build?.Invoke(g);
+    });
 
     public static GameObject Trigger(this GameObject go, float radius = 0.5f)
     {

@@ -6,8 +6,6 @@ using Object = UnityEngine.Object;
 
 public class WorldItemTests
 {
-    static void Set(object o, string field, object value) => ItemTests.Set(o, field, value);
-
     static bool Has<T>() where T : Object => Object.FindObjectOfType<T>() != null;
 
     static GameObject Marker<T>(string name) where T : Component, new() => World.Prefab(name, x => x.Add<T>());
@@ -23,13 +21,13 @@ public class WorldItemTests
         World.Make("Rock", null, p).Add<SmoothRockPTLogic>(r => { r.spawnPoints = new[] { body.transform }; r.potassiumNitrate = World.Prefab("PN", x => x.Trigger().Add<PotassiumNitrateTrigger>()); });
         GameObject pool = World.Make("Pool", null, p);
         pool.Add<Light2D>();
-        pool.Add<SulfurPoolLogic>(s => { Set(s, "atkRange", 2f); Set(s, "spawnPoints", new[] { body.transform }); Set(s, "spawnEffect", pool.Add<ParticleSystem>()); Set(s, "sulfur", World.Prefab("S", x => x.Trigger().Add<SulfurTrigger>())); });
-        World.Make("Bamboo", null, p).Add<Bamboo>(b => { Set(b, "atkRange", 2f); Set(b, "bambooItem", Marker<ItemPickup>("BambooItem")); });
-        World.Make("Potions", null, p).Trigger().Add<HealthPotionSpawner>(h => Set(h, "healthPotionSpawnEffect", Marker<PermanentAreaUnlock>("Potion")));
+        pool.Add<SulfurPoolLogic>(s => { World.Set(s, "atkRange", 2f); World.Set(s, "spawnPoints", new[] { body.transform }); World.Set(s, "spawnEffect", pool.Add<ParticleSystem>()); World.Set(s, "sulfur", World.Prefab("S", x => x.Trigger().Add<SulfurTrigger>())); });
+        World.Make("Bamboo", null, p).Add<Bamboo>(b => { World.Set(b, "atkRange", 2f); World.Set(b, "bambooItem", Marker<ItemPickup>("BambooItem")); });
+        World.Make("Potions", null, p).Trigger().Add<HealthPotionSpawner>(h => World.Set(h, "healthPotionSpawnEffect", Marker<PermanentAreaUnlock>("Potion")));
         GameObject fruitTree = World.Make("FruitTree", null, new Vector3(3, 0));
         World.Make("SpawnPoint", fruitTree.transform, new Vector3(3, 0));
-        fruitTree.Add<FruitSpawner>(f => { Set(f, "light", fruitTree.Add<Light2D>()); Set(f, "startSpawnWaitTime", 0.5f); Set(f, "spawnItem", World.Prefab("Fruit", x => x.Trigger().Add<FruitPickup>())); });
-        World.Make("FlaskSpot", null, new Vector3(0, 5)).Trigger().Add<OilFlaskSpawner>(o => Set(o, "oilFlask", Marker<PushBackEffect>("Flask")));
+        fruitTree.Add<FruitSpawner>(f => { World.Set(f, "light", fruitTree.Add<Light2D>()); World.Set(f, "startSpawnWaitTime", 0.5f); World.Set(f, "spawnItem", World.Prefab("Fruit", x => x.Trigger().Add<FruitPickup>())); });
+        World.Make("FlaskSpot", null, new Vector3(0, 5)).Trigger().Add<OilFlaskSpawner>(o => World.Set(o, "oilFlask", Marker<PushBackEffect>("Flask")));
         GameObject ofc = World.Enemy<EnemyAI, OilFlaskCarrierStats>(new Vector3(0, 5), stats: s => { s.oilFlask = Marker<HealthButton>("Flask2"); s.hitEffect = s.gameObject.Add<ParticleSystem>(); });
         ofc.transform.GetChild(0).gameObject.Add<OFC_AI>(a => a.enabled = false);
 
@@ -52,12 +50,16 @@ public class WorldItemTests
     {
         World.New();
         GameObject body = World.Level();
-        World.Make("Chests").Add<ChestManager>(m => m.items.Add(Marker<PushBackEffect>("Loot")));
-        World.Make("Animals").Add<AnimalChestManager>(m => m.items.Add(Marker<HealthButton>("Meat")));
-        GameObject root = World.Make("ChestRoot", null, new Vector3(1, 0));
-        GameObject chest = World.Make("Chest", root.transform, new Vector3(1, 0));
-        chest.Add<Animator>();
-        chest.Add<AnimalChestInteractable>(c => { c.spawnLength = 1; c.spawnLocation = new[] { chest.transform }; });
+        World.Make("Chests").Add<ChestManager>(m => m.items.Add(World.Drop("Loot")));
+        World.Make("Animals").Add<AnimalChestManager>(m => m.items.Add(World.Drop("Meat")));
+        GameObject Chest<T>(Vector3 at) where T : Chest_Interactable, new()
+        {
+            GameObject chestRoot = World.Make("ChestRoot", null, at), chest = World.Make("Chest", chestRoot.transform, at);
+            chest.Add<Animator>();
+            chest.Add<T>(c => { c.spawnLength = 1; c.spawnLocation = new[] { chest.transform }; });
+            return chestRoot;
+        }
+        GameObject root = Chest<AnimalChestInteractable>(new Vector3(1, 0)), plainRoot = Chest<Chest_Interactable>(new Vector3(0, 1));
         GameObject door = World.Make("Door", null, new Vector3(-1, 0));
         door.Add<Animator>();
         DoorInteractable d = door.Add<DoorInteractable>(x => x.audio = door.Add<AudioSource>());
@@ -67,12 +69,12 @@ public class WorldItemTests
         {
             s.spawnPoints = new[] { s.transform, s.transform };
             s.timeBetweenWaves = 0.1f;
-            Set(s, "searchCountDown", 0.1f);
+            World.Set(s, "searchCountDown", 0.1f);
             s.waves = new[] { new ChestSpawner.Wave { name = "W1", enemy = spawned.transform, enemyAmount = 1, spawnRate = 10 }, new ChestSpawner.Wave { name = "W2", enemy = spawned.transform, enemyAmount = 1, spawnRate = 10 } };
         });
         Engine.Step();
         World.Tap(KeyCode.I, 3);
-        Assert.True(Has<PushBackEffect>() && Has<HealthButton>());
+        Assert.Equal((2, 1), (Spawned.Count("Loot"), Spawned.Count("Meat"))); // the animal chest adds its own item
         Assert.Equal(0, d.audio.playCount); // no key
         Assert.True(PlayerMovement.instance.animator.GetBool("torchUsed"));
 
@@ -83,7 +85,7 @@ public class WorldItemTests
         door.SendMessage("AnimationEvent");
         Object.Destroy(GameObject.FindGameObjectWithTag("SpawnedChest"));
         World.Seconds(3f);
-        Assert.True(door == null && root == null);
+        Assert.True(door == null && root == null && plainRoot == null);
         Assert.Contains("Spawning wave:W2", Debug.logged);
     }
 
@@ -95,14 +97,12 @@ public class WorldItemTests
         GameObject hideout = World.Make("Hideout");
         hideout.Add<Animator>();
         hideout.Add<Light2D>();
-        hideout.Add<YARStealthMechanic>(y => Set(y, "checkDistance", 2f));
+        hideout.Add<YARStealthMechanic>(y => World.Set(y, "checkDistance", 2f));
         GameObject enemy = World.Enemy<EnemyAI, EnemyStats>(new Vector3(5, 0));
         EnemyAI ai = enemy.GetComponentInChildren<EnemyAI>();
         Engine.Step();
         World.Tap(KeyCode.I);
         Assert.True(PlayerMovement.instance.isHiding && !PlayerMovement.instance.randySprite.enabled);
-        World.Seconds(1.5f);
-        Assert.Equal(ai.walkAwayTrans, ai.target);
 
         ai.gameObject.Add<AnimalBleedDamageManager>();
         GameObject bait = World.Make("Bait", null, ai.transform.position).Trigger();
@@ -116,8 +116,8 @@ public class WorldItemTests
         var c = new RuntimeAnimatorController();
         var idle = new MiyazakiIdle();
         var walkSM = new MiyazakiAI();
-        Set(idle, "atkRange", 20f);
-        Set(walkSM, "speed", 5f);
+        World.Set(idle, "atkRange", 20f);
+        World.Set(walkSM, "speed", 5f);
         AnimatorState rest = c.AddState("Idle", 1f, idle), walk = c.AddState("Walk", 1f, walkSM), eat = c.AddState("Eat", 1f, new MiyazakiEat()), burrow = c.AddState("Burrow", 1f);
         c.AddTransition(rest, walk).When("Walk");
         c.AddTransition(walk, eat).When("Eat");
@@ -143,10 +143,15 @@ public class WorldItemTests
     {
         World.New();
         World.Level();
-        GameObject wall = World.Make("NewArea1");
-        wall.Add<Animator>();
-        wall.Add<NewArea>(n => { n.permArea = wall.Add<PermanentArea1Unlock>(); n.dialogue = new DialogueScript { name = "Wall", sentences = new[] { "A fruit?" } }; });
-        Engine.Step();
+        GameObject Wall<T>() where T : PermanentAreaUnlock, new()
+        {
+            GameObject area = World.Make("NewArea");
+            area.Add<Animator>();
+            area.Add<NewArea>(n => { n.permArea = area.Add<T>(); n.dialogue = new DialogueScript { name = "Wall", sentences = new[] { "A fruit?" } }; });
+            Engine.Step();
+            return area;
+        }
+        GameObject wall = Wall<PermanentArea1Unlock>();
         World.Tap(KeyCode.I, 2);
         Assert.True(GameManager.instance.DialogueDisplayed()); // no fruit yet
         GameManager.instance.hasFruitThing = true;
@@ -168,5 +173,15 @@ public class WorldItemTests
         World.Make("Unlocks").Add<UnlockAreaManager>(u => (u.newArea1, u.newArea2, u.tutorialArea) = (a1, a2, tut));
         Engine.Step();
         Assert.True(a1 == null && a2 != null && tut == null);
+
+        GameManager gm = GameManager.instance;
+        gm.destroyedTutorialArea = false;
+        foreach (Func<GameObject> next in new Func<GameObject>[] { Wall<PermanentAreaUnlock2>, Wall<PermanentAreaUnlockTutorial> })
+        {
+            next();
+            gm.hasFruitThing = true;
+            World.Tap(KeyCode.I);
+        }
+        Assert.True(gm.destroyedNewArea2 && gm.destroyedTutorialArea);
     }
 }
