@@ -240,17 +240,17 @@ public class CreatureTests
     /// <summary>J31, J35, J37, J39: a second shooter of the kind wakes last and never fires; the
     /// first one's shot still flies to the player it aimed at.</summary>
     [Theory]
-    [InlineData("Squirrel")]
-    [InlineData("Knight")]
-    [InlineData("Golem")]
-    [InlineData("Llama")]
-    public void EachShotFliesToTheAimOfItsOwnShooter(string kind)
+    [InlineData("Squirrel", typeof(AcornAI_Squirrel))]
+    [InlineData("Knight", typeof(ThornAI))]
+    [InlineData("Golem", typeof(EnemyProjectile))]
+    [InlineData("Llama", typeof(SpitProjectile))]
+    public void EachShotFliesToTheAimOfItsOwnShooter(string kind, Type flight)
     {
         Start(new Vector3(0, 2));
         GameObject shot = World.Drop("Shot", s =>
         {
             s.Trigger(0.25f);
-            World.Set(s.AddComponent(kind == "Squirrel" ? typeof(AcornAI_Squirrel) : kind == "Knight" ? typeof(ThornAI) : kind == "Golem" ? typeof(EnemyProjectile) : typeof(SpitProjectile)), "speed", 5f);
+            World.Set(s.AddComponent(flight), "speed", 5f);
             s.Add<EnemyThrowable>(t => t.damage = 9);
         });
         GameObject Shooter(Vector3 at) => kind switch
