@@ -43,9 +43,8 @@ public class AcornKnightAI : EnemyAI
         {
             if (seeker.IsDone())
             {
-                // Paths to the negated target position, which points away from the world origin,
-                // not simply away from the player.
-                seeker.StartPath(rb.position, -target.position, EndOfPath);
+                // Paths to the target mirrored through the knight, straight away from it.
+                seeker.StartPath(rb.position, rb.position * 2 - (Vector2)target.position, EndOfPath);
             }
            
         }
@@ -73,15 +72,15 @@ public class AcornKnightAI : EnemyAI
         if (timeBtWShots <= 0 )
         {
             enemyAnimator.SetTrigger("Attack");
-            // Aims at the player's world position; the rotation below treats it as a direction
-            // from the origin, not from this enemy.
+            // Aims at the player's world position; the rotation below points from this enemy
+            // toward it.
             shootingDirection = new Vector2(player.position.x, player.position.y);
             timeBtWShots = startTimeBtWShots;
             GameObject acornSpear = Instantiate(projectile, transform.position, Quaternion.identity);
             acornSpear.GetComponent<ThornAI>().target = shootingDirection;
 
             //rotates spear so when spear goes in direction rotation is correct instead of default orientation
-            acornSpear.transform.Rotate(0f, 0f, Mathf.Atan2(shootingDirection.y, shootingDirection.x) * Mathf.Rad2Deg);
+            acornSpear.transform.Rotate(0f, 0f, Mathf.Atan2(shootingDirection.y - transform.position.y, shootingDirection.x - transform.position.x) * Mathf.Rad2Deg);
         }
         else
         {

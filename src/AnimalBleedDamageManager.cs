@@ -68,9 +68,11 @@ public class AnimalBleedDamageManager : MonoBehaviour
                 }
 
             }
-            // Removes finished bleeds; the loop stops once none remain.
-            tickTimer.RemoveAll(i => i == 0);
-            yield return new WaitForSeconds(1f);
+            // Removes finished bleeds, a bleed of zero ticks too; the loop stops at once when none
+            // remain, so a later bleed starts the only loop.
+            tickTimer.RemoveAll(i => i <= 0);
+            if (tickTimer.Count > 0)
+                yield return new WaitForSeconds(1f);
         }
     }
 }

@@ -106,9 +106,12 @@ public class BleedDamageManager : MonoBehaviour
                 }
 
             }
-            // Expired stacks are removed after damage is applied, so the final tick still hurts.
-            tickTimer.RemoveAll(i => i == 0);
-            yield return new WaitForSeconds(1f);
+            // Expired stacks, a stack of zero ticks too, are removed after damage is applied, so the
+            // final tick still hurts; the loop stops at once when none remain, so a later stack
+            // starts the only loop.
+            tickTimer.RemoveAll(i => i <= 0);
+            if (tickTimer.Count > 0)
+                yield return new WaitForSeconds(1f);
         } 
     }
 }

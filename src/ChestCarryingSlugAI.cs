@@ -35,6 +35,7 @@ public class ChestCarryingSlugAI : EnemyAI
 
     Transform _player;
     int snailCount = 0;
+    Transform reachedTarget;
 
     public override void Start()
     {
@@ -94,17 +95,18 @@ public class ChestCarryingSlugAI : EnemyAI
                 reachedEndOfPath = true;
 
                 // Reaching the tree starts eating; reaching the start point starts the 20 second
-                // wait before walking again. These coroutines restart on every tick spent at the
-                // end of the path.
-                if (target == treeTarget)
+                // wait before walking again. Each starts once per arrival, not on every tick spent
+                // at the end of the path.
+                if (target == treeTarget && reachedTarget != target)
                 {
                     StartCoroutine(PETimer());
                 }
 
-                if (target == originalPosition)
+                if (target == originalPosition && reachedTarget != target)
                 {
                     StartCoroutine(TravelBackTimer());
                 }
+                reachedTarget = target;
 
                 return;
             }
@@ -221,7 +223,7 @@ public class ChestCarryingSlugAI : EnemyAI
         if (PlayerMovement.instance != null)
         {
             // A visible player within lookRadius takes priority; otherwise the walking and eating
-            // flags choose tree or home.
+            // flags choose tree or home, and a player who is hidden or out of range sends it home.
             if (Vector2.Distance(transform.position, _player.position) <= lookRadius && _player.GetComponent<SpriteRenderer>().enabled == true)
             {
                 target = _player;
@@ -236,7 +238,7 @@ public class ChestCarryingSlugAI : EnemyAI
                 target = originalPosition;
                 startWaitTime = 15;
             }
-            else if (_player.GetComponent<SpriteRenderer>().enabled == false)
+            else if (_player.GetComponent<SpriteRenderer>().enabled == false || target == _player)
             {
                 target = originalPosition;
             }

@@ -60,7 +60,8 @@ public class CraftingRecipes : MonoBehaviour
         if(gameManager.baitCount > 0 && gameManager.animalEyeCount > 0)
         {
             Debug.Log("Item was created");
-            // Takes the first free slot in order; a full inventory places nothing.
+            // Takes the first free slot in order; a full inventory places nothing and keeps the
+            // ingredients.
             for (int i = 0; i < inventory.slots.Length; i++)
             {
                 if (inventory.isFull[i] == false)
@@ -68,13 +69,13 @@ public class CraftingRecipes : MonoBehaviour
                     //There are still spots opened in the inventory
                     inventory.isFull[i] = true;
                     Instantiate(poisonBaitButton, inventory.slots[i].transform, false);
+
+                    //Subtracting "ingredients" from the inventory
+                    gameManager.baitCount--;
+                    gameManager.animalEyeCount--;
                     break;
                 }
             }
-
-            //Subtracting "ingredients" from the inventory
-            gameManager.baitCount--;
-            gameManager.animalEyeCount--;
         }   //recipe
         else
         {
@@ -98,14 +99,14 @@ public class CraftingRecipes : MonoBehaviour
                     //There are still spots opened in the inventory
                     inventory.isFull[i] = true;
                     Instantiate(torchButton, inventory.slots[i].transform, false);
+
+                    //Subtracting "ingredients" from the inventory
+                    gameManager.stickCount--;
+                    // Durability works as the oil ingredient and drops by one per torch.
+                    gameManager.torchDurability--;
                     break;
                 }
             }
-
-            //Subtracting "ingredients" from the inventory
-            gameManager.stickCount--;
-            // Durability works as the oil ingredient and drops by one per torch.
-            gameManager.torchDurability--;
         }   //recipe
         else
         {
@@ -125,13 +126,13 @@ public class CraftingRecipes : MonoBehaviour
                     //There are still spots opened in the inventory
                     inventory.isFull[i] = true;
                     Instantiate(smokeBombButton, inventory.slots[i].transform, false);
+
+                    //Subtracting "ingredients" from the inventory
+                    gameManager.sulferCount--;
+                    gameManager.potassiumNitrateCount--;
                     break;
                 }
             }
-
-            //Subtracting "ingredients" from the inventory
-            gameManager.sulferCount--;
-            gameManager.potassiumNitrateCount--;
         }   //recipe
         else
         {
@@ -159,13 +160,13 @@ public class CraftingRecipes : MonoBehaviour
 
                     // Moves UI focus to the new slot for keyboard or gamepad navigation.
                     EventSystem.current.SetSelectedGameObject(inventory.slots[i].gameObject);
+
+                    //Subtracting "ingredients" from the inventory
+                    gameManager.bambooCount-= 3; 
+                    gameManager.stickCount--;
                     break;
                 }
            }
-
-            //Subtracting "ingredients" from the inventory
-            gameManager.bambooCount-= 3; 
-            gameManager.stickCount--;
         }   //recipe
         else
         {

@@ -107,6 +107,8 @@ public class DialogueItemSpawner : MonoBehaviour
         {
             Debug.Log("dialogue finished");
             Destroy(gameObject, 5f);
+            // No further wave is counted down while the destroy is pending.
+            enabled = false;
         }
         else
         {

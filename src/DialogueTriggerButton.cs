@@ -11,7 +11,8 @@ public class DialogueTriggerButton : SpawnItem
     {
         base.Start();
         dialogueManager = DialogueManager.instance;
-        continueButton = DialogueManager.instance.gameObject.transform.GetChild(0).GetChild(0).GetChild(0).GetChild(2).gameObject;
+        if (dialogueManager != null)
+            continueButton = DialogueManager.instance.gameObject.transform.GetChild(0).GetChild(0).GetChild(0).GetChild(2).gameObject;
     }
 
     public override void SpawnDroppedItem()

@@ -17,13 +17,14 @@ public class DroneStats : EnemyStats
     }
 
     /// <summary>
-    /// The parent is destroyed at once, so the later animation event that deals explosion damage
-    /// may not get to run.
+    /// Leaves five seconds for the death animation, whose event deals the explosion damage, before
+    /// the parent is removed.
     /// </summary>
     public override void Die()
     {
         animator.SetTrigger("Death");
         GetComponent<DroneAI>().enabled = false;
+        GetComponent<Collider2D>().enabled = false;
 
         deathAudio.Play();
 
@@ -34,7 +35,7 @@ public class DroneStats : EnemyStats
 
         Instantiate(explosionPrefab, transform.position, transform.rotation);
 
-        Destroy(transform.parent.gameObject);
+        Destroy(transform.parent.gameObject, 5f);
     }
 
     void AnimationEventDStats()

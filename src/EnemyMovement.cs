@@ -50,8 +50,8 @@ public class EnemyMovement : MonoBehaviour
             // reduction.
             if (enemy != null && enemy.speed == enemy.originalSpeed) 
             {
-                // Fixed factor; speed 200 becomes 20.
-                enemy.speed *= 0.1f;
+                // With the default speedReduction of 0.1, speed 200 becomes 20.
+                enemy.speed *= speedReduction;
             }
         }
          

@@ -119,7 +119,7 @@ public class EnvironmentSpawner : MonoBehaviour
     void SpawnEnemy (Transform _enemy)
     {
         //spawn enemy
-        int randomPoint = Random.Range(1, spawnPoints.Length);
+        int randomPoint = Random.Range(0, spawnPoints.Length);
         Transform sp = spawnPoints[randomPoint];
         Instantiate(_enemy, sp.position, sp.rotation);
         Debug.Log("Spawning enemy: " + _enemy.name);

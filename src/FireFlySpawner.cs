@@ -125,7 +125,7 @@ public class FireFlySpawner : MonoBehaviour
     void SpawnEnemy (Transform _enemy)
     {
         //spawn enemy
-        int randomPoint = Random.Range(1, spawnPoints.Length);
+        int randomPoint = Random.Range(0, spawnPoints.Length);
         Transform sp = spawnPoints[randomPoint];
         Transform enemy = Instantiate(_enemy, sp.position, sp.rotation);
         Debug.Log("Spawning enemy: " + _enemy.name);
@@ -138,6 +138,7 @@ public class FireFlySpawner : MonoBehaviour
             if (targets[i] == null) 
             {
                 targets.Remove(targets[i]);
+                i--;
             }
         }
 

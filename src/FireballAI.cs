@@ -29,8 +29,8 @@ public class FireballAI : EnemyAI
         if (player != null) 
         {
             player.TakeDamage(attackDamage);
-            // The bleed is applied to the current target, which must carry a BleedDamageManager.
-            target.GetComponent<BleedDamageManager>().ApplyBleedEffect(bleedTime);
+            // The bleed is applied to the player that was hit.
+            player.GetComponent<BleedDamageManager>().ApplyBleedEffect(bleedTime);
 
             Debug.Log("Player is hit!");
             Destroy(gameObject);

@@ -121,7 +121,7 @@ public class FlowerSpawner : MonoBehaviour
     void SpawnEnemy (Transform _enemy)
     {
         //spawn enemy
-        int randomPoint = Random.Range(1, spawnPoints.Length);
+        int randomPoint = Random.Range(0, spawnPoints.Length);
         Transform sp = spawnPoints[randomPoint];
         Transform enemy = Instantiate(_enemy, sp.position, sp.rotation);
         Debug.Log("Spawning enemy: " + _enemy.name);
@@ -133,6 +133,7 @@ public class FlowerSpawner : MonoBehaviour
             if (targets[i] == null) 
             {
                 targets.Remove(targets[i]);
+                i--;
             }
         }
 

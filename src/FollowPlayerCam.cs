@@ -11,9 +11,8 @@ public class FollowPlayerCam : MonoBehaviour
     {
         if (target != null)
         {
-            // The target position is multiplied by speed and the fixed step, so the camera sits at
-            // that scaled point rather than easing toward it.
-            transform.position = (target.position + offset) * speed * Time.fixedDeltaTime;
+            // Eases toward the target's offset point by speed times the fixed step each frame.
+            transform.position = Vector3.Lerp(transform.position, target.position + offset, speed * Time.fixedDeltaTime);
         }
     }
 }

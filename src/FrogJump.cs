@@ -36,9 +36,8 @@ public class FrogJump : StateMachineBehaviour
 
             if(dist < jumpbackRange)
             {
-                // Horizontal force is the negated player x position, so its size depends on where
-                // the player stands.
-                rb.AddForce(new Vector2(-PlayerMovement.instance.transform.position.x, jumpForceY));
+                // The horizontal push of jumpForceX points away from the player.
+                rb.AddForce(new Vector2(Mathf.Sign(rb.position.x - PlayerMovement.instance.transform.position.x) * jumpForceX, jumpForceY));
             }
         }
 

@@ -15,13 +15,13 @@ public class HealthPotionSpawner: MonoBehaviour
         {
             // spawnCount rises only after the half-second delay, so quick re-entries can start
             // more spawns than maxSpawnCount.
-            if(spawnCount <= maxSpawnCount)
+            if(spawnCount < maxSpawnCount)
             {
                 StartCoroutine(PotionSpawn());
             } 
             
-            // The spawner removes itself on a later entry once the count has gone past the limit.
-            if(spawnCount > maxSpawnCount)
+            // The spawner removes itself on a later entry once the count has reached the limit.
+            if(spawnCount >= maxSpawnCount)
             {
                 Destroy(gameObject);
             }

@@ -44,9 +44,9 @@ public class IceGolemAI : EnemyAI
         }
         else if (Vector2.Distance(player.position, rb.position) <= retreatDistance && seeker.IsDone())
         {
-            // Inside retreatDistance it paths to the negated target position at a quarter speed;
-            // with speed 200 that is 50.
-            seeker.StartPath(rb.position, -target.position, EndOfPath);
+            // Inside retreatDistance it paths to the target mirrored through itself, away from it,
+            // at a quarter speed; with speed 200 that is 50.
+            seeker.StartPath(rb.position, rb.position * 2 - (Vector2)target.position, EndOfPath);
             speedPlaceholder = speed / 4;
         }
         

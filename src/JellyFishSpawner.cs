@@ -115,8 +115,7 @@ public class JellyFishSpawner : MonoBehaviour
 
     void SpawnEnemy(Transform _enemy)
     {
-        // Starts at index 1, so the first spawn point is never used.
-        Transform _sp = spawnPoints[UnityEngine.Random.Range(1, spawnPoints.Length)];
+        Transform _sp = spawnPoints[UnityEngine.Random.Range(0, spawnPoints.Length)];
         Instantiate(_enemy, _sp.position, _sp.rotation);
 
         Debug.Log("Spawning enemy: " + _enemy.name);

@@ -28,7 +28,8 @@ public class MoneyBag : MonoBehaviour
     {
         // Follows the player every frame, so the bag homes in rather than flying in a straight
         // line.
-        transform.position = Vector2.MoveTowards(transform.position, target.position, speed * Time.deltaTime);
+        if (target != null)
+            transform.position = Vector2.MoveTowards(transform.position, target.position, speed * Time.deltaTime);
     }
 
     private void OnTriggerEnter2D(Collider2D hit)

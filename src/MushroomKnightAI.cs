@@ -25,9 +25,8 @@ public class MushroomKnightAI : EnemyAI
         }
         else if(Vector2.Distance(player.position, rb.position) <= retreatDistance && seeker.IsDone())
         {
-            // Negating a world position mirrors it through the origin, so the retreat goal depends
-            // on where the origin sits, not on the player.
-            seeker.StartPath(rb.position, -target.position, EndOfPath);
+            // Mirrors the target through the knight, so the path leads straight away from it.
+            seeker.StartPath(rb.position, rb.position * 2 - (Vector2)target.position, EndOfPath);
         }
     }
 

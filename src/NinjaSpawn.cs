@@ -9,7 +9,7 @@ public class NinjaSpawn : MonoBehaviour
     private void Update()
     {
         // The exit appears only when the counter is greater than totalClones; with the default 5
-        // that means 6 deaths.
+        // that means 6 deaths, the last one with no clone left to spawn.
         if (ninjaCounter > totalClones)
         {
             if (exit.activeSelf == false)

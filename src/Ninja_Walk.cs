@@ -55,7 +55,7 @@ public class Ninja_Walk : StateMachineBehaviour
     public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
         //Makes the ninja run away when it attacks
-        Vector2 target = new Vector2(-_player.position.x, _ninja.position.y);
+        Vector2 target = new Vector2(2 * _ninja.position.x - _player.position.x, _ninja.position.y);
         Vector2 newpos = Vector2.MoveTowards(_ninja.position, target, speed * 2f * Time.fixedDeltaTime);
         _ninja.MovePosition(newpos);
 

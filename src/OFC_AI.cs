@@ -3,9 +3,9 @@
  * switches to the player when the player comes within lookRadius. Every half second UpdatePath
  * asks the Seeker for a path from an offset start point, EndOfPath stores the result, and each
  * physics step PathCalculation pushes the rigidbody toward the current waypoint and feeds the
- * velocity to the animator. Reaching the end starts PETimer or TravelBackTimer. Their isWalking
- * and isEating flags are read by DetermineTarget whenever the waitTime countdown expires, giving
- * the cycle rock, eat, home, rock.
+ * velocity to the animator. Reaching the end starts PETimer or TravelBackTimer, once per arrival.
+ * Their isWalking and isEating flags are read by DetermineTarget whenever the waitTime countdown
+ * expires, giving the cycle rock, eat, home, rock.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -51,6 +51,7 @@ public class OFC_AI : MonoBehaviour
     public float startWaitTime;
 
     private Vector2 pathStart;
+    private Transform reachedTarget;
     
     [SerializeField] private ParticleSystem eatingEffect;
 
@@ -154,15 +155,16 @@ public class OFC_AI : MonoBehaviour
                 reachedEndOfPath = true;
                 
                 //If the OFC has reached its target on this condition, then timers are played
-                if (target == rockTarget)
+                if (target == rockTarget && reachedTarget != target)
                 {
                     StartCoroutine(PETimer());
                 }
                 
-                if (target == originalPosition)
+                if (target == originalPosition && reachedTarget != target)
                 {
                     StartCoroutine(TravelBackTimer());
                 }
+                reachedTarget = target;
 
                 // When the target is the player and lies outside lookRadius, the animation
                 // parameters are zeroed so the sprite idles.
@@ -179,8 +181,9 @@ public class OFC_AI : MonoBehaviour
                 reachedEndOfPath = false;
             }
 
-            // The direction runs from the offset start point, not from the rigidbody position, to
+            // The direction runs from the body's current offset point, where its path starts, to
             // the current waypoint.
+            pathStart = new Vector2(rb.position.x, rb.position.y + offset);
             Vector2 direction = ((Vector2)path.vectorPath[currentWaypoint] - pathStart).normalized;
             // Inside FixedUpdate, Time.deltaTime returns the fixed step, so with speed 200 and a
             // 0.02 second step each push is a force of 4.
@@ -191,7 +194,7 @@ public class OFC_AI : MonoBehaviour
 
            
             
-            // Advancing also measures from pathStart, which only changes when UpdatePath runs.
+            // Advancing also measures from the body's current offset point.
             if (Vector2.Distance(pathStart, path.vectorPath[currentWaypoint]) < nextWaypointDistance)
             {
                 currentWaypoint++;

@@ -1,5 +1,5 @@
 /*
- * Spawns an oil flask half a second after the creature enters this trigger, until its count passes
+ * Spawns an oil flask half a second after the creature enters this trigger, until its count reaches
  * the limit.
  */
 using System.Collections;
@@ -16,17 +16,16 @@ public class OilFlaskSpawner : MonoBehaviour
     {
         if (collider2D.gameObject.GetComponent<OFC_AI>() != null)
         {
-            // The count rises only after the delay and the test is <=, so with maxSpawnCount 1,
-            // entries at counts 0 and 1 each spawn a flask and the next entry destroys the
-            // spawner.
-            if (spawnCount <= maxSpawnCount)
+            // The count rises only after the delay, so with maxSpawnCount 1 an entry at count 0
+            // spawns a flask and the next entry after it destroys the spawner.
+            if (spawnCount < maxSpawnCount)
             {
                 //If the OFC collides with this object, spawn item etc.
                 StartCoroutine(OilFlaskSpawn());
             }
-            else if(spawnCount > maxSpawnCount)
+            else if(spawnCount >= maxSpawnCount)
             {
-                //Removes this spawner once its spawn limit is exceeded
+                //Removes this spawner once its spawn limit is reached
                 Destroy(gameObject);
             }
         }

@@ -50,11 +50,10 @@ public class PauseMenu : MonoBehaviour
                 //Sets the new Selected gameObject in the event Unity loses track of the selected button
                 EventSystem.current.SetSelectedGameObject(baitItem);
             }
-            //If the game is paused, close the craftingMenu
-            else if (gameIsPaused)
+            //If the crafting menu is open, close the craftingMenu
+            else if (gameIsPaused && craftingMenuUI.activeSelf)
             {
-                // Because the flag is shared, Q pressed while the pause menu is open also resumes
-                // the game and hides the pause menu.
+                // Q leaves the pause menu alone; it closes only the crafting menu.
                 Resume();
                 craftingMenuUI.SetActive(false);
                 

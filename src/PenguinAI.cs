@@ -202,8 +202,8 @@ public class PenguinAI : MonoBehaviour
         {
             target = FlowerSpawner.instance.targets[Random.Range(0, targetRange)];
 
-            // The instance is usually this penguin, so this check compares the target with itself.
-            if(target == PenguinAI.instance.target)
+            // Another penguin's target is picked again, from all flowers but the last.
+            if(PenguinAI.instance != this && target == PenguinAI.instance.target)
             {
                 target = FlowerSpawner.instance.targets[Random.Range(0, (targetRange - 1))];
             }

@@ -130,22 +130,21 @@ public class PenguinSpawner : MonoBehaviour
 
     void SpawnEnemy(Transform _enemy)
     {
-        // The upper bound is exclusive and starts at 1, so spawnPoints[0] is never used and at
-        // least two points are needed.
-        Transform _sp = spawnPoints[UnityEngine.Random.Range(1, spawnPoints.Length)];
+        // The upper bound is exclusive, so any of the spawn points may be used.
+        Transform _sp = spawnPoints[UnityEngine.Random.Range(0, spawnPoints.Length)];
         Transform curEnemy = Instantiate(_enemy, _sp.position, _sp.rotation);
         Debug.Log("Spawning enemy: " + _enemy.name);
 
         targets.Add(curEnemy.gameObject);
 
-        // Removing while iterating forward skips the element that shifts into the removed slot;
-        // later spawns clear the rest.
+        // After a removal the same index is checked again, since the next element shifts into it.
         for (int i = 0; i < targets.Count; i++)
         {
             //Remove null penguins when one dies.
             if (targets[i] == null)
             {
                 targets.Remove(targets[i]);
+                i--;
             }
         }
     }

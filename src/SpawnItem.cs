@@ -67,8 +67,8 @@ public class SpawnItem : MonoBehaviour
     }
 
     /// <summary>
-    /// Places the drop 2.5 units toward the facing read from the animator; offsets are only
-    /// written, never reset, so an earlier direction can carry over.
+    /// Places the drop 2.5 units toward the facing read from the animator; a new facing clears the
+    /// other axis, and with no facing the earlier direction carries over.
     /// </summary>
     void CalculateItemSpawn()
     {
@@ -85,24 +85,28 @@ public class SpawnItem : MonoBehaviour
             if (horizontalAnimationCondition == -1)
             {
                 offsetX = -itemOffsetSpawn;
+                offsetY = 0;
             }
 
             //down
             else if (verticalAnimationCondition == -1)
             {
                 offsetY = -itemOffsetSpawn;
+                offsetX = 0;
             }
 
             //right
             else if (horizontalAnimationCondition == 1)
             {
                 offsetX = itemOffsetSpawn;
+                offsetY = 0;
             }
 
             //up
             else if (verticalAnimationCondition == 1)
             {
                 offsetY = itemOffsetSpawn;
+                offsetX = 0;
             }
         }
     }

@@ -43,9 +43,8 @@ public class SquirrelAI : EnemyAI
         }
         else if (Vector2.Distance(player.position, rb.position) <= retreatDistance && seeker.IsDone())
         {
-            // Negated target position mirrors it through the world origin, so a target at (3,2)
-            // sends the path toward (-3,-2).
-            seeker.StartPath(rb.position, -target.position, EndOfPath);
+            // Mirrors the target through the squirrel, so the path leads straight away from it.
+            seeker.StartPath(rb.position, rb.position * 2 - (Vector2)target.position, EndOfPath);
         }
     }
 
@@ -193,9 +192,8 @@ public class SquirrelAI : EnemyAI
     {
         if (isAttacking == true)
         {
-            Vector2 toTarget = shootingDirection;
-            // The angle is taken from the stored world position itself, not from the squirrel
-            // toward the player.
+            Vector2 toTarget = shootingDirection - (Vector2)transform.position;
+            // The angle is taken from the squirrel toward the stored player position.
             float angle = Mathf.Atan2(toTarget.y, toTarget.x) * Mathf.Rad2Deg;
 
             GameObject go = Instantiate(projectile, transform.position, Quaternion.identity);

@@ -37,17 +37,17 @@ public class TeleportationMechanic : MonoBehaviour
                 //Level 1 Cage swap
                 if (index >= 0 && index <= 3)
                 {
-                    // Integer Random.Range excludes its upper bound, so from index 3 the new index
-                    // is 0, 1 or 2.
-                    index = Random.Range(0, 3);
+                    // One of the group's other three points, so from index 3 the new index is 0, 1
+                    // or 2.
+                    index = (index + Random.Range(1, 4)) % 4;
                 }
                 else if (index >= 4 && index <= 7)
                 {
-                    index = Random.Range(4, 7);
+                    index = 4 + (index + Random.Range(1, 4)) % 4;
                 }
                 else if (index >= 8 && index <= 11)
                 {
-                    index = Random.Range(8, 11);
+                    index = 8 + (index + Random.Range(1, 4)) % 4;
                 }
                 player.position = spawnPoints[index].position;
 

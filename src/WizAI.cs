@@ -23,9 +23,8 @@ public class WizAI : EnemyAI
         }
         else if (Vector2.Distance(player.position, rb.position) <= retreatDistance && seeker.IsDone())
         {
-            // Mirrors the target through the origin, not away from the player, so the retreat
-            // point depends on where the map is placed.
-            seeker.StartPath(rb.position, -target.position, EndOfPath);
+            // Mirrors the target through the wizard, so the path leads straight away from it.
+            seeker.StartPath(rb.position, rb.position * 2 - (Vector2)target.position, EndOfPath);
         }
     }
 

@@ -83,7 +83,7 @@ public class BossTests
         var c = new RuntimeAnimatorController();
         AnimatorState walk = c.AddState("Walk", 1f, new FrogWalk { speed = 5 });
         AnimatorState attack = c.AddState("Attack", 0.5f);
-        AnimatorState jump = c.AddState("Jump", 0.5f, new FrogJump { jumpFrequencyTimeHolder = 0.2f, jumpForceY = 100 });
+        AnimatorState jump = c.AddState("Jump", 0.5f, new FrogJump { jumpFrequencyTimeHolder = 0.2f, jumpForceX = 50, jumpForceY = 100 });
         c.AddTransition(walk, attack).When("Attack");
         c.AddTransition(attack, walk).AfterExit(1f);
         c.AddTransition(walk, jump).When("isJumping");
@@ -197,7 +197,7 @@ public class BossTests
         prefab.ninjaSpawnSmokeCloud = World.Prefab("SpawnSmoke", s => s.Add<SmokeCloudNinja>(k => k.ninja = ninja));
         GameObject live = UnityEngine.Object.Instantiate(ninja);
 
-        for (int death = 1; death <= 3; death++)
+        for (int death = 1; death <= 2; death++)
         {
             StepUntil(() => In(live, "Attack"));
             live.SendMessage("NinjaAttack");
@@ -208,9 +208,9 @@ public class BossTests
             Assert.True(live == null);
             SmokeCloudNinja smoke = UnityEngine.Object.FindObjectOfType<SmokeCloudNinja>();
             Engine.Step();
-            Assert.Equal(death < 3, smoke != null);
-            Assert.Equal(death >= 2, exit.activeSelf); // opens once the last clone is spawned
-            if (death == 3) break;
+            Assert.Equal(death < 2, smoke != null);
+            Assert.Equal(death == 2, exit.activeSelf); // opens once the last clone is dead
+            if (death == 2) break;
             smoke.SendMessage("InstantiateNinja");
             smoke.SendMessage("DestroyCloud");
             live = GameObject.Find("Boss(Clone)");
@@ -264,11 +264,12 @@ public class BossTests
     public void FrogTurnsToThePlayerAndJumpsOffWhenClose()
     {
         World.New();
-        World.Level(at: new Vector3(5, 0));
-        GameObject frog = Frog(new Vector3(3.5f, 0), Exit());
+        World.Level(at: new Vector3(-1, 0));
+        GameObject frog = Frog(new Vector3(-2.5f, 0), Exit());
         StepUntil(() => In(frog, "Jump"), 50);
         Engine.Step(5);
         Assert.True(frog.transform.position.y > 0.1f);
+        Assert.True(frog.transform.position.x < -2.6f); // pushed by jumpForceX away from the player
         Assert.False(frog.GetComponent<Animator>().GetBool("isGrounded"));
         frog.SendMessage("Attack");
         World.Seconds(0.5f);

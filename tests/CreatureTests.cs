@@ -308,7 +308,7 @@ public class CreatureTests
                 wave.GetType().GetField(f).SetValue(wave, v);
             list.SetValue(wave, 0);
             waves.SetValue(sp, list);
-            World.Set(sp, "spawnPoints", new[] { World.Make("Unused").transform, World.Make("Point", null, at).transform });
+            World.Set(sp, "spawnPoints", new[] { World.Make("Point", null, at).transform });
             World.Set(sp, "timeBetweenWaves", between);
         });
     }
@@ -433,13 +433,16 @@ public class CreatureTests
     }
 
     [Fact]
-    public void DroneShotDownExplodesAtOnce()
+    public void DroneShotDownExplodesAndItsDeathClipStillHitsThePlayer()
     {
         Start();
         GameObject drone = World.Enemy<DroneAI, DroneStats>(new Vector3(1, 0), e => e.atkRange = 0,
-            s => { s.maxHealth = 20; s.explosionPrefab = World.Drop("Boom"); s.deathAudio = s.gameObject.Add<AudioSource>(); });
+            s => { s.maxHealth = 20; s.explosionPrefab = World.Drop("Boom"); s.deathAudio = s.gameObject.Add<AudioSource>(); s.explosionRadius = 2; s.explosionDamage = 30; });
         World.Tap(KeyCode.J);
         Assert.Equal(1, Spawned.Count("Boom"));
+        BodyOf(drone).SendMessage("AnimationEventDStats");
+        Assert.Equal(70, Health);
+        World.Seconds(5);
         Assert.True(drone == null);
     }
 
@@ -449,7 +452,7 @@ public class CreatureTests
     [InlineData(typeof(PenguinSpawner), "Penguin", 1)]
     [InlineData(typeof(FlowerSpawner), "Plant", 10)]
     [InlineData(typeof(EnvironmentSpawner), "PolarBear", 10)]
-    public void SpawnersRepeatTheirWaveAtPointOneOnceItsKindIsGone(Type spawner, string tag, float firstSearch)
+    public void SpawnersRepeatTheirWaveAtTheirOnlyPointOnceItsKindIsGone(Type spawner, string tag, float firstSearch)
     {
         Start();
         typeof(CreatureTests).GetMethod("Spawner", BindingFlags.NonPublic | BindingFlags.Static).MakeGenericMethod(spawner)
