@@ -205,12 +205,39 @@ public class CreatureTests
         World.Seconds(1);
         Assert.Equal(5, Spawned.Count("Snail"));
         Assert.Equal(PlayerMovement.instance.randy, ai.target);
+        PlayerMovement.instance.rb.position = new Vector2(-10, 0); // walks off, still in sight
+        Engine.Step(2);
+        Assert.Equal(ai.originalPosition, ai.target);
         Strike(body);
         Assert.Equal(1, Spawned.Count("Chest"));
         Assert.Equal(1, GameManager.instance.scoreCount);
         body.SendMessage("DeathAnimationEvent");
         Engine.Step();
         Assert.True(body == null);
+    }
+
+    [Fact]
+    public void SlugEatsOnceForEachArrivalAtItsTree()
+    {
+        Start(new Vector3(-10, 0));
+        GameObject body = Body(new Vector3(1, 0));
+        ParticleSystem eating = body.Add<ParticleSystem>();
+        var idle = new RuntimeAnimatorController();
+        idle.AddState("ChestCarryingSlugIdle");
+        body.GetComponent<Animator>().runtimeAnimatorController = idle;
+        Stats<ChestCarryingSlugStats>(body, 20);
+        body.Add<ChestCarryingSlugAI>(e =>
+        {
+            e.enemyGFX = body.transform; e.enemyAnimator = body.GetComponent<Animator>();
+            e.treeTarget = World.Make("Tree", null, new Vector3(3, 0)).transform;
+            e.originalPosition = World.Make("Home", null, new Vector3(1, 0)).transform;
+            e.attackRangeLight = body.Add<UnityEngine.Experimental.Rendering.Universal.Light2D>();
+            World.Set(e, "eatingEffect", eating);
+        });
+        Until(() => eating.isPlaying);
+        eating.Stop(); // its particles have run
+        Engine.Step(5);
+        Assert.False(eating.isPlaying);
     }
 
     internal static GameObject Llama(Vector3 at, GameObject spit)
@@ -235,6 +262,30 @@ public class CreatureTests
         Assert.False(body.GetComponent<LlamaAI>().enabled);
         World.Seconds(5.1f);
         Assert.True(body == null);
+    }
+
+    /// <summary>J31, J32, J35, J36, J37: inside retreatDistance the shooter paths straight away
+    /// from the player, wherever the two stand.</summary>
+    [Theory]
+    [InlineData("Squirrel")]
+    [InlineData("Wizard")]
+    [InlineData("Knight")]
+    [InlineData("Mushroom")]
+    [InlineData("Golem")]
+    public void ShootersRetreatStraightAwayFromAClosePlayer(string kind)
+    {
+        Start(new Vector3(10, 0));
+        Vector3 at = new Vector3(11.8f, 0); // out of attack range
+        GameObject shooter = kind switch
+        {
+            "Squirrel" => World.Enemy<SquirrelAI, SquirrelStats>(at, e => e.retreatDistance = 2),
+            "Wizard" => World.Enemy<WizAI, WizStats>(at, e => e.retreatDistance = 2),
+            "Knight" => World.Enemy<AcornKnightAI, AcornStats>(at, e => e.retreatDistance = 2),
+            "Mushroom" => World.Enemy<MushroomKnightAI, MushroomKnightStats>(at, e => e.retreatDistance = 2),
+            _ => World.Enemy<IceGolemAI, IceGolemStats>(at, e => e.retreatDistance = 2),
+        };
+        Engine.Step();
+        Assert.True(BodyOf(shooter).GetComponent<EnemyAI>().path.vectorPath[^1].x > 12);
     }
 
     /// <summary>J31, J35, J37, J39: a second shooter of the kind wakes last and never fires; the
@@ -401,7 +452,10 @@ public class CreatureTests
         });
         Until(() => eating.isPlaying);
         Assert.True(body.transform.position.x > 12);
-        World.Seconds(0.5f);
+        eating.Stop(); // its particles have run; staying at the rock plays them no more
+        Engine.Step(5);
+        Assert.False(eating.isPlaying);
+        World.Seconds(0.4f);
         Assert.Equal(1, Spawned.Count("Flask"));
         World.Seconds(4);
         Assert.True(body.transform.position.x < 12);

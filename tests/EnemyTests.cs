@@ -367,6 +367,8 @@ public class EnemyTests
                 g.Add<AcornThrowable>(t => t.damage = 7);
             });
         }, s => { s.maxHealth = 20; s.leatherPickUp = World.Drop("Leather"); });
+        Until(() => { Body(e).SendMessage("AttackAnimation"); return GameObject.Find("Acorn(Clone)") != null; });
+        Assert.True(GameObject.Find("Acorn(Clone)").transform.right.x < -0.99f); // turned from the squirrel toward the player
         FightUntilHurt(Body(e), "AttackAnimation");
         Assert.Equal(93, P.currentHealth);
         Engine.Step();
@@ -408,6 +410,16 @@ public class EnemyTests
         Assert.Equal(84, P.currentHealth);
         Assert.Equal(new[] { 1 }, BleedDamageManager.instance.tickTimer);
         Assert.Null(GameObject.Find("Fireball(Clone)"));
+
+        // a fireball turned to its walk-away point by a dialogue still bleeds the player it hits
+        GameObject ball = UnityEngine.Object.Instantiate(Of<WizAI>(e).projectile, new Vector3(-20, 0), Quaternion.identity);
+        PlayerMovement.instance.animator.SetBool("DialogueDisplayed", true);
+        World.Seconds(1.1f);
+        PlayerMovement.instance.animator.SetBool("DialogueDisplayed", false);
+        ball.GetComponent<Rigidbody2D>().position = PlayerMovement.instance.rb.position;
+        Engine.Step();
+        Assert.True(ball == null);
+        Assert.Equal(new[] { 1 }, BleedDamageManager.instance.tickTimer);
         Melee(Body(e));
         DroppedScoredAndRemoved(e, 1, delay: 3);
     }

@@ -205,6 +205,7 @@ public class ItemTests
         GameObject body = World.Level();
         GameObject[] slots = Slots(body, 1);
         CraftingRecipes c = Crafting();
+        World.Make("Light", World.Make("Torch", World.Make("TorchParent", body.transform).Add<TorchManager>().transform).transform);
         Engine.Step();
         GameManager.instance.bambooCount = 2;
         GameManager.instance.stickCount = 0;
@@ -216,10 +217,16 @@ public class ItemTests
 
         Pickup(Button(typeof(Key)));
         Engine.Step(2);
-        (GameManager.instance.baitCount, GameManager.instance.animalEyeCount) = (1, 1);
+        GameManager gm = GameManager.instance;
+        (gm.baitCount, gm.animalEyeCount, gm.sulferCount, gm.potassiumNitrateCount, gm.bambooCount, gm.stickCount, gm.torchDurability) = (1, 1, 1, 1, 3, 1, 1);
         c.PoisonBaitRecipe();
+        c.TorchRecipe();
+        c.SmokeBombRecipe();
+        c.QuibbJournalRecipe();
         Engine.Step();
         Assert.Equal(1, slots[0].transform.childCount);
+        // a full inventory keeps every ingredient
+        Assert.Equal((1, 1, 1, 1, 3, 1, 1), (gm.baitCount, gm.animalEyeCount, gm.sulferCount, gm.potassiumNitrateCount, gm.bambooCount, gm.stickCount, gm.torchDurability));
     }
 
     static GameObject TorchScene(out GameObject[] slots, out CraftingRecipes crafting)

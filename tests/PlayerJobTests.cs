@@ -41,7 +41,7 @@ public class PlayerJobTests
         Transform cam = null;
         SceneManager.Register("Level", () => { });
         SceneManager.Register("Cave", () => { });
-        SceneManager.Register("SideView", () => cam = World.Make("Camera").Add<FollowPlayerCam>(c => { c.target = body; c.offset = offset; c.speed = 50; }).transform);
+        SceneManager.Register("SideView", () => cam = World.Make("Camera").Add<FollowPlayerCam>(c => { c.target = body; c.offset = offset; c.speed = 5; }).transform);
         LevelChanger changer = World.Make("LevelChanger").Add<LevelChanger>(l => { l.animator = l.gameObject.Add<Animator>(); l.statueFlashBack = true; });
         Engine.Step();
         GameManager.instance.hasTorch = true;
@@ -53,7 +53,9 @@ public class PlayerJobTests
         Assert.Equal(0f, body.position.y, 3);
         Assert.InRange(body.position.x, 3.9f, 4.1f);
         Assert.Equal(0f, Move.animator.GetFloat("Vertical"));
-        Assert.True(cam.position == body.position + offset);
+        Input.Release(KeyCode.D);
+        World.Seconds(1);
+        Assert.True(Vector3.Distance(cam.position, body.position + offset) < 0.05f);
     }
 
     [Fact]
@@ -162,6 +164,9 @@ public class PlayerJobTests
         Assert.Equal(96, Stats.currentHealth);
         World.Seconds(2);
         Assert.Equal((96, 96f), (Stats.currentHealth, HealthBar.instance.slider.value));
+        BleedDamageManager.instance.ApplyBleedEffect(0); // one tick, then gone
+        World.Seconds(3);
+        Assert.Equal(95, Stats.currentHealth);
 
         ProneManager.instance.ApplyEffect(1);
         Input.Hold(KeyCode.D);
