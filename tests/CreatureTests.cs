@@ -450,7 +450,7 @@ public class CreatureTests
             o.startWaitTime = 1; o.lookRadius = 2;
             World.Set(o, "eatingEffect", eating);
         });
-        Until(() => eating.isPlaying);
+        Until(() => eating.isPlaying, 150); // steering from where it stands, it eats on its first approach
         Assert.True(body.transform.position.x > 12);
         eating.Stop(); // its particles have run; staying at the rock plays them no more
         Engine.Step(5);
