@@ -38,11 +38,11 @@ public class LlamaStats : EnemyStats
         {
             GameManager.instance.scoreCount = 0;
 
-            GameManager.instance.scoreCount += (int)scoreAmount;
+            GameManager.instance.scoreCount += scoreAmount;
         }
         else
         {
-            GameManager.instance.scoreCount += (int)scoreAmount;
+            GameManager.instance.scoreCount += scoreAmount;
         }
     }
 }

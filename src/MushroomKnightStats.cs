@@ -42,11 +42,11 @@ public class MushroomKnightStats : EnemyStats
         {
             GameManager.instance.scoreCount = 0;
 
-            GameManager.instance.scoreCount += (int)scoreAmount;
+            GameManager.instance.scoreCount += scoreAmount;
         }
         else
         {
-            GameManager.instance.scoreCount += (int)scoreAmount;
+            GameManager.instance.scoreCount += scoreAmount;
         }
 
         if (hitEffect != null)
