@@ -73,9 +73,9 @@ public class AlbinoHedgeHogAI : EnemyAI
             //direction for enemy to travel
             Vector2 dir = ((Vector2)path.vectorPath[currentWaypoint] - rb.position).normalized;
             // Force is scaled by frame time so pushing stays steady across frame rates.
-            Vector2 vel = dir * speed * Time.deltaTime;
+            Vector2 force = dir * speed * Time.deltaTime;
 
-            rb.AddForce(vel);
+            rb.AddForce(force);
 
             //calculates the distance from current position vs next position
             float distance = Vector2.Distance(rb.position, path.vectorPath[currentWaypoint]);
@@ -150,24 +150,24 @@ public class AlbinoHedgeHogAI : EnemyAI
 
         // Cooldown is per overlapping collider, so several hits in range each count it down per
         // call.
-        foreach (Collider2D hedgeHog in enemiesTohit)
+        foreach (Collider2D collider in enemiesTohit)
         {
             //check if nextAtkTime starts at attack cooldown and goes down each frame
             if (nextAtkTime <= 0)
             {
-                if (hedgeHog.GetComponent<PlayerStats>() != null)
+                if (collider.GetComponent<PlayerStats>() != null)
                 {
-                    hedgeHog.GetComponent<PlayerStats>().TakeDamage(attackDamage);
-                    hedgeHog.GetComponent<PlayerStats>().LoseFood(foodAmount);
+                    collider.GetComponent<PlayerStats>().TakeDamage(attackDamage);
+                    collider.GetComponent<PlayerStats>().LoseFood(foodAmount);
                     //applies bleed effect to player
-                    hedgeHog.GetComponent<BleedDamageManager>().ApplyBleedEffect(bleedDamageTime);
+                    collider.GetComponent<BleedDamageManager>().ApplyBleedEffect(bleedDamageTime);
                 }
                 //Kill other enemies
-                else if(hedgeHog.GetComponent<EnemyStats>() != null)
+                else if(collider.GetComponent<EnemyStats>() != null)
                 {
                     // Other enemies take 45 extra damage so the hedgehog kills them fast.
                     int dmgValue = 45;
-                    hedgeHog.GetComponent<EnemyStats>().TakeDamage(attackDamage + dmgValue);
+                    collider.GetComponent<EnemyStats>().TakeDamage(attackDamage + dmgValue);
                 }
                 nextAtkTime = startTime;
             }

@@ -7,11 +7,11 @@ public class Coins : MonoBehaviour
 {
    void OnTriggerEnter2D(Collider2D collision)
    {
-        BossStats frog = collision.GetComponent<BossStats>();
+        BossStats boss = collision.GetComponent<BossStats>();
 
-        if(frog != null)
+        if(boss != null)
         {
-            frog.isInvulnerable = false;
+            boss.isInvulnerable = false;
         }
     }
 

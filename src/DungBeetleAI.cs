@@ -157,17 +157,17 @@ public class DungBeetleAI : EnemyAI
     public void ApplyDamageEvent()
     {
 
-        Transform playerPos = target;
+        Transform attackingTarget = target;
 
         if (applyDamage)
         {
-            if (playerPos.GetComponent<PlayerStats>() != null)
+            if (attackingTarget.GetComponent<PlayerStats>() != null)
             {
-                playerPos.GetComponent<PlayerStats>().TakeDamage(attackDamage);
+                attackingTarget.GetComponent<PlayerStats>().TakeDamage(attackDamage);
             }
-            else if (playerPos.GetComponent<StickWallStats>() != null)
+            else if (attackingTarget.GetComponent<StickWallStats>() != null)
             {
-                playerPos.GetComponent<StickWallStats>().TakeDamage(attackDamage);
+                attackingTarget.GetComponent<StickWallStats>().TakeDamage(attackDamage);
             }
 
             Debug.Log("Player takes " + attackDamage + " damage");

@@ -115,12 +115,12 @@ public class FrogMonkAI : EnemyAI
     /// </summary>
     void DamageEvent() 
     {
-        Transform player = target;
+        Transform attackingTarget = target;
         if (isAttacking) 
         {
-            if (player.GetComponent<PlayerStats>() != null) 
+            if (attackingTarget.GetComponent<PlayerStats>() != null) 
             {
-                player.GetComponent<PlayerStats>().TakeDamage(attackDamage);
+                attackingTarget.GetComponent<PlayerStats>().TakeDamage(attackDamage);
             }
 
             if(ProneManager.instance != null)

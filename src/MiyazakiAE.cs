@@ -28,10 +28,10 @@ public class MiyazakiAE : MonoBehaviour
     /// </summary>
     private void EatBait()
     {
-        EnemyStats player = Bait.instance.GetComponent<EnemyStats>();
-        if (player != null)
+        EnemyStats bait = Bait.instance.GetComponent<EnemyStats>();
+        if (bait != null)
         {
-            player.TakeDamage(atkDamage);
+            bait.TakeDamage(atkDamage);
         }
 
     }

@@ -165,7 +165,7 @@ public class PolarBearAI : MonoBehaviour
 
     void FindNewTarget()
     {
-        int childCount = PenguinSpawner.instance.targets.Count;
+        int targetCount = PenguinSpawner.instance.targets.Count;
 
         // Keeps the current target until it is destroyed; Unity's null check treats destroyed
         // objects as null.
@@ -175,10 +175,10 @@ public class PolarBearAI : MonoBehaviour
 
             // With only one bear, instance.target is this target, so a random tracked penguin
             // replaces the tag result whenever the list is non-empty.
-            if (target == instance.target && childCount != 0)
+            if (target == instance.target && targetCount != 0)
             {
                 // The list may still hold destroyed penguins, which can make target null again.
-                target = PenguinSpawner.instance.targets[UnityEngine.Random.Range(0, childCount)];
+                target = PenguinSpawner.instance.targets[UnityEngine.Random.Range(0, targetCount)];
             }
         }
     }

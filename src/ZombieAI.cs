@@ -49,9 +49,9 @@ public class ZombieAI : EnemyAI
 
         // Force is scaled by deltaTime, so with speed 400 and a 0.02 step each push is 8 units
         // toward the waypoint.
-        Vector2 moveFx = ((Vector2)path.vectorPath[currentWaypoint] - rb.position).normalized * speed * Time.deltaTime;
+        Vector2 force = ((Vector2)path.vectorPath[currentWaypoint] - rb.position).normalized * speed * Time.deltaTime;
 
-        rb.AddForce(moveFx);
+        rb.AddForce(force);
 
         float distance = Vector2.Distance(rb.position, path.vectorPath[currentWaypoint]);
 
