@@ -5,12 +5,12 @@ using UnityEngine;
 /// </summary>
 public class MenuUI : MonoBehaviour
 {
-    public static MenuUI poop;
+    public static MenuUI instance;
     void Awake()
 	{
-        if(poop == null)
+        if(instance == null)
         {
-            poop = this;
+            instance = this;
         }
         else
         {

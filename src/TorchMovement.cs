@@ -7,16 +7,16 @@ using UnityEngine;
 public class TorchMovement : MonoBehaviour
 {
     public float armDistance = 1f;
-    Vector2 playerPos;
+    Vector2 playerMovement;
     Vector2 torchPos;
     void Start()
     {
-        playerPos = PlayerMovement.instance.movement;
+        playerMovement = PlayerMovement.instance.movement;
     }
 
     void Update()
     {
-        if (playerPos.y == 1)
+        if (playerMovement.y == 1)
         {
             torchPos.x = -armDistance;
         }

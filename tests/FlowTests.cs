@@ -94,7 +94,7 @@ public class FlowTests
         SceneManager.LoadScene(0);
         Engine.Step();
         Func<Component[]> instances = () => new Component[] { GameManager.instance, Player.instance, DialogueManager.instance, AudioManager.instance,
-            LevelChanger.instance, MenuUI.poop, EventSystemStandard.instance, PlayerMovement.instance, PlayerStats.instance, PlayerCombat.instance, ProneManager.instance };
+            LevelChanger.instance, MenuUI.instance, EventSystemStandard.instance, PlayerMovement.instance, PlayerStats.instance, PlayerCombat.instance, ProneManager.instance };
         Component[] kept = instances();
         SceneManager.LoadScene(1);
         Engine.Step(2);
